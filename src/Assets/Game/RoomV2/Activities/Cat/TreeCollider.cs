@@ -1,0 +1,8 @@
+using UnityEngine;
+
+public class TreeCollider : MonoBehaviour {
+  void Start () {
+  }
+  void Update () {
+  }
+}

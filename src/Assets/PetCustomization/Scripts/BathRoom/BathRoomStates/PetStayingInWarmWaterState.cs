@@ -1,0 +1,109 @@
+using UnityEngine;
+
+public class PetStayingInWarmWaterState : PetBaseState
+{
+    private float            accTimeAfterWaterCoolDown;
+
+    public PetStayingInWarmWaterState()
+    {
+        stateName               = StateEnum.StayingInWarmWater;
+        OnStarted              += OnStart;
+        OnExited               += OnExit;
+    }
+
+    private void OnStart()
+    {
+        pet.MoodManager.StopAllMoods();
+        RewardManager.GetRewardManger().StopReward(BathRoomMain.Instance().rewards.bathReward.name);
+        RewardManager.GetRewardManger().StartGiveConstantReward(BathRoomMain.Instance().rewards.bathReward);
+
+        switch(BathRoomMain.Instance().bathControl.GetCurrentWaterState())
+        {
+            case BathRoomWaterState.Warm:
+                BathRoomMain.Instance().bathControl.petFaceController.BecomesNormal();
+                OnWaterBacomesWarm();
+                break;
+            case BathRoomWaterState.Hot:
+                BathRoomMain.Instance().bathControl.petFaceController.BecomesRed();
+                OnWaterBacomesHot();
+                break;
+            default:
+                break;
+        }
+        BathRoomMain.Instance().bathControl.OnWaterBecomesNormalEvent += OnWaterBecomesNormal;
+        BathRoomMain.Instance().bathControl.OnWaterBecomesWarmEvent   += OnWaterBacomesWarm;
+        BathRoomMain.Instance().bathControl.OnWaterBecomesHotEvent    += OnWaterBacomesHot;
+        pet.EffectManager.PlayRippleEffect();
+    }
+
+    private void OnExit()
+    {
+        pet.MoodManager.StartAllMoods();
+        StopSound();
+        RewardManager.GetRewardManger().StopReward(BathRoomMain.Instance().rewards.bathReward.name);
+        BathRoomMain.Instance().bathControl.petFaceController.BecomesNormal();
+        BathRoomMain.Instance().bathControl.OnWaterBecomesNormalEvent -= OnWaterBecomesNormal;
+        BathRoomMain.Instance().bathControl.OnWaterBecomesWarmEvent   -= OnWaterBacomesWarm;
+        BathRoomMain.Instance().bathControl.OnWaterBecomesHotEvent    -= OnWaterBacomesHot;
+        pet.EffectManager.StopRippleEffect();
+    }
+
+    public void OnFaceBecomeRed()
+    {
+        BathRoomMain.Instance().bathControl.petFaceController.BecomesRed();
+    }
+
+    public void OnFaceBecomeNormal()
+    {
+        BathRoomMain.Instance().bathControl.petFaceController.BecomesNormal();
+    }
+
+    public void OnShakeHeadAnimationComplete()
+    {
+        pet.animationManager.SetLayerWeight(PetAnimationNames.facialLayer, 0);
+        pet.HeadController.SetLockHead(false);
+        pet.HeadController.SetLockEyes(false);
+    }
+
+    private void OnWaterBecomesNormal()
+    {
+        accTimeAfterWaterCoolDown      = -2;
+        pet.animationManager.CrossFadeAnimation("Idle", 0.3f);
+    }
+
+    private void OnWaterBacomesWarm()
+    {
+        pet.animationManager.CrossFadeAnimation("EnjoyWarmWater", 0.1f);
+        pet.SoundManager.Play("enjoy");
+    }
+
+    private void OnWaterBacomesHot()
+    {
+        pet.animationManager.CrossFadeAnimation("HotIn", 0.1f);
+        StopSound();
+        pet.SoundManager.Play("hot");
+    }
+
+    private void CoolDown()
+    {
+        if (accTimeAfterWaterCoolDown < 0)
+        {
+            accTimeAfterWaterCoolDown += Time.deltaTime;
+            if (accTimeAfterWaterCoolDown >= 0)
+            {
+                pet.stateMachine.StartState(new PetPlayingWithToysState());
+            }
+        }
+    }
+
+    public override void OnUpdate()
+    {
+        CoolDown();
+    }
+
+    private void StopSound()
+    {
+        pet.SoundManager.Stop("enjoy");
+        pet.SoundManager.Stop("hot");
+    }
+}

@@ -1,0 +1,48 @@
+using UnityEngine;
+
+public class PlayRoomRotate
+{
+    private Transform rotateTarget;
+    private Vector3 targetDirection;
+    private float rotateSpeed; // radian per second
+    private Vector3 rotateStartFroward;
+    private float timeToRotate;
+    private float accTimeToRotate;
+
+    public PlayRoomRotate(Transform target, Vector3 targetDir, float speed = Mathf.PI)
+    {
+        rotateTarget = target;
+        targetDirection = targetDir.normalized;
+        rotateSpeed = speed;
+
+        rotateStartFroward = target.forward;
+        timeToRotate = Mathf.Acos(Vector3.Dot(rotateTarget.forward, targetDirection)) / rotateSpeed;
+        accTimeToRotate = -timeToRotate;
+    }
+
+    public delegate void PlayRoomRotateHandler();
+    public event PlayRoomRotateHandler OnRotateComplete;
+
+    public void UpdateRotation()
+    {
+        if (accTimeToRotate < 0f)
+        {
+            accTimeToRotate += Time.deltaTime;
+            if (accTimeToRotate >= 0f)
+            {
+                accTimeToRotate = 0f;
+                if (OnRotateComplete != null)
+                {
+                    OnRotateComplete();
+                }
+                return;
+            }
+
+            rotateTarget.forward = Vector3.Slerp(
+                rotateStartFroward,
+                targetDirection,
+                (accTimeToRotate + timeToRotate) / timeToRotate
+            );
+        }
+    }
+}

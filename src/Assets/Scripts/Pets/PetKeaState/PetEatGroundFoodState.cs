@@ -1,0 +1,16 @@
+using UnityEngine;
+
+public class PetEatGroundFoodState : PetNavWalkToState
+{
+    public PetEatGroundFoodState()
+    {
+    }
+
+    void Start()
+    {
+    }
+
+    void Update()
+    {
+    }
+}

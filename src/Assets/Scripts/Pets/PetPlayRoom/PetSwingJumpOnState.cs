@@ -1,0 +1,41 @@
+using UnityEngine;
+
+public class PetSwingJumpOnState : PetBaseState
+{
+    private PlayRoomSwing swing;
+
+    public PetSwingJumpOnState(PlayRoomSwing swing)
+    {
+        this.swing = swing;
+        OnStarted += OnStart;
+    }
+
+    private void OnStart()
+    {
+        pet.EffectManager.HideShadow();
+        pet.animationManager.CrossFadeAnimation("SwingJumpOn", 0.1f);
+        pet.SoundManager.PlayOneShot("jumponswing", 1f);
+        LeanTweenParams lparam0 = new LeanTweenParams();
+        lparam0.easeType = LeanTweenType.easeOutQuad;
+        lparam0.onCompleteTarget = pet.gameObject;
+        lparam0.onComplete = "OnAnimationEvent";
+        lparam0.onCompleteParams = "SitInSwing";
+
+        Transform positionJumpOn = swing.GetPositionJumpOn();
+        pet.transform.parent = positionJumpOn;
+        LeanTween.rotateLocal(pet.gameObject, Vector3.zero, 0.3f, new LeanTweenParams().ToHash());
+        LeanTween.moveLocal(pet.gameObject, Vector3.zero, 0.5f, lparam0.ToHash());
+    }
+
+    public void SitInSwing()
+    {
+        Transform transformPositionSitIn = swing.GetPositionSitIn();
+        pet.transform.parent = transformPositionSitIn;
+        LeanTween.moveLocal(pet.gameObject, Vector3.zero, 0.5f);
+    }
+
+    public void OnSwingJumpOnComplete()
+    {
+        OnStateComplete();
+    }
+}

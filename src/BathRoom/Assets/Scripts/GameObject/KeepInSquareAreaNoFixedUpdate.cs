@@ -1,0 +1,9 @@
+using UnityEngine;
+
+public class KeepInSquareAreaNoFixedUpdate : KeepInSquareArea {
+
+	private void FixedUpdate()
+	{
+		
+	}
+}

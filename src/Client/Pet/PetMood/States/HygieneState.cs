@@ -1,0 +1,47 @@
+using UnityEngine;
+using System.Collections.Generic;
+
+public class HygieneState : PetMoodBaseState {
+
+	[SerializeField]
+	private bool hasFlies;
+
+    private List<Renderer> affectedShaders;
+
+    public HygieneState()
+    {
+		
+    }
+
+    protected override void OnStartActions()
+    {
+        affectedShaders = pet.MoodManager.affectRenderers;
+
+        if (hasFlies)
+        {
+            pet.EffectManager.PlayFliesEffect();
+        }
+        else
+        {
+            pet.EffectManager.StopFliesEffect();
+        }
+    }
+
+	protected override void OnStopActions()
+	{
+		
+	}
+    
+    public override void OnUpdate()
+    {
+        base.OnUpdate();
+        float mudValue = 1f- ownerStateMachine.moodData.value / (ownerStateMachine.totalMoodRange.Max - ownerStateMachine.totalMoodRange.Min);
+        foreach (Renderer r in affectedShaders)
+        {
+            r.sharedMaterial.SetFloat("_DirtyFadeFactor", mudValue);
+        }
+
+
+    }
+
+}

@@ -1,0 +1,55 @@
+using UnityEngine;
+
+namespace LorleMex.ParentsPage {
+    public class CsAndroidFacebookLauncher {
+
+        public static bool OpenUrl(string url) {
+            bool success = false;
+            if (Application.platform == RuntimePlatform.Android) {
+                success = StartViewForFacebookAppUrl(url);
+            }
+            return success;
+        }
+
+        private static bool StartViewForFacebookAppUrl(string url) {
+            bool success = false;
+
+            AndroidJavaObject data = CreateUriFromUriString(url);
+            AndroidJavaObject intentObject = GetViewForData(data);
+            AndroidJavaObject activity = GetUnityPlayerActivity();
+            AndroidJavaObject packageManager = activity.Call<AndroidJavaObject>("getPackageManager");
+
+            int activitiesSize = GetIntentActivitiesSize(packageManager, intentObject);
+            if (activitiesSize > 0) {
+                activity.Call("startActivity", intentObject);
+                success = true;
+            }
+
+            return success;
+        }
+
+        private static int GetIntentActivitiesSize(AndroidJavaObject packageManager, AndroidJavaObject intentObject) {
+            AndroidJavaObject javaObject = packageManager.Call<AndroidJavaObject>("queryIntentActivities", intentObject, 0);
+            int v = javaObject.Call<int>("size");
+            return v;
+        }
+
+        private static AndroidJavaObject CreateUriFromUriString(string uriString) {
+            AndroidJavaClass uriClass = new AndroidJavaClass("android.net.Uri");
+            AndroidJavaObject uriObject = uriClass.CallStatic<AndroidJavaObject>("parse", uriString);
+            return uriObject;
+        }
+
+        private static AndroidJavaObject GetViewForData(AndroidJavaObject data) {
+            object[] args = new object[2] { "android.intent.action.VIEW", data };
+            AndroidJavaObject intentObject = new AndroidJavaObject("android.content.Intent", args);
+            return intentObject;
+        }
+
+        private static AndroidJavaObject GetUnityPlayerActivity() {
+            AndroidJavaClass unityPlayer = new AndroidJavaClass("com.unity3d.player.UnityPlayer");
+            AndroidJavaObject activity = unityPlayer.GetStatic<AndroidJavaObject>("currentActivity");
+            return activity;
+        }
+    }
+}

@@ -1,0 +1,5 @@
+namespace LorleMex.ParentsPage {
+	public class CsParentsPageInAppPurchaseToggle : CsParentsPageOptionToggleButton {
+
+	}
+}

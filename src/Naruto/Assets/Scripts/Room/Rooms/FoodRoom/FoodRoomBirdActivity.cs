@@ -1,0 +1,123 @@
+using UnityEngine;
+using System.Collections.Generic;
+
+public class FoodRoomBirdActivity : RoomActivity {
+    [SerializeField]
+    FoodRoomDefaultActivity defaultActivity;
+    [SerializeField]
+    Transform petStandPosition;
+	[SerializeField]
+	List<RoomActivity> affectActivities;
+	FoodRoomBird[] birds;
+	 
+	RoomActivityController activityController;
+	Pet pet;
+
+	FoodRoomBird curBird;
+
+	PetChaseBirdState chaseBirdState;
+	 
+	public override void Start () {
+		activityController = RoomActivityController.GetController();
+		pet = RoomActivityController.GetController().GetPet();
+		birds = GetComponentsInChildren<FoodRoomBird>();
+		foreach (FoodRoomBird bird in birds)
+		{
+			bird.OnBirdTouched += OnBirdTouched;
+		}
+
+        foreach (RoomActivity act in affectActivities)
+        {
+            act.OnActivityStarted += OnOtherActivityStart;
+        }
+    }
+
+    void OnOtherActivityStart(RoomActivity activity) {
+        if (activity != this
+            ) {
+            TryCancel();
+        }
+    }
+     
+	void OnBirdTouched(FoodRoomBird bird)
+	{
+		if (IsPetBusy() || IsRunning())
+		{
+			bird.BusyFly();
+		}
+		else
+		{
+			curBird = bird;
+			TryStart();
+		}
+	}
+	 
+	void OnBirdStartReturn(FoodRoomBird bird)
+	{
+		GiveOneTimeReward();
+		chaseBirdState.EndJump();
+	}
+	 
+	void OnBirdBack(FoodRoomBird bird)
+	{
+		OnExit();
+		OnComplete();
+	}
+
+    protected override void OnCancel() {
+        OnExit();
+
+        SetIsRunning(false);
+    }
+
+    void OnExit() {
+        if (curBird != null) {
+            curBird.OnBirdTouched += OnBirdTouched;
+            curBird.OnBirdBack -= OnBirdBack;
+            curBird.OnBirdStartReturn -= OnBirdStartReturn;
+
+            curBird = null;
+        }
+    }
+
+	public override void OnStart () {
+		base.OnStart();
+		curBird.OnBirdTouched -= OnBirdTouched;
+        curBird.OnBirdBack += OnBirdBack;
+        curBird.OnBirdStartReturn += OnBirdStartReturn;
+       
+        curBird.PlayFly();
+
+        StartPetAction();
+	}
+
+	bool IsPetBusy()
+	{
+		bool isBusy = false;
+		bool isActivityRunning = activityController.IsAnyActivityRunning();
+        
+        if (isActivityRunning || defaultActivity.IsPetInAnimation())
+		{
+			isBusy = true;
+        }
+        
+        return isBusy;
+	}
+
+	void StartPetAction()
+	{
+		PetNavRunToState requestForKiss = new PetNavRunToState();
+		requestForKiss.SetWalkingDestination(petStandPosition.position);
+		requestForKiss.SetRotation(true);
+		requestForKiss.SetForwardDirection((petStandPosition.position - pet.transform.position).normalized);
+		requestForKiss.OnCompleted += StartChaseBird;
+		pet.stateMachine.StartState(requestForKiss);
+	}
+
+	void StartChaseBird()
+	{
+		chaseBirdState = new PetChaseBirdState();
+		chaseBirdState.SetTargetBird(curBird.transform);
+		pet.stateMachine.StartState(chaseBirdState);
+	}
+}

@@ -1,0 +1,35 @@
+using UnityEngine;
+
+public class PlayRoomSwingRewardManager {
+
+
+
+
+	private MoodDataObj pushReward, maxHeightReward;
+
+	private PlayRoomSwingRewardManager(){
+
+		pushReward = new MoodDataObj(Moods.Hunger, -0.15f);
+		maxHeightReward = new MoodDataObj(Moods.Happiness, 0.35f);
+
+	}
+
+
+	private static PlayRoomSwingRewardManager manager = null;
+	public static PlayRoomSwingRewardManager GetManager(){
+		if (manager == null){
+			manager = new PlayRoomSwingRewardManager();
+		}
+		return manager;
+	}
+
+
+	public void OnPush(){
+		RewardManager.GetRewardManger().GiveReward(pushReward);
+	}
+
+	public void OnHightSpeed(){
+		RewardManager.GetRewardManger().GiveReward(maxHeightReward);
+	}
+
+}

@@ -1,0 +1,17 @@
+using UnityEngine;
+
+public class RoomCamera : MonoBehaviour {
+
+
+
+		
+	private void Start () {
+
+	}
+
+	private void Update () {
+	
+	}
+
+	
+}

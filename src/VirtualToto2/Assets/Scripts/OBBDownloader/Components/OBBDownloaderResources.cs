@@ -1,0 +1,9 @@
+using UnityEngine;
+
+public class OBBDownloaderResources : MonoBehaviour
+{
+	[SerializeField]
+	private TextAsset[] resources;
+	[SerializeField]
+	private GameObject versionFileDependency;
+}
