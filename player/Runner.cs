@@ -1,0 +1,217 @@
+// The host's part: runs the frame loop and turns input commands into touches and keys (design.md, "The player").
+using System;
+using System.Collections.Generic;
+using System.Globalization;
+using System.IO;
+using System.Linq;
+using UnityEngine;
+
+namespace Player
+{
+	public class Runner
+	{
+		private readonly TextWriter output;
+		private bool touching;
+		private Vector2 touchPoint;
+
+		public Runner(TextWriter output, string dataPath, int seed)
+		{
+			this.output = output;
+			Engine.Reset();
+			Engine.dataPath = dataPath;
+			Directory.CreateDirectory(dataPath);
+			Engine.Seed(seed);
+			Engine.output = line => output.WriteLine(Time.time.ToString("0.00", CultureInfo.InvariantCulture) + " " + line);
+			Scenes.Register();
+		}
+
+		public int Run(string scene, TextReader commands)
+		{
+			if (!Engine.scenes.ContainsKey(scene))
+			{
+				output.WriteLine("unknown scene " + scene + " (known: " + string.Join(", ", Engine.scenes.Keys) + ")");
+				return 1;
+			}
+			output.WriteLine("data " + Engine.dataPath);
+			Application.LoadLevel(scene);
+			Frame();
+			string line;
+			while ((line = commands.ReadLine()) != null)
+			{
+				int hash = line.IndexOf('#');
+				string[] words = (hash >= 0 ? line.Substring(0, hash) : line).Split((char[])null, StringSplitOptions.RemoveEmptyEntries);
+				if (words.Length == 0)
+				{
+					continue;
+				}
+				if (words[0] == "quit")
+				{
+					break;
+				}
+				Execute(words);
+			}
+			Engine.Reset();
+			Engine.Print("quit");
+			return 0;
+		}
+
+		public void Execute(string[] words)
+		{
+			int next = 1;
+			switch (words[0])
+			{
+				case "wait":
+					Wait(Number(words[1]));
+					break;
+				case "tap":
+					Press(Point(words, ref next));
+					Release();
+					break;
+				case "press":
+					Press(Point(words, ref next));
+					break;
+				case "move":
+					Move(Point(words, ref next), words.Length > next ? Number(words[next]) : 0f);
+					break;
+				case "release":
+					Release();
+					break;
+				case "drag":
+					Press(Point(words, ref next));
+					Vector2 to = Point(words, ref next);
+					Move(to, words.Length > next ? Number(words[next]) : 0.5f);
+					Release();
+					break;
+				case "key":
+					Input.SetKey(KeyCode.Escape, true);
+					Frame();
+					Input.SetKey(KeyCode.Escape, false);
+					Frame();
+					break;
+				case "show":
+					Show(words[1]);
+					break;
+				default:
+					output.WriteLine("unknown command " + words[0]);
+					break;
+			}
+		}
+
+		private static float Number(string word)
+		{
+			return float.Parse(word, CultureInfo.InvariantCulture);
+		}
+
+		private void Frame()
+		{
+			Engine.Step();
+		}
+
+		private void Wait(float seconds)
+		{
+			int frames = Mathf.RoundToInt(seconds / Engine.frameStep);
+			for (int i = 0; i < frames; i++)
+			{
+				Touch(TouchPhase.Stationary, touchPoint);
+				Frame();
+			}
+		}
+
+		private void Touch(TouchPhase phase, Vector2 point)
+		{
+			if (!touching)
+			{
+				Input.SetTouches(new UnityEngine.Touch[0]);
+				return;
+			}
+			Input.SetTouches(new[] { new UnityEngine.Touch(0, point, point - touchPoint, phase) });
+			touchPoint = point;
+		}
+
+		private void Press(Vector2 point)
+		{
+			touching = true;
+			touchPoint = point;
+			Touch(TouchPhase.Began, point);
+			Frame();
+		}
+
+		private void Move(Vector2 to, float seconds)
+		{
+			int frames = Math.Max(1, Mathf.RoundToInt(seconds / Engine.frameStep));
+			Vector2 from = touchPoint;
+			for (int i = 1; i <= frames; i++)
+			{
+				Touch(TouchPhase.Moved, Vector2.Lerp(from, to, (float)i / frames));
+				Frame();
+			}
+		}
+
+		private void Release()
+		{
+			Touch(TouchPhase.Ended, touchPoint);
+			Frame();
+			touching = false;
+			Touch(TouchPhase.Ended, touchPoint);
+		}
+
+		private Vector2 Point(string[] words, ref int next)
+		{
+			float x;
+			if (float.TryParse(words[next], NumberStyles.Float, CultureInfo.InvariantCulture, out x))
+			{
+				next += 2;
+				return new Vector2(x, Number(words[next - 1]));
+			}
+			GameObject target = Find(words[next++]);
+			Collider collider = target.GetComponentsInChildren<Collider>().FirstOrDefault(c => c.enabled) ?? target.GetComponentInChildren<Collider>();
+			Vector3 centre = collider != null ? collider.bounds.center : target.transform.position;
+			foreach (Camera camera in Engine.Live<Camera>().Where(c => c.enabled && c.gameObject.activeInHierarchy).OrderByDescending(c => c.depth))
+			{
+				Vector3 viewport = camera.WorldToViewportPoint(centre);
+				if (viewport.z > 0f && viewport.x >= 0f && viewport.x <= 1f && viewport.y >= 0f && viewport.y <= 1f)
+				{
+					return camera.WorldToScreenPoint(centre);
+				}
+			}
+			throw new InvalidOperationException("no camera sees " + words[next - 1]);
+		}
+
+		public static GameObject Find(string path)
+		{
+			string[] parts = path.Split('/');
+			foreach (Transform t in Engine.Live<Transform>())
+			{
+				Transform at = t;
+				int i = parts.Length - 1;
+				while (i >= 0 && at != null && at.name == parts[i])
+				{
+					at = at.parent;
+					i--;
+				}
+				if (i < 0)
+				{
+					return t.gameObject;
+				}
+			}
+			throw new InvalidOperationException("no object " + path);
+		}
+
+		private void Show(string path)
+		{
+			GameObject target = Find(path);
+			string state = "";
+			Animator animator = target.GetComponent<Animator>();
+			if (animator != null)
+			{
+				state = " anim " + animator.currentStateName;
+			}
+			Animation legacy = target.GetComponent<Animation>();
+			if (legacy != null)
+			{
+				state += " animation " + legacy.currentClipName;
+			}
+			Engine.Print("show " + path + " active " + target.activeInHierarchy + " position " + target.transform.position + state);
+		}
+	}
+}

@@ -1,0 +1,12 @@
+// The host's part: the scenes it can load, by name (what the Unity scene files would hold).
+using UnityEngine;
+
+namespace Player
+{
+	public static partial class Scenes
+	{
+		public static void Register()
+		{
+		}
+	}
+}
