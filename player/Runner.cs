@@ -50,7 +50,7 @@ namespace Player
 				}
 				Execute(words);
 			}
-			Engine.Reset();
+			Engine.Quit();
 			Engine.Print("quit");
 			return 0;
 		}
@@ -204,12 +204,15 @@ namespace Player
 			Animator animator = target.GetComponent<Animator>();
 			if (animator != null)
 			{
-				state = " anim " + animator.currentStateName;
+				state = " anim " + animator.CurrentState();
 			}
 			Animation legacy = target.GetComponent<Animation>();
 			if (legacy != null)
 			{
-				state += " animation " + legacy.currentClipName;
+				foreach (AnimationState clip in legacy)
+				{
+					state += clip.enabled ? " animation " + clip.name : "";
+				}
 			}
 			Engine.Print("show " + path + " active " + target.activeInHierarchy + " position " + target.transform.position + state);
 		}

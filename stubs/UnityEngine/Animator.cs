@@ -109,6 +109,12 @@ namespace UnityEngine
 			Layer(layer).defaultState = name;
 		}
 
+		// Host API: the state a layer is in (the player's "show").
+		public string CurrentState(int layer = 0)
+		{
+			return layer < layers.Count && layers[layer].current != null ? layers[layer].current.name : null;
+		}
+
 		public string defaultState
 		{
 			get { return DefaultStateName(Layer(0)); }

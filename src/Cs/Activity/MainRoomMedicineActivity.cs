@@ -169,8 +169,10 @@ public class MainRoomMedicineActivity : RoomActivity
 
 
 	protected override void GiveOneTimeReward() {
-		List<MoodDataObj> list = GetActivityData().GetRewards();
-		foreach( MoodDataObj obj in list ) {
+		List<MoodDataObj> list = new List<MoodDataObj>();
+		foreach( MoodDataObj reward in GetActivityData().GetRewards() ) {
+			MoodDataObj obj = new MoodDataObj( reward.name, reward.value );
+			list.Add( obj );
 			PetMoodStateMachine stateMachine;
 			if( obj.name != Moods.Happiness && pet.MoodManager.GetStateMachine( obj.name, out stateMachine ) ) {
 				obj.value = Mathf.Clamp( obj.value - stateMachine.moodData.value, 0, 5 );

@@ -25,7 +25,6 @@ public class PetRunToLickState : PetNavRunToState
 
 	public PetRunToLickState()
 	{
-		OnStarted += OnStart;
 		OnExited += OnExit;
 	}
 

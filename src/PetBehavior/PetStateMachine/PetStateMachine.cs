@@ -67,6 +67,11 @@ public class PetStateMachine : MonoBehaviour
 		}
 	}
 
+	public void OnAnimationEvent(string functionName)
+	{
+		OnStateEvent(functionName);
+	}
+
 	private bool AssertCurrentState()
 	{
 		bool result = currentState != null;

@@ -58,7 +58,7 @@ public class PetStateManager
 		string healthStateString = savingManager.petHealthState;
 		if (healthStateString != string.Empty) {
 			MoodStateType newHealthState = (MoodStateType) Enum.Parse (typeof(MoodStateType), healthStateString);
-			if((healthState == MoodStateType.Healthy ||	healthState == MoodStateType.Sick) && healthState != newHealthState)
+			if((newHealthState == MoodStateType.Healthy ||	newHealthState == MoodStateType.Sick) && healthState != newHealthState)
 			{
 				healthState = newHealthState;
 			}

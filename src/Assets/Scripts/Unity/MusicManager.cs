@@ -17,11 +17,11 @@ public class MusicManager {
     }
     if (clipSupplier != null) {
       string clip = clipSupplier(sceneName);
-      PlayClip(clip);
+      PlayClip(clip, FadeDuration);
     }
   }
 
-  public static void PlayClip(string clipName) {
+  public static void PlayClip(string clipName, float fadeDuration) {
     if (activeMusic == null) {
       activeMusic = new List<GameObject>();
     }
@@ -38,8 +38,8 @@ public class MusicManager {
     musicAudioVolumeControl.isMusic = true;
     musicAudioVolumeControl.maxVolume = maxVolume;
     musicAudioVolumeControl.SetRelativeVolume (0); 
-    musicAudioVolumeControl.FadeIn (FadeDuration);
-    activeMusic.ForEach(m => m.GetComponent<AudioVolumeControl> ().FadeOut (FadeDuration, true));
+    musicAudioVolumeControl.FadeIn (fadeDuration);
+    activeMusic.ForEach(m => m.GetComponent<AudioVolumeControl> ().FadeOut (fadeDuration, true));
     activeMusic.Clear ();
     activeMusic.Add (g);
   }

@@ -101,7 +101,7 @@ public class BathRoomToy : MonoBehaviour
             return;
         }
 
-		EnableDragColliders(true);
+		EnableDragColliders(false);
 		isDraggingOnYDirection = false;
 		rigidbody.isKinematic = false;
 		rigidbody.drag = 0.0f;

@@ -45,6 +45,7 @@ public class BathRoomWashing : BathRoomMiniGame
 
 		EnableObjectPainterColliders(false);
 		shampoo.DisableCollider();
+		ResetItems();
 
 		if(ShouldWashToto())
 		{
@@ -56,10 +57,8 @@ public class BathRoomWashing : BathRoomMiniGame
         }
 		else
 		{
-            BathRoomMain.Instance().pet.stateMachine.StartState(new PetPlayingWithToysState());
+            BathRoomMain.Instance().SwitchToMiniGame(BathRoomMain.Instance().bathRoomPlaying);
         }
-
-		ResetItems();
 	}
 
 	private void PlayDiveSound()

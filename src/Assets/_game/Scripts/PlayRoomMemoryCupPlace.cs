@@ -24,6 +24,7 @@ public class PlayRoomMemoryCupPlace : MonoBehaviour
     void Start()
     {
         soundManager = RoomActivityController.GetController().GetSoundManager();
+        AttachCup(cup);
         HideCupImmediately();
     }
 

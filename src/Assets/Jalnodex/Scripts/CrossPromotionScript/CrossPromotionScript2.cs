@@ -171,7 +171,7 @@ private string errorInfo;
 			requestUrl += ackPath;
 		}
 		
-		if (PlayerPrefs.GetFloat("PlayTime") != 0) {
+		if (PlayerPrefs.GetFloat("sessiontime") != 0) {
 			requestUrl += sessiontimePath;
 		}
 		
@@ -459,7 +459,15 @@ private string errorInfo;
 
 	public static string GetCustomTextForLanguage(SystemLanguage language, string id)
 	{
-		return textDictionaries[SystemLanguage.English]["moreapps"];
+		string text = null;
+		if (!textDictionaries.ContainsKey(language) || !textDictionaries[language].TryGetValue(id, out text))
+		{
+			if (textDictionaries.ContainsKey(SystemLanguage.English))
+			{
+				textDictionaries[SystemLanguage.English].TryGetValue(id, out text);
+			}
+		}
+		return text;
 	}
 	
 	private string GetVersionFromResources()

@@ -67,7 +67,7 @@ public class PlayRoomBall : MonoBehaviour {
         dragStatisticsInWorld.Reset();
 
         // Enable colliders in Fingers so that it can interact with toto
-        for (int i = 0;i < drag.colliders.Length;i ++) {
+        for (int i = 0;i < drag.colliders.Count;i ++) {
             drag.colliders[i].enabled = true;
         }
         lastPositionInWorld = transform.position;
@@ -81,7 +81,7 @@ public class PlayRoomBall : MonoBehaviour {
         isDragged = false;
 
         // Disable colliders in Fingers
-        for (int i = 0;i < drag.colliders.Length;i ++) {
+        for (int i = 0;i < drag.colliders.Count;i ++) {
             drag.colliders[i].enabled = false;
         }
     }

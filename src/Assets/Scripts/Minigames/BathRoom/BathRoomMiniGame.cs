@@ -28,6 +28,6 @@ public class BathRoomMiniGame : MonoBehaviour {
 		BathRoomMain.Instance().pet.stateMachine.StartState(swimAroundState);
 	}
 	public virtual void OnTotoMovedToWashingPlace() {
-		BathRoomMain.Instance().pet.stateMachine.StartState(new PetPlayingWithToysState() );
+		BathRoomMain.Instance().SwitchToMiniGame(BathRoomMain.Instance().bathRoomPlaying);
 	}
 }

@@ -1,6 +1,6 @@
 using UnityEngine;
 
-public class VectorHelper
+public static class VectorHelper
 {
 	public static Vector3 ModifyX(Vector3 v, float x)
 	{
@@ -14,7 +14,7 @@ public class VectorHelper
 		return v;
 	}
 
-	public static Vector3 ModifyY(Vector3 v, float y)
+	public static Vector3 ModifyY(this Vector3 v, float y)
 	{
 		v.y = y;
 		return v;

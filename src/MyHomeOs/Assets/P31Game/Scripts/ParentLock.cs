@@ -151,7 +151,7 @@ public class ParentLock : MonoBehaviour {
 			}
 		}
 
-		public void HideWindow() {
+		public virtual void HideWindow() {
 			if (isOnScreen) {
 				isOnScreen = false;
 				DisableColliders();

@@ -10,7 +10,7 @@ public class PetPlayRoomIdleState : PetBaseState
 
     // instance vars
     private MoodRandomAnimations[] randomAnimations;
-    private bool isAnimationPlaying;
+    public bool isAnimationPlaying;
     private float currentTimeToAnimation = timeToAnimation;
     private float accTimeToLookAtFinger;	// accmulated time to look at finger
     private bool toDisableLock = true;

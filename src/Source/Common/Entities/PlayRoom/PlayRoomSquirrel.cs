@@ -230,7 +230,7 @@ public class PlayRoomSquirrel : MonoBehaviour {
 	
 	bool DetecteFlyingBall ()
 	{
-		List<PlayRoomBall> allBalls = this.playingBallActivity.GetAllBalls();
+		PlayRoomBall[] allBalls = this.playingBallActivity.GetAllBalls();
 		
 		foreach (PlayRoomBall ball in allBalls) {
 			Vector3 toSquirrelDir = (this.transform.position - ball.transform.position);

@@ -395,6 +395,7 @@ public class MainRoomBed : MonoBehaviour {
 
 	private void UpdateAnimatorSpeed()
 	{
+		CheckShakeState(animator.GetFloat("SwipeSpeed"));
         float speed = Mathf.Clamp(animator.GetFloat("SwipeSpeed"), 0.5f, 1f);
 
         //normalize speed

@@ -185,6 +185,7 @@ public class PlayRoomRope : RoomActivity {
   private void ShowTotoFallDown() {
     this.OnRopeAreaEnter = null;
     this.OnRopeAreaExit = null;
+    this.OnRopeTouched = null;
     this.SetState(RopeState.FallingDown);
     PetPlayRoomRopeFallDownState fallDownState = new PetPlayRoomRopeFallDownState();
     fallDownState.OnCompleted += this.OnFallDownComplete;

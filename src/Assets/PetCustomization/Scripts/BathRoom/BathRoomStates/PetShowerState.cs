@@ -118,7 +118,7 @@ public class PetShowerState : PetBaseState
     {
         BathRoomMain.Instance().effectsManager.DetachEffiect(BathRoomEffectsType.TotoShakeWaterEffect);
         Debug.Log("OnDiveWashAndShakeAnimationComplete");
-        BathRoomMain.Instance().pet.stateMachine.StartState(new PetPlayingWithToysState());
+        BathRoomMain.Instance().SwitchToMiniGame(BathRoomMain.Instance().bathRoomPlaying);
     }
 
     public override void OnUpdate()

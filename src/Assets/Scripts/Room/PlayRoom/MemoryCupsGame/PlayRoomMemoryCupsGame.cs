@@ -144,7 +144,7 @@ public class PlayRoomMemoryCupsGame : RoomActivity {
       Pet pet = cupPlace.GetPet();
       Vector3 rotationVals = pet.transform.localRotation.eulerAngles;
       pet.transform.LookAt(cupsCamera.transform);
-      float randomY = pet.transform.localRotation.y + UnityEngine.Random.Range(-30f, 30f);
+      float randomY = pet.transform.localRotation.eulerAngles.y + UnityEngine.Random.Range(-30f, 30f);
       rotationVals = VectorHelper.ModifyY(rotationVals, randomY);
       pet.transform.localRotation = Quaternion.Euler(rotationVals);
     }

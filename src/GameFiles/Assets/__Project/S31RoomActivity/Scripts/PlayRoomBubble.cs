@@ -80,7 +80,8 @@ public class PlayRoomBubble : MonoBehaviour
 			DoBurst();
 			ShowBubbleParticle();
 
-			PlayRoomBubbleBlowerRewardManager.GetManager().OnBubbleBurstByToto();
+			if (c.collider.GetComponent<PlayRoomBubbleBlowerPetCollider>() != null)
+				PlayRoomBubbleBlowerRewardManager.GetManager().OnBubbleBurstByToto();
 		}
 	}
 

@@ -67,6 +67,12 @@ public class MainRoomBedActivity : RoomActivity
 		StartGoToBed();
 	}
 	
+	public override void OnRefuse ()
+	{
+		base.OnRefuse ();
+		gotoBedInputDetector.OnTouchAndRelease += OnBedTouched;
+	}
+	
 	public override void TryCancel ()
 	{
 		if (enableCancel)

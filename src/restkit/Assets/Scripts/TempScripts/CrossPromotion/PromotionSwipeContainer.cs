@@ -44,6 +44,14 @@ public class PromotionSwipeContainer: DispatchingMonoBehaviour
 			cameraToUse = Camera.mainCamera;
 		}
 		
+		UnityInputDetectorBehaviour.OnTouchAnywhere += OnTouchAnywhere;
+		UnityInputDetectorBehaviour.OnTouchReleaseAnywhere += OnTouchReleaseAnywhere;
+	}
+
+	private void OnDestroy()
+	{
+		UnityInputDetectorBehaviour.OnTouchAnywhere -= OnTouchAnywhere;
+		UnityInputDetectorBehaviour.OnTouchReleaseAnywhere -= OnTouchReleaseAnywhere;
 	}
 
 	public Camera GetCameraToUse()

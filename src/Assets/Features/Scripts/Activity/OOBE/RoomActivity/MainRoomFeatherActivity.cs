@@ -69,6 +69,9 @@ public class MainRoomFeatherActivity : RoomActivity
 	{
 		base.OnStart();
 		
+		headAngleBackup 			= pet.HeadController.GetMaxHeadAngle();
+		headSpeedBackup 			= pet.HeadController.GetHeadFollowingSpeed();
+		
 		dock.FlipButton();
 		dock.SetLock(true);
 		
@@ -117,9 +120,6 @@ public class MainRoomFeatherActivity : RoomActivity
 		feather.OnFeatherStopped 		+= OnFeatherStopped;
 		
 		pet.stateMachine.StartState(curTickleState);
-		
-		headAngleBackup 			= pet.HeadController.GetMaxHeadAngle();
-		headSpeedBackup 			= pet.HeadController.GetHeadFollowingSpeed();
 		
 		pet.HeadController.SetMaxHeadAngle(90f);
 		pet.HeadController.SetHeadFollowingSpeed(2f);

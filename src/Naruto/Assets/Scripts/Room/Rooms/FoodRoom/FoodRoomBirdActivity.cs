@@ -67,7 +67,7 @@ public class FoodRoomBirdActivity : RoomActivity {
     protected override void OnCancel() {
         OnExit();
 
-        SetIsRunning(false);
+        base.OnCancel();
     }
 
     void OnExit() {

@@ -30,7 +30,7 @@ public class FoodRoomDefaultActivity : RoomDefaultActivity {
         headCollider.GetComponent<SphereCollider>().radius = 0.4f;
         Vector3 pos = headCollider.transform.position;
         pos.y = pet.transform.position.y;
-        headToBodyDistance = Vector3.Distance(headCollider.transform.position, pet.transform.position);
+        headToBodyDistance = Vector3.Distance(pos, pet.transform.position);
         base.OnStart();
     }
 
@@ -115,7 +115,7 @@ public class FoodRoomDefaultActivity : RoomDefaultActivity {
 	{
         Vector3 direction = currentFood.transform.position - pet.transform.position;
         direction.y = 0;
-        Ray ray = new Ray(currentFood.transform.position, direction);
+        Ray ray = new Ray(currentFood.transform.position, -direction);
         
         Vector3 pos = ray.GetPoint(headToBodyDistance);
         pos.y = pet.transform.position.y;

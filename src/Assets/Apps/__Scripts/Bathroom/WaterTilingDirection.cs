@@ -1,0 +1,5 @@
+public enum WaterTilingDirection
+{
+	TilingX,
+	TilingY
+}

@@ -1,0 +1,6 @@
+public enum TickleAreaType
+{
+	TickleNone,
+	TickleNormal,
+	WeakPoint
+}

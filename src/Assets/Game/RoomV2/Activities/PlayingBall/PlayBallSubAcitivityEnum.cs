@@ -1,0 +1,5 @@
+public enum PlayBallSubAcitivityEnum
+{
+	IdleActivity,
+	ChasingBall
+}

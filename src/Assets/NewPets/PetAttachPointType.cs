@@ -1,0 +1,11 @@
+public enum PetAttachPointType
+{
+	Master,
+	Head,
+	Body,
+	LeftEye,
+	RightEye,
+	ShellTop,
+	Mouth,
+	Lip
+}

@@ -1,0 +1,5 @@
+public enum PetRendererComponentType
+{
+	Head,
+	ClosedEye3
+}

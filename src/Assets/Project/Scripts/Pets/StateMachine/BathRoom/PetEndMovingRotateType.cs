@@ -1,0 +1,6 @@
+public enum PetEndMovingRotateType
+{
+	BeforeEndByDistance,
+	AfterEndByTime,
+	TowardsCalculatedForward
+}

@@ -1,0 +1,11 @@
+public enum BathRoomEffectsType
+{
+	FrogJumpingSplash,
+	PollenFloatingEffect,
+	TapWaterSplash,
+	TotoJumpingSlpash,
+	TotoPushingToysSplash,
+	TotoShakeWaterEffect,
+	TotoSlidingSplash,
+	ToyFallingSplash
+}

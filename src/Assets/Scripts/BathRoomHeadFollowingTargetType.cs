@@ -1,0 +1,6 @@
+public enum BathRoomHeadFollowingTargetType
+{
+	None,
+	Toy,
+	Frog
+}

@@ -1,0 +1,6 @@
+public enum BathRoomPointsType
+{
+	RandomPositionOnNavMesh,
+	FrogLandsPoint,
+	FrogClaimbToPoint
+}

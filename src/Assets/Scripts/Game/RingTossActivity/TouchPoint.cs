@@ -1,0 +1,6 @@
+using UnityEngine;
+
+// Marks the child that holds an object's touch collider.
+public class TouchPoint : MonoBehaviour
+{
+}

@@ -1,0 +1,8 @@
+public enum RoomType
+{
+	None,
+	Mainroom,
+	Bathroom,
+	Foodroom,
+	Playroom
+}

@@ -1,0 +1,9 @@
+public enum BathRoomMiniGameType
+{
+	BathControl,
+	DivingBoardGame,
+	SlideInGame,
+	WahingGame,
+	PlayingToysGame,
+	PlayingWithFrog
+}

@@ -1,0 +1,5 @@
+public enum PlayRoomMemoryRouteState
+{
+	Idle,
+	Executing
+}

@@ -1,0 +1,4 @@
+// The game's name for MusicManager.
+public class PetMusicManager : MusicManager
+{
+}

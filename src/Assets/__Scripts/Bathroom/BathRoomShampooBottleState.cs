@@ -1,0 +1,5 @@
+public enum BathRoomShampooBottleState
+{
+	InDock,
+	Ready
+}

@@ -1,0 +1,6 @@
+public enum BathRoomToyStatus
+{
+	Unknown,
+	IsDragged,
+	IsInWater
+}

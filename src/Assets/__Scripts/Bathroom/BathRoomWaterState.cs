@@ -1,0 +1,7 @@
+public enum BathRoomWaterState
+{
+	Normal,
+	Warm,
+	Hot,
+	MaxState
+}

@@ -1,0 +1,6 @@
+public enum PlayRoomMemoryCupPlaceType
+{
+	Left,
+	Middle,
+	Right
+}

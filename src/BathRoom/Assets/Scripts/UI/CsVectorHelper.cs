@@ -1,0 +1,2 @@
+// The maker's SDK name for VectorHelper.
+global using CsVectorHelper = VectorHelper;

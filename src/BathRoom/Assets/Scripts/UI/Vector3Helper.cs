@@ -1,0 +1,2 @@
+// The game's other name for VectorHelper.
+global using Vector3Helper = VectorHelper;

@@ -1,0 +1,6 @@
+public enum Moods
+{
+	Happiness,
+	Hunger,
+	Hygiene
+}

@@ -1,0 +1,9 @@
+public enum MedicineBottleState
+{
+	InDock,
+	MoveToPouringPos,
+	WaitForTapping,
+	RotateToPouring,
+	Pouring,
+	PouringFinihed
+}

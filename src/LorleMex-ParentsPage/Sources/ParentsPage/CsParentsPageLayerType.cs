@@ -1,0 +1,10 @@
+namespace LorleMex.ParentsPage
+{
+	public enum CsParentsPageLayerType
+	{
+		Default,
+		SoundSettings,
+		InAppPurchase,
+		CustomToggle
+	}
+}

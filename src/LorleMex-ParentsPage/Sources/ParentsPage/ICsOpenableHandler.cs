@@ -1,0 +1,4 @@
+namespace LorleMex.ParentsPage
+{
+	public delegate void ICsOpenableHandler(ICsOpenable openable);
+}

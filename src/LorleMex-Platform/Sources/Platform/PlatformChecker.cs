@@ -1,0 +1,4 @@
+// The game's name for the SDK's CsPlatformChecker.
+public class PlatformChecker : LorleMex.Platform.CsPlatformChecker
+{
+}

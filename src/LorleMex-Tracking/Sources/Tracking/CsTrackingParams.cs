@@ -1,0 +1,8 @@
+namespace LorleMex
+{
+	public enum CsTrackingParams
+	{
+		On,
+		GameID
+	}
+}

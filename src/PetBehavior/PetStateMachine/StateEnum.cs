@@ -1,0 +1,21 @@
+public enum StateEnum
+{
+	None,
+	IdleState,
+	WalkToState,
+	RunState,
+	EatFoodState,
+	WaitForFoodState,
+	LookAtBall,
+	PushBall,
+	MouseIdle,
+	ChasingMouse,
+	SwimAround,
+	FloatingAround,
+	PlayingWithToys,
+	Shower,
+	SittingInWater,
+	StayingInWarmWater,
+	MoveToDivingBoard,
+	JumpIntoWater
+}

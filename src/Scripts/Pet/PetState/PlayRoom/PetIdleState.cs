@@ -1,0 +1,9 @@
+using UnityEngine;
+
+public class PetIdleState : PetPlayRoomIdleState
+{
+	public void OnPetTap()
+	{
+		PlayRoomPetOnTouch();
+	}
+}
