@@ -7,6 +7,7 @@ namespace Player
 	{
 		public static void Register()
 		{
+			Engine.scenes["Mainroom"] = Mainroom.Build;
 		}
 	}
 }
