@@ -56,7 +56,6 @@ namespace Player
 			ParticleSystem iconParticles = Kit.Obj("MapIconParticles", scrollObject, new Vector3(0f, -4f, -1f)).AddComponent<ParticleSystem>();
 			iconParticles.playOnAwake = false;
 			UIMapScroll scroll = Kit.Add<UIMapScroll>(scrollObject, "iconAnimator", iconAnimator, "iconParticles", iconParticles);
-			Kit.Blank(scrollObject);
 
 			UIMapInput home = MapInput<UIMapInput>("MapHome", scrollObject, new Vector3(-5f, 3.5f, -1f));
 			UIMapInput close = MapInput<UIMapInput>("MapClose", scrollObject, new Vector3(5f, 3.5f, -1f));
@@ -68,6 +67,12 @@ namespace Player
 				RoomInput("MapFoodroom", scrollObject, new Vector3(-2.5f, -1.5f, -1f), RoomType.Foodroom),
 				RoomInput("MapPlayroom", scrollObject, new Vector3(2.5f, -1.5f, -1f), RoomType.Playroom)
 			};
+			// The unrolled paper behind the buttons: still hit by the UI ray in the frame a button hides the map (the room ignores that tap).
+			// Out of view once scrolled up.
+			GameObject paper = Kit.Obj("MapPaper", scrollObject, new Vector3(0f, 0.75f, -0.5f));
+			paper.layer = LayerMask.NameToLayer("NoPetReaction");
+			Kit.Box(paper, new Vector3(12f, 7.5f, 0.1f));
+			Kit.Blank(paper);
 			GameObject bubble = Kit.Obj("MapBubble", scrollObject, new Vector3(0f, 0f, -1.5f));
 			Kit.Blank(bubble);
 

@@ -13,13 +13,34 @@ namespace Game.Tests
 		public readonly List<string> lines = new List<string>();
 		public int exitCode;
 
-		public static Play Run(string scene, string script, bool keepPrefs = false)
+		public static readonly string data = Path.Combine(Path.GetTempPath(), "toto-tests");
+
+		// A run on a fresh data folder; the main room then starts with the first-time egg scene.
+		public static Play Run(string scene, string script)
 		{
-			string data = Path.Combine(Path.GetTempPath(), "toto-tests");
-			if (!keepPrefs && Directory.Exists(data))
+			if (Directory.Exists(data))
 			{
 				Directory.Delete(data, true);
 			}
+			return Again(scene, script);
+		}
+
+		// A run of a returning player: the first-time scene was seen, the pet slides in.
+		public static Play Returning(string scene, string script)
+		{
+			return Run(scene, "quit").Saved("isfirstrun", "0").Again(scene, script);
+		}
+
+		// A value a run finds in PlayerPrefs (a line of the stand-in's prefs file).
+		public Play Saved(string key, string value)
+		{
+			File.AppendAllText(Path.Combine(data, "prefs.txt"), (int.TryParse(value, out int _) ? "i" : "f") + "\t" + key + "\t" + value + "\n");
+			return this;
+		}
+
+		// Another run on the same data folder (PlayerPrefs kept).
+		public static Play Again(string scene, string script)
+		{
 			StringWriter writer = new StringWriter();
 			Player.Runner runner = new Player.Runner(writer, data, 1);
 			Play play = new Play();
@@ -31,6 +52,27 @@ namespace Game.Tests
 		public bool Has(string text)
 		{
 			return lines.Any(l => l.Contains(text));
+		}
+
+		// The game time of the first line that holds text (after a time, if given); -1 when there is none.
+		public float When(string text, float after = -1f)
+		{
+			foreach (string line in lines)
+			{
+				float time;
+				int space = line.IndexOf(' ');
+				if (space > 0 && float.TryParse(line.Substring(0, space), System.Globalization.NumberStyles.Float, System.Globalization.CultureInfo.InvariantCulture, out time) && time > after && line.Contains(text))
+				{
+					return time;
+				}
+			}
+			return -1f;
+		}
+
+		// The lines that hold text.
+		public List<string> All(string text)
+		{
+			return lines.Where(l => l.Contains(text)).ToList();
 		}
 	}
 }
