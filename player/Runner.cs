@@ -4,6 +4,7 @@ using System.Collections.Generic;
 using System.Globalization;
 using System.IO;
 using System.Linq;
+using System.Reflection;
 using UnityEngine;
 
 namespace Player
@@ -18,11 +19,38 @@ namespace Player
 		{
 			this.output = output;
 			Engine.Reset();
+			ResetGameStatics();
 			Engine.dataPath = dataPath;
 			Directory.CreateDirectory(dataPath);
 			Engine.Seed(seed);
 			Engine.output = line => output.WriteLine(Time.time.ToString("0.00", CultureInfo.InvariantCulture) + " " + line);
 			Scenes.Register();
+		}
+
+		// The game's static fields as a new process starts (taken once, before any scene runs).
+		private static List<KeyValuePair<FieldInfo, object>> firstStatics;
+
+		// A Runner is a new start of the app (a new process on a device): the game's static fields (singletons such as
+		// SavingManager and PetStateManager, static events, counters) get their first values again.
+		private static void ResetGameStatics()
+		{
+			if (firstStatics == null)
+			{
+				firstStatics = new List<KeyValuePair<FieldInfo, object>>();
+				foreach (Type type in typeof(RoomActivity).Assembly.GetTypes().Where(t => !t.ContainsGenericParameters))
+				{
+					System.Runtime.CompilerServices.RuntimeHelpers.RunClassConstructor(type.TypeHandle);
+					foreach (FieldInfo field in type.GetFields(BindingFlags.Static | BindingFlags.Public | BindingFlags.NonPublic).Where(f => !f.IsLiteral && !f.IsInitOnly))
+					{
+						firstStatics.Add(new KeyValuePair<FieldInfo, object>(field, field.GetValue(null)));
+					}
+				}
+			}
+			foreach (KeyValuePair<FieldInfo, object> first in firstStatics)
+			{
+				System.Collections.ICollection collection = first.Value as System.Collections.ICollection;
+				first.Key.SetValue(null, collection != null && collection.Count == 0 && !(collection is Array) ? Activator.CreateInstance(collection.GetType()) : first.Value);
+			}
 		}
 
 		public int Run(string scene, TextReader commands)
@@ -205,6 +233,10 @@ namespace Player
 			if (animator != null)
 			{
 				state = " anim " + animator.CurrentState();
+				for (int layer = 1; layer < animator.layerCount; layer++)
+				{
+					state += animator.GetLayerWeight(layer) > 0f ? " layer " + animator.CurrentState(layer) + " " + animator.GetLayerWeight(layer).ToString("0.##", CultureInfo.InvariantCulture) : "";
+				}
 			}
 			Animation legacy = target.GetComponent<Animation>();
 			if (legacy != null)
@@ -214,7 +246,7 @@ namespace Player
 					state += clip.enabled ? " animation " + clip.name : "";
 				}
 			}
-			Engine.Print("show " + path + " active " + target.activeInHierarchy + " position " + target.transform.position + state);
+			Engine.Print("show " + path + " active " + target.activeInHierarchy + " position " + target.transform.position + state + " rotation " + target.transform.eulerAngles);
 		}
 	}
 }

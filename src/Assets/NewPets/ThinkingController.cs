@@ -3,7 +3,8 @@ using System.Collections.Generic;
 using UnityEngine;
 
 // The pet's wish: an activity it thinks about, shown in a bubble over its head while it idles.
-// Completing that activity makes it think about another one.
+// Completing that activity makes it think about another one. OnThinkingAboutActivity is raised on each new
+// wish and each time the bubble shows (the map hints at the wished room then).
 public class ThinkingController : MonoBehaviour
 {
 	public delegate void ThinkingControllerHandler(RoomActivityType activityType);
@@ -35,6 +36,10 @@ public class ThinkingController : MonoBehaviour
 		{
 			icon.gameObject.SetActive(icon.name == activity.ToString());
 		}
+		if (OnThinkingAboutActivity != null)
+		{
+			OnThinkingAboutActivity(activity);
+		}
 	}
 
 	public void HideThinkingBubble()
@@ -57,7 +62,7 @@ public class ThinkingController : MonoBehaviour
 		{
 			ShowThinkingBubble();
 		}
-		if (OnThinkingAboutActivity != null)
+		else if (OnThinkingAboutActivity != null)
 		{
 			OnThinkingAboutActivity(activity);
 		}

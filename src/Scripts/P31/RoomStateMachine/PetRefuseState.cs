@@ -12,7 +12,7 @@ public class PetRefuseState : PetBaseState
 	{
 		pet.animationManager.CrossFadeAnimation(PetAnimationNames.idle, 0.3f);
 		pet.animationManager.CrossFadeToLayer(PetAnimationNames.facialLayer, 1f, 0.2f);
-		pet.animationManager.PlayAnimation("ShakeHead");
+		pet.animationManager.PlayAnimation("ShakeHead", 0f);
 	}
 
 	public void OnRefuseAnimationEnd()
