@@ -76,7 +76,9 @@ namespace UnityEngine
 			playing = clip != null;
 			if (clip != null)
 			{
-				Engine.Print("sound " + clip.name);
+				// a clip the host registered as a music resource ("music/<name>") shows as music
+				Object music;
+				Engine.Print((Engine.resources.TryGetValue("music/" + clip.name, out music) && music == clip ? "music " : "sound ") + clip.name);
 			}
 		}
 
