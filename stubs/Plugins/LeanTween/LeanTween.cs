@@ -1,6 +1,7 @@
 // Stand-in for LeanTween (tweening plug-in): the old Hashtable API the game calls; tweens run on the engine's frame loop.
 using System;
 using System.Collections;
+using static PluginOptions;
 using System.Collections.Generic;
 using UnityEngine;
 
@@ -367,7 +368,7 @@ public static class LeanTween
 		t.id = ++lastId;
 		t.target = gameObject;
 		t.time = time;
-		t.delay = GetFloat(optional, "delay");
+		t.delay = GetFloat(optional, "delay", 0f);
 		t.begin = begin;
 		t.apply = apply;
 		t.finish = finish;
@@ -493,38 +494,5 @@ public static class LeanTween
 			case LeanTweenType.easeOutBounce: return PluginEasing.OutBounce(r);
 			default: return r;
 		}
-	}
-
-	// Hashtable keys are matched ignoring case.
-	static object Get(Hashtable h, string key)
-	{
-		if (h == null)
-		{
-			return null;
-		}
-		if (h.ContainsKey(key))
-		{
-			return h[key];
-		}
-		foreach (DictionaryEntry e in h)
-		{
-			if (string.Equals(e.Key as string, key, StringComparison.OrdinalIgnoreCase))
-			{
-				return e.Value;
-			}
-		}
-		return null;
-	}
-
-	static float GetFloat(Hashtable h, string key)
-	{
-		object v = Get(h, key);
-		return v == null ? 0f : Convert.ToSingle(v);
-	}
-
-	static bool GetBool(Hashtable h, string key)
-	{
-		object v = Get(h, key);
-		return v is bool && (bool)v;
 	}
 }

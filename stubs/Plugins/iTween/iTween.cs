@@ -1,6 +1,7 @@
 // Stand-in for iTween (tweening plug-in): each tween is an iTween component on the moved object, run by the engine's frame loop and removed when done.
 using System;
 using System.Collections;
+using static PluginOptions;
 using System.Collections.Generic;
 using UnityEngine;
 
@@ -255,37 +256,5 @@ public class iTween : MonoBehaviour
 			return ((Component)value).gameObject;
 		}
 		return value as GameObject;
-	}
-
-	static object Get(Hashtable h, string key)
-	{
-		if (h == null)
-		{
-			return null;
-		}
-		if (h.ContainsKey(key))
-		{
-			return h[key];
-		}
-		foreach (DictionaryEntry e in h)
-		{
-			if (string.Equals(e.Key as string, key, StringComparison.OrdinalIgnoreCase))
-			{
-				return e.Value;
-			}
-		}
-		return null;
-	}
-
-	static float GetFloat(Hashtable h, string key, float fallback)
-	{
-		object v = Get(h, key);
-		return v == null ? fallback : Convert.ToSingle(v);
-	}
-
-	static bool GetBool(Hashtable h, string key)
-	{
-		object v = Get(h, key);
-		return v is bool && (bool)v;
 	}
 }
