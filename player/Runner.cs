@@ -83,13 +83,33 @@ namespace Player
 			return 0;
 		}
 
+		// A command that cannot be carried out (a missing or unreadable argument, an unknown object): reported, and the run goes on.
+		private class CommandError : Exception
+		{
+			public CommandError(string message) : base(message)
+			{
+			}
+		}
+
 		public void Execute(string[] words)
+		{
+			try
+			{
+				Command(words);
+			}
+			catch (CommandError error)
+			{
+				Engine.Print("error " + error.Message);
+			}
+		}
+
+		private void Command(string[] words)
 		{
 			int next = 1;
 			switch (words[0])
 			{
 				case "wait":
-					Wait(Number(words[1]));
+					Wait(Number(Word(words, 1)));
 					break;
 				case "tap":
 					Press(Point(words, ref next));
@@ -105,8 +125,9 @@ namespace Player
 					Release();
 					break;
 				case "drag":
-					Press(Point(words, ref next));
+					Vector2 from = Point(words, ref next);
 					Vector2 to = Point(words, ref next);
+					Press(from);
 					Move(to, words.Length > next ? Number(words[next]) : 0.5f);
 					Release();
 					break;
@@ -117,7 +138,7 @@ namespace Player
 					Frame();
 					break;
 				case "show":
-					Show(words[1]);
+					Show(Word(words, 1));
 					break;
 				default:
 					output.WriteLine("unknown command " + words[0]);
@@ -125,9 +146,23 @@ namespace Player
 			}
 		}
 
+		private static string Word(string[] words, int index)
+		{
+			if (index >= words.Length)
+			{
+				throw new CommandError(words[0] + " needs " + (words[0] == "wait" ? "a number of seconds" : "an object or a point"));
+			}
+			return words[index];
+		}
+
 		private static float Number(string word)
 		{
-			return float.Parse(word, CultureInfo.InvariantCulture);
+			float number;
+			if (!float.TryParse(word, NumberStyles.Float, CultureInfo.InvariantCulture, out number))
+			{
+				throw new CommandError("not a number: " + word);
+			}
+			return number;
 		}
 
 		private void Frame()
@@ -186,10 +221,10 @@ namespace Player
 		private Vector2 Point(string[] words, ref int next)
 		{
 			float x;
-			if (float.TryParse(words[next], NumberStyles.Float, CultureInfo.InvariantCulture, out x))
+			if (float.TryParse(Word(words, next), NumberStyles.Float, CultureInfo.InvariantCulture, out x))
 			{
 				next += 2;
-				return new Vector2(x, Number(words[next - 1]));
+				return new Vector2(x, Number(Word(words, next - 1)));
 			}
 			GameObject target = Find(words[next++]);
 			Collider collider = target.GetComponentsInChildren<Collider>().FirstOrDefault(c => c.enabled) ?? target.GetComponentInChildren<Collider>();
@@ -202,7 +237,7 @@ namespace Player
 					return camera.WorldToScreenPoint(centre);
 				}
 			}
-			throw new InvalidOperationException("no camera sees " + words[next - 1]);
+			throw new CommandError("no camera sees " + words[next - 1]);
 		}
 
 		public static GameObject Find(string path)
@@ -222,7 +257,7 @@ namespace Player
 					return t.gameObject;
 				}
 			}
-			throw new InvalidOperationException("no object " + path);
+			throw new CommandError("no object " + path);
 		}
 
 		private void Show(string path)
