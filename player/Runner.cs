@@ -140,6 +140,9 @@ namespace Player
 				case "show":
 					Show(Word(words, 1));
 					break;
+				case "colour":
+					Colour(Word(words, 1));
+					break;
 				default:
 					output.WriteLine("unknown command " + words[0]);
 					break;
@@ -258,6 +261,28 @@ namespace Player
 				}
 			}
 			throw new CommandError("no object " + path);
+		}
+
+		// The colours an object's renderer shows: its material's, and a skinned mesh's vertex colours (each run once, in vertex order).
+		private void Colour(string path)
+		{
+			Renderer renderer = Find(path).GetComponent<Renderer>();
+			if (renderer == null || renderer.sharedMaterial == null)
+			{
+				throw new CommandError(path + " shows no colour");
+			}
+			string text = "colour " + path + " " + (Color32)renderer.sharedMaterial.color;
+			SkinnedMeshRenderer skinned = renderer as SkinnedMeshRenderer;
+			if (skinned != null && skinned.sharedMesh != null && skinned.sharedMesh.colors.Length > 0)
+			{
+				text += " vertices";
+				Color32[] colours = skinned.sharedMesh.colors32;
+				for (int i = 0; i < colours.Length; i++)
+				{
+					text += i == 0 || !colours[i].Equals(colours[i - 1]) ? " " + colours[i] : "";
+				}
+			}
+			Engine.Print(text);
 		}
 
 		private void Show(string path)

@@ -85,12 +85,12 @@ public class RoomActivityController : MonoBehaviour {
 
 			if (AssertCanStartActivity(isGlobalActivity)){
 	
-				activity.OnStart();
-				activity.OnActivityCompleted += OnActivityCompleted;
-				activity.OnActivityCanceled += OnActivityCanceled;
 				if (!isGlobalActivity){
 					currentActivity = activity;
 				}
+				activity.OnStart();
+				activity.OnActivityCompleted += OnActivityCompleted;
+				activity.OnActivityCanceled += OnActivityCanceled;
 			}
 
 		}else{
