@@ -30,9 +30,10 @@ namespace Game.Tests
 		[Fact]
 		public void RoomButtonLoadsThatRoom()
 		{
-			Play play = Play.Returning("Mainroom", shown + "tap MapFoodroom\nwait 1\nquit");
+			Play play = Play.Returning("Mainroom", shown + "tap MapFoodroom\nwait 2\nquit");
 
-			Assert.InRange(play.When("error Scene 'Foodroom' couldn't be loaded"), 6.6f, 6.8f);
+			Assert.InRange(play.When("scene Foodroom"), 6.6f, 6.8f);
+			Assert.True(play.When("anim Pet SlideIdle", 6.6f) > 0f);
 		}
 
 		[Fact]

@@ -9,7 +9,7 @@ namespace Game.Tests
 	public class MoodTests
 	{
 		// The mood values the last run saved (PlayerPrefs "petmoodstate", "Happiness|6.2,Hunger|5.5,Hygiene|6.6,").
-		private static Dictionary<string, float> SavedMoods()
+		internal static Dictionary<string, float> SavedMoods()
 		{
 			string line = File.ReadAllLines(Path.Combine(Play.data, "prefs.txt")).Last(l => l.StartsWith("s\tpetmoodstate\t"));
 			return line.Split('\t')[2].Split(',').Where(m => m.Length > 0).Select(m => m.Split('|'))
