@@ -43,6 +43,7 @@ namespace Player
 				Kit.Clip(PetAnimationNames.refuseToEat, 1.5f, false, "end OnAnimationEvent OnRefuseToEatEnd"));
 			Pet pet = core.pet;
 			pet.GetComponent<Animator>().AddState("FacialExcitedLookLoop", Kit.Clip("FacialExcitedLookLoop", 1f, true), PetAnimationNames.facialLayer);
+
 			// the pet's head meets the food (a trigger with a kinematic body), its mouth shows the crumbs
 			Transform mouth = pet.transform.Find("Master/Body/Head/Mouth");
 			GameObject head = Kit.Obj("PetHeadCollider", mouth.gameObject);
