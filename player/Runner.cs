@@ -140,6 +140,10 @@ namespace Player
 				case "show":
 					Show(Word(words, 1));
 					break;
+				case "load":
+					Application.LoadLevel(Word(words, 1));
+					Frame();
+					break;
 				default:
 					output.WriteLine("unknown command " + words[0]);
 					break;
@@ -260,6 +264,22 @@ namespace Player
 			throw new CommandError("no object " + path);
 		}
 
+		// What the object draws, where it differs from a plain blank: a renderer turned off, a texture (its size), a text.
+		private static string Looks(GameObject target)
+		{
+			string looks = "";
+			Renderer renderer = target.GetComponent<Renderer>();
+			if (renderer != null)
+			{
+				looks += renderer.enabled ? "" : " renderer off";
+				Texture texture = renderer.sharedMaterial != null ? renderer.sharedMaterial.mainTexture : null;
+				looks += texture != null ? " texture " + texture.width + "x" + texture.height : "";
+			}
+			tk2dMultiFontTextMesh text = target.GetComponent<tk2dMultiFontTextMesh>();
+			tk2dTextMesh textMesh = target.GetComponent<tk2dTextMesh>();
+			return looks + (text != null ? " text " + text.text : textMesh != null ? " text " + textMesh.text : "");
+		}
+
 		private void Show(string path)
 		{
 			GameObject target = Find(path);
@@ -281,7 +301,7 @@ namespace Player
 					state += clip.enabled ? " animation " + clip.name : "";
 				}
 			}
-			Engine.Print("show " + path + " active " + target.activeInHierarchy + " position " + target.transform.position + state + " rotation " + target.transform.eulerAngles);
+			Engine.Print("show " + path + " active " + target.activeInHierarchy + " position " + target.transform.position + state + " rotation " + target.transform.eulerAngles + Looks(target));
 		}
 	}
 }

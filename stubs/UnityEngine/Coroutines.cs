@@ -193,7 +193,7 @@ namespace UnityEngine
 				case Wait.Routine:
 					return waitRoutine.done;
 				case Wait.Www:
-					return waitWww.isDone;
+					return waitFrame < Time.frameCount && waitWww.Finish();
 				default:
 					return false;
 			}

@@ -12,6 +12,7 @@ namespace UnityEngine
 		static readonly HttpClient client = new HttpClient { Timeout = TimeSpan.FromSeconds(10) };
 
 		readonly string m_url;
+		readonly Task fetch;
 		volatile bool done;
 		byte[] m_bytes = new byte[0];
 		string m_error;
@@ -19,7 +20,14 @@ namespace UnityEngine
 		public WWW(string url)
 		{
 			m_url = url;
-			Task.Run(() => Fetch());
+			fetch = Task.Run(() => Fetch());
+		}
+
+		// host: a coroutine that yields this download resumes once it has ended (no game time passes while it runs)
+		internal bool Finish()
+		{
+			fetch.Wait();
+			return true;
 		}
 
 		void Fetch()
@@ -28,7 +36,8 @@ namespace UnityEngine
 			{
 				if (m_url.StartsWith("file://"))
 				{
-					m_bytes = File.ReadAllBytes(new Uri(m_url).LocalPath);
+					// "file:///" + an absolute path (four slashes) names that path, as on a device
+					m_bytes = File.ReadAllBytes(new Uri(m_url.StartsWith("file:////") ? m_url.Remove(7, 1) : m_url).LocalPath);
 				}
 				else if (m_url.StartsWith("http://") || m_url.StartsWith("https://"))
 				{
@@ -111,6 +120,7 @@ namespace UnityEngine
 
 		public void LoadImageIntoTexture(Texture2D tex)
 		{
+			tex.LoadImage(bytes);
 		}
 
 		public void Dispose()

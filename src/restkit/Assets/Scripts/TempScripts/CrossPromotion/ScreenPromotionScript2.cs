@@ -39,6 +39,7 @@ public class ScreenPromotionScript2 : MonoBehaviour
 		GetComponent<UnityInputDetectorBehaviour>().OnTouch += OnTouch;
 		promotionScene = UnityObjectHelper.FindObjectByType<PromotionScene>();
 		LoadingAnimation(true);
+		ShowScreen();
 	}
 	
 	// Update is called once per frame
@@ -69,7 +70,10 @@ public class ScreenPromotionScript2 : MonoBehaviour
 	
 	private void OnTouch(UnityInputDetectorTouch t)
 	{
-		
+		if(IsLoaded())
+		{
+			promotionScene.SlideIn();
+		}
 	}
 	
 	private void LoadCustomText()
