@@ -281,7 +281,18 @@ namespace Player
 					state += clip.enabled ? " animation " + clip.name : "";
 				}
 			}
-			Engine.Print("show " + path + " active " + target.activeInHierarchy + " position " + target.transform.position + state + " rotation " + target.transform.eulerAngles);
+			// what the player sees of it: its text, its material's values
+			TextMesh text = target.GetComponent<TextMesh>();
+			string look = text != null ? " text " + text.text : "";
+			Renderer renderer = target.GetComponent<Renderer>();
+			if (renderer != null && renderer.sharedMaterial != null)
+			{
+				foreach (KeyValuePair<string, float> value in (Dictionary<string, float>)Kit.Get(renderer.sharedMaterial, "floats"))
+				{
+					look += " " + value.Key + " " + value.Value.ToString("0.##", CultureInfo.InvariantCulture);
+				}
+			}
+			Engine.Print("show " + path + " active " + target.activeInHierarchy + " position " + target.transform.position + state + " rotation " + target.transform.eulerAngles + look);
 		}
 	}
 }

@@ -7,6 +7,8 @@ namespace Player
 	{
 		public static void Register()
 		{
+			Engine.scenes["OBBDownloader"] = OBBDownloader.Build;
+			Engine.scenes["Intro"] = Intro.Build;
 			Engine.scenes["Mainroom"] = Mainroom.Build;
 		}
 	}

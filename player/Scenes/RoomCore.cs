@@ -16,12 +16,13 @@ namespace Player
 		public UIMap map;
 		private List<string> roomSoundNames;
 
-		// Cameras, Room, Floor (top at y 0), the pet at the origin, dock and map. roomSounds: the room manager's list;
+		// The room's music (its RoomType name), cameras, Room, Floor (top at y 0), the pet at the origin, dock and map. roomSounds: the room manager's list;
 		// petSounds: this room's pet sounds (the room's petSoundsContainer, added to the pet's own list); petStates: this room's pet clips.
 		public static RoomCore Build(RoomType type, Vector3 cameraPosition, Vector3 cameraEuler, string[] roomSounds, string[] petSounds, params AnimationClip[] petStates)
 		{
 			RoomCore core = new RoomCore();
 			core.uiCamera = UIBuilder.BuildCamera();
+			Engine.resources["music/" + type] = new AudioClip(type.ToString());
 
 			GameObject cameraObject = Kit.Obj("MainCamera", null, cameraPosition, cameraEuler);
 			cameraObject.tag = "MainCamera";

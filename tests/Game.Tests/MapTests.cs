@@ -49,7 +49,7 @@ namespace Game.Tests
 		{
 			Play play = Play.Returning("Mainroom", shown + "tap MapHome\nwait 1\nquit");
 
-			Assert.InRange(play.When("error Scene 'Intro' couldn't be loaded"), 6.6f, 6.8f);
+			Assert.InRange(play.When("scene Intro"), 6.6f, 6.8f);
 		}
 
 		[Fact]
@@ -70,7 +70,7 @@ namespace Game.Tests
 
 			Assert.InRange(play.When("anim Panda idle", 5f), 5.6f, 5.8f);
 			Assert.False(play.Has("anim Pet RubPanda"));
-			Assert.InRange(play.When("error Scene 'Intro' couldn't be loaded"), 7.1f, 7.3f);
+			Assert.InRange(play.When("scene Intro"), 7.1f, 7.3f);
 		}
 
 		[Fact]

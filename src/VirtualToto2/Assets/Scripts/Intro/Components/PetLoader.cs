@@ -2,7 +2,7 @@ using System.Collections;
 using UnityEngine;
 
 // Changes scene behind a loading animation: the animation comes in, the scene (the Intro or a room,
-// by its RoomType name) loads, the animation goes out, then OnLoadAnimationOutComplete fires.
+// by its RoomType name) loads and its music starts, the animation goes out, then OnLoadAnimationOutComplete fires.
 // The new scene's scripts ask IsLoading() when they start and wait for that event.
 public class PetLoader : MonoBehaviour
 {
@@ -46,6 +46,7 @@ public class PetLoader : MonoBehaviour
 		yield return new WaitForSeconds(loadingAnimationTime);
 		Application.LoadLevel(sceneName);
 		yield return null;
+		PetMusicManager.StartMusicFor(sceneName);
 		yield return new WaitForSeconds(loadingAnimationTime);
 		loader = null;
 		if (OnLoadAnimationOutComplete != null)
