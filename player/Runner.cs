@@ -264,22 +264,6 @@ namespace Player
 			throw new CommandError("no object " + path);
 		}
 
-		// What the object draws, where it differs from a plain blank: a renderer turned off, a texture (its size), a text.
-		private static string Looks(GameObject target)
-		{
-			string looks = "";
-			Renderer renderer = target.GetComponent<Renderer>();
-			if (renderer != null)
-			{
-				looks += renderer.enabled ? "" : " renderer off";
-				Texture texture = renderer.sharedMaterial != null ? renderer.sharedMaterial.mainTexture : null;
-				looks += texture != null ? " texture " + texture.width + "x" + texture.height : "";
-			}
-			tk2dMultiFontTextMesh text = target.GetComponent<tk2dMultiFontTextMesh>();
-			tk2dTextMesh textMesh = target.GetComponent<tk2dTextMesh>();
-			return looks + (text != null ? " text " + text.text : textMesh != null ? " text " + textMesh.text : "");
-		}
-
 		private void Show(string path)
 		{
 			GameObject target = Find(path);
@@ -301,7 +285,23 @@ namespace Player
 					state += clip.enabled ? " animation " + clip.name : "";
 				}
 			}
-			Engine.Print("show " + path + " active " + target.activeInHierarchy + " position " + target.transform.position + state + " rotation " + target.transform.eulerAngles + Looks(target));
+			// what the player sees of it: its text (also a 2D Toolkit one), a renderer turned off, its material's values and texture size
+			TextMesh text = target.GetComponent<TextMesh>();
+			tk2dMultiFontTextMesh multiFontText = target.GetComponent<tk2dMultiFontTextMesh>();
+			tk2dTextMesh tk2dText = target.GetComponent<tk2dTextMesh>();
+			string look = text != null ? " text " + text.text : multiFontText != null ? " text " + multiFontText.text : tk2dText != null ? " text " + tk2dText.text : "";
+			Renderer renderer = target.GetComponent<Renderer>();
+			look += renderer != null && !renderer.enabled ? " renderer off" : "";
+			if (renderer != null && renderer.sharedMaterial != null)
+			{
+				foreach (KeyValuePair<string, float> value in (Dictionary<string, float>)Kit.Get(renderer.sharedMaterial, "floats"))
+				{
+					look += " " + value.Key + " " + value.Value.ToString("0.##", CultureInfo.InvariantCulture);
+				}
+				Texture texture = renderer.sharedMaterial.mainTexture;
+				look += texture != null ? " texture " + texture.width + "x" + texture.height : "";
+			}
+			Engine.Print("show " + path + " active " + target.activeInHierarchy + " position " + target.transform.position + state + " rotation " + target.transform.eulerAngles + look);
 		}
 	}
 }
