@@ -140,6 +140,10 @@ namespace Player
 				case "show":
 					Show(Word(words, 1));
 					break;
+				case "load":
+					Application.LoadLevel(Word(words, 1));
+					Frame();
+					break;
 				default:
 					output.WriteLine("unknown command " + words[0]);
 					break;
@@ -281,7 +285,23 @@ namespace Player
 					state += clip.enabled ? " animation " + clip.name : "";
 				}
 			}
-			Engine.Print("show " + path + " active " + target.activeInHierarchy + " position " + target.transform.position + state + " rotation " + target.transform.eulerAngles);
+			// what the player sees of it: its text (also a 2D Toolkit one), a renderer turned off, its material's values and texture size
+			TextMesh text = target.GetComponent<TextMesh>();
+			tk2dMultiFontTextMesh multiFontText = target.GetComponent<tk2dMultiFontTextMesh>();
+			tk2dTextMesh tk2dText = target.GetComponent<tk2dTextMesh>();
+			string look = text != null ? " text " + text.text : multiFontText != null ? " text " + multiFontText.text : tk2dText != null ? " text " + tk2dText.text : "";
+			Renderer renderer = target.GetComponent<Renderer>();
+			look += renderer != null && !renderer.enabled ? " renderer off" : "";
+			if (renderer != null && renderer.sharedMaterial != null)
+			{
+				foreach (KeyValuePair<string, float> value in (Dictionary<string, float>)Kit.Get(renderer.sharedMaterial, "floats"))
+				{
+					look += " " + value.Key + " " + value.Value.ToString("0.##", CultureInfo.InvariantCulture);
+				}
+				Texture texture = renderer.sharedMaterial.mainTexture;
+				look += texture != null ? " texture " + texture.width + "x" + texture.height : "";
+			}
+			Engine.Print("show " + path + " active " + target.activeInHierarchy + " position " + target.transform.position + state + " rotation " + target.transform.eulerAngles + look);
 		}
 	}
 }

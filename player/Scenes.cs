@@ -7,8 +7,11 @@ namespace Player
 	{
 		public static void Register()
 		{
+			Engine.scenes["OBBDownloader"] = OBBDownloader.Build;
+			Engine.scenes["Intro"] = Intro.Build;
 			Engine.scenes["Mainroom"] = Mainroom.Build;
 			Engine.scenes["Playroom"] = Playroom.Build;
+			Engine.scenes["Promotion"] = Promotion.Build;
 		}
 	}
 }

@@ -216,7 +216,7 @@ namespace Game.Tests
 			float load = play.When("scene Playroom");
 			Assert.InRange(load, 6.6f, 6.8f);
 			Assert.InRange(play.When("anim BridgeModel BridgeShakes"), load + 0.4f, load + 0.6f);
-			Assert.True(play.When("'Intro'", load) > load + 8f || play.When("scene Intro", load) > load + 8f);
+			Assert.InRange(play.When("scene Intro", load), load + 9f, load + 10f);
 		}
 	}
 }
