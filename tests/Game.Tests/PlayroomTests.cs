@@ -52,7 +52,7 @@ namespace Game.Tests
 		[Fact]
 		public void BallThrownAtTheHoopScores()
 		{
-			Play play = Play.Run("Playroom", inRoom + toHoop + "wait 3\nquit");
+			Play play = Play.Run("Playroom", inRoom + toHoop + "wait 4\nquit");
 
 			Assert.InRange(play.When("sound pickball"), 9f, 9.1f);
 			Assert.True(play.When("anim Pet ExcitedLookAtBall") > 9f);
@@ -62,19 +62,21 @@ namespace Game.Tests
 			Assert.Equal(score, play.When("anim Pet ScoreHappy"));
 			Assert.Equal(score, play.When("sound cheer"));
 			Assert.True(play.Has("anim Hoop bBHoop"));
+			Assert.InRange(play.When("anim Pet BlendWalk", score), score + 1.9f, score + 2.1f);
 		}
 
 		[Fact]
 		public void BallThrownAtTheSquirrelMakesItDodge()
 		{
-			Play play = Play.Run("Playroom", inRoom + "drag Ball1 680 420 0.3\nwait 4\nquit");
+			Play play = Play.Run("Playroom", inRoom + "drag Ball1 680 420 0.3\nwait 5\nquit");
 
 			float dodge = play.When("anim Squirrel Dodge");
 			Assert.InRange(dodge, 9.5f, 11f);
 			Assert.True(play.When("sound squirrelangry", dodge) > 0f);
 			float jump = play.When("anim Squirrel JumpBack");
 			Assert.InRange(jump, dodge + 1.7f, dodge + 1.9f);
-			Assert.True(play.When("anim Squirrel TakeOutNut", jump) > 0f);
+			float nut = play.When("anim Squirrel TakeOutNut", jump);
+			Assert.InRange(play.When("anim Squirrel Idle", nut), nut + 0.9f, nut + 1.1f);
 			Assert.False(play.Has("ballpassbasket"));
 		}
 
