@@ -281,7 +281,18 @@ namespace Player
 					state += clip.enabled ? " animation " + clip.name : "";
 				}
 			}
-			Engine.Print("show " + path + " active " + target.activeInHierarchy + " position " + target.transform.position + state + " rotation " + target.transform.eulerAngles);
+			string looks = "";
+			ParticleSystem particles = target.GetComponent<ParticleSystem>();
+			if (particles != null)
+			{
+				looks += particles.isPlaying ? " particles " + particles.emissionRate.ToString("0.##", CultureInfo.InvariantCulture) : " particles off";
+			}
+			Renderer renderer = target.GetComponent<Renderer>();
+			foreach (string name in renderer != null && renderer.sharedMaterial != null ? renderer.sharedMaterial.FloatNames() : new string[0])
+			{
+				looks += " " + name + " " + renderer.sharedMaterial.GetFloat(name).ToString("0.##", CultureInfo.InvariantCulture);
+			}
+			Engine.Print("show " + path + " active " + target.activeInHierarchy + " position " + target.transform.position + state + " rotation " + target.transform.eulerAngles + looks);
 		}
 	}
 }

@@ -8,6 +8,7 @@ namespace Player
 		public static void Register()
 		{
 			Engine.scenes["Mainroom"] = Mainroom.Build;
+			Engine.scenes["Bathroom"] = Bathroom.Build;
 		}
 	}
 }

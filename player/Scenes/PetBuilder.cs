@@ -106,6 +106,9 @@ namespace Player
 			return pet;
 		}
 
+		// The room's refusal clips that play on the facial layer (a room's own ShakeHead, with its own end event, replaces the shared one).
+		private static readonly string[] facialStates = { "ShakeHead", "SwimShakeHead", "FloatingRefuse" };
+
 		// Shared states on the base and facial layers, the room's states, and one layer per HappinessState (2..5).
 		private static void AddStates(Animator animator, AnimationClip[] roomStates)
 		{
@@ -128,12 +131,15 @@ namespace Player
 			}
 			foreach (AnimationClip clip in roomStates)
 			{
-				animator.AddState(clip.name, clip, baseLayer);
+				animator.AddState(clip.name, clip, facialStates.Contains(clip.name) ? PetAnimationNames.facialLayer : baseLayer);
 			}
 
 			animator.AddState("FacialNone", Kit.Clip("FacialNone", 1f, true), PetAnimationNames.facialLayer);
 			animator.SetDefaultState("FacialNone", PetAnimationNames.facialLayer);
-			animator.AddState("ShakeHead", Kit.Clip("ShakeHead", 1.2f, false, "end OnAnimationEvent OnRefuseAnimationEnd"), PetAnimationNames.facialLayer);
+			if (!roomStates.Any(clip => clip.name == "ShakeHead"))
+			{
+				animator.AddState("ShakeHead", Kit.Clip("ShakeHead", 1.2f, false, "end OnAnimationEvent OnRefuseAnimationEnd"), PetAnimationNames.facialLayer);
+			}
 
 			for (int i = 0; i < happinessStates.Length; i++)
 			{

@@ -30,9 +30,14 @@ namespace Player
 			cameraObject.AddComponent<AudioListener>();
 			SceneCameraManager cameraManager = Kit.Add<SceneCameraManager>(cameraObject, "dockCamera", core.uiCamera, "UICamera", core.uiCamera);
 
-			GameObject floor = Kit.Obj("Floor", null, new Vector3(0f, -0.5f, 0f));
-			floor.layer = LayerMask.NameToLayer("Ground");
-			Kit.Box(floor, new Vector3(30f, 1f, 30f));
+			// the bathroom has no floor (the pet swims where the water is tapped) and no controller: BathRoomMain takes its place (scenes.md §2)
+			bool bathroom = type == RoomType.Bathroom;
+			if (!bathroom)
+			{
+				GameObject floor = Kit.Obj("Floor", null, new Vector3(0f, -0.5f, 0f));
+				floor.layer = LayerMask.NameToLayer("Ground");
+				Kit.Box(floor, new Vector3(30f, 1f, 30f));
+			}
 
 			core.room = Kit.Obj("Room");
 			core.roomSoundNames = new List<string>(roomSounds);
@@ -44,6 +49,10 @@ namespace Player
 			core.map = UIBuilder.BuildMap(core.uiCamera, type);
 
 			// Added last: its Awake initializes the pet, dock and map built above.
+			if (bathroom)
+			{
+				return core;
+			}
 			core.controller = Kit.Add<RoomActivityController>(core.room, "cameraManager", cameraManager, "soundManager", core.roomSounds,
 				"petSoundsContainer", petSoundsContainer, "dock", core.dock, "map", core.map, "pet", core.pet);
 			return core;

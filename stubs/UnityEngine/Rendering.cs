@@ -223,6 +223,12 @@ namespace UnityEngine
 			return true;
 		}
 
+		// Host API: the names of the float properties set on it (the player's "show").
+		public string[] FloatNames()
+		{
+			return new List<string>(floats.Keys).ToArray();
+		}
+
 		public void SetColor(string propertyName, Color color)
 		{
 			colors[propertyName] = color;

@@ -62,6 +62,13 @@ public class Drag : MonoBehaviour
 		RaiseEvent(OnDragStart);
 	}
 
+	// the drag goes on through another camera; where no drag collider is hit, the object is kept at that distance from it
+	public void SwitchCamera(Camera camera, float distance)
+	{
+		dragCamera = camera;
+		cameraDistance = distance;
+	}
+
 	public void StopDragging()
 	{
 		if (isDragging)

@@ -20,6 +20,10 @@ public class DockItem : MonoBehaviour
 
 	public UnityInputDetectorBehaviour inputDetector;
 
+	// out of the dock the item is dragged in the room, seen by the room camera, at this distance from it where it meets no drag collider
+	[SerializeField]
+	private float roomDistance = 4f;
+
 	private DockItemState state = DockItemState.InDock;
 	private Dock dock;
 	private Transform slot;
@@ -53,6 +57,7 @@ public class DockItem : MonoBehaviour
 		}
 		state = DockItemState.Dragged;
 		transform.parent = null;
+		drag.SwitchCamera(Camera.main, roomDistance);
 		RaiseEvent(OnItemStartDrag);
 	}
 
@@ -89,6 +94,7 @@ public class DockItem : MonoBehaviour
 		transform.localPosition = slotLocalPosition;
 		transform.localRotation = slotLocalRotation;
 		transform.localScale = slotLocalScale;
+		collider.enabled = true;
 		state = DockItemState.InDock;
 		RaiseEvent(OnItemBack);
 	}
