@@ -229,7 +229,7 @@ namespace Player
 				"brushModel", brushModel);
 
 			return Kit.Add<BathRoomWashing>(Kit.Obj("Washing", root), "zoomInCamera", core.PoseCamera("WashingCamera", new Vector3(0f, 1.3f, -0.6f), new Vector3(22f, 0f, 0f)),
-				"shampooBottleItem", dockItem, "shampooBottle", shampooBottle, "shampooBottleControlPoint", Kit.Obj("ShampooControlPoint", item, new Vector3(0f, 0.3f, 0f)).transform,
+				"shampooBottleItem", dockItem, "shampooBottle", shampooBottle, "shampooBottleControlPoint", Kit.Obj("ShampooControlPoint", item, new Vector3(0f, -0.2f, 0f)).transform,
 				"shampoo", Kit.Add<BathRoomShampoo>(shampoo, "shampooModel", model), "brush", brushScript, "washingPosition", washingPosition,
 				"objectPainters", painters, "paintingManager", painting);
 		}
