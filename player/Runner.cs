@@ -131,6 +131,10 @@ namespace Player
 					Move(to, words.Length > next ? Number(words[next]) : 0.5f);
 					Release();
 					break;
+				case "pause":
+					Engine.ApplicationPause(true);
+					Engine.ApplicationPause(false);
+					break;
 				case "key":
 					Input.SetKey(KeyCode.Escape, true);
 					Frame();
@@ -281,7 +285,24 @@ namespace Player
 					state += clip.enabled ? " animation " + clip.name : "";
 				}
 			}
-			Engine.Print("show " + path + " active " + target.activeInHierarchy + " position " + target.transform.position + state + " rotation " + target.transform.eulerAngles);
+			state += " rotation " + target.transform.eulerAngles;
+			if (target.transform.localScale != Vector3.one)
+			{
+				state += " scale " + target.transform.localScale;
+			}
+			foreach (Component component in target.GetComponents<Component>())
+			{
+				FieldInfo field = component.GetType().GetField("text");
+				PropertyInfo property = component.GetType().GetProperty("text", typeof(string));
+				object text = field != null ? field.GetValue(component) : property != null ? property.GetValue(component) : null;
+				state += text is string ? " text \"" + ((string)text).Replace("\n", "\\n") + "\"" : "";
+			}
+			AudioSource source = target.GetComponent<AudioSource>();
+			if (source != null)
+			{
+				state += " audio " + (source.clip != null ? source.clip.name : "none") + (source.isPlaying ? " playing" : "") + " volume " + source.volume.ToString("0.##", CultureInfo.InvariantCulture);
+			}
+			Engine.Print("show " + path + " active " + target.activeInHierarchy + " position " + target.transform.position + state);
 		}
 	}
 }

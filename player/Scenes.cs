@@ -8,6 +8,10 @@ namespace Player
 		public static void Register()
 		{
 			Engine.scenes["Mainroom"] = Mainroom.Build;
+			Engine.scenes["allexamples"] = Examples.BuildHub;
+			Engine.scenes["example"] = Examples.BuildExample;
+			Engine.scenes["backbutton"] = Examples.BuildBackButton;
+			Engine.scenes["mainscreenoverlay"] = Overlay.Build;
 		}
 	}
 }

@@ -1,9 +1,9 @@
 // Stand-in for UnityEngine.WWW (Unity 4 engine): file:// read from disk; http(s):// fetched from the host named by PROMO_SERVER, never the real one.
+// The fetch is made at once (the frame waits for it), so a download is done by the next frame whatever the machine's speed.
 using System;
 using System.IO;
 using System.Net.Http;
 using System.Text;
-using System.Threading.Tasks;
 
 namespace UnityEngine
 {
@@ -19,7 +19,7 @@ namespace UnityEngine
 		public WWW(string url)
 		{
 			m_url = url;
-			Task.Run(() => Fetch());
+			Fetch();
 		}
 
 		void Fetch()

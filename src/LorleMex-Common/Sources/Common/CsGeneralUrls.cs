@@ -5,5 +5,6 @@ namespace LorleMex
 	{
 		public const string FacebookUrl = "http://www.facebook.com/lorlemex";
 		public const string SubscribeUrl = "http://newsletter.lorlemex.example/subscribe";
+		public const string ReviewUrl = "http://review.lorlemex.example/toto";
 	}
 }

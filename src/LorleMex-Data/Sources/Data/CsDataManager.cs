@@ -45,6 +45,12 @@ namespace LorleMex
 			return mail;
 		}
 
+		// The review page CrossPromotionScript2 saved ("review" of the promotion data), else the general one.
+		public string GetReviewUrl()
+		{
+			return PlayerPrefs.GetString("reviewUsLink", CsGeneralUrls.ReviewUrl);
+		}
+
 		public CsDataRateMe GetRateMeData()
 		{
 			CsDataRateMe rateMe = null;

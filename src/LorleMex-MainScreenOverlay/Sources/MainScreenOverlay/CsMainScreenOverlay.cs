@@ -28,6 +28,7 @@ namespace LorleMex
 		private CsParentsLockScreen parentsLockScreen;
 
 		private CsPromoPage promoPage;
+		private bool isPromoPagePrepared = false;
 
 		public static ICsConnector GetConnector()
 		{
@@ -89,10 +90,10 @@ namespace LorleMex
 			return isPromoPageCovering || parentsPage.activeSelf || IsParentsLockScreenCovering();
 		}
 
+		// The page is filled when it first opens: by then the promotion data has been downloaded.
 		public void SetPromoPage(CsPromoPage promoPage)
 		{
 			this.promoPage = promoPage;
-			promoPage.PreparePromoPage();
 		}
 
 		public bool IsParentsLockScreenCovering()
@@ -120,6 +121,11 @@ namespace LorleMex
 		{
 			if (promoPage != null && !IsOverlayCovering())
 			{
+				if (!isPromoPagePrepared)
+				{
+					isPromoPagePrepared = true;
+					promoPage.PreparePromoPage();
+				}
 				promoPage.OpenPromoPage();
 			}
 		}

@@ -19,6 +19,17 @@ namespace LorleMex.RateMe
 			return rateMeData != null && rateMeData.ratedversion == CsPlatformChecker.GetData().bundleVersion;
 		}
 
+		public static void SetVersionRated()
+		{
+			CsDataRateMe rateMeData = CsDataManager.GetDataManager().GetRateMeData();
+			if (rateMeData == null)
+			{
+				rateMeData = new CsDataRateMe();
+			}
+			rateMeData.ratedversion = CsPlatformChecker.GetData().bundleVersion;
+			CsDataManager.GetDataManager().SetRateMeData(rateMeData);
+		}
+
 		public static bool IsTimeForPopUp()
 		{
 			bool isTime = false;
