@@ -285,24 +285,33 @@ namespace Player
 					state += clip.enabled ? " animation " + clip.name : "";
 				}
 			}
-			state += " rotation " + target.transform.eulerAngles;
-			if (target.transform.localScale != Vector3.one)
-			{
-				state += " scale " + target.transform.localScale;
-			}
+			// what the player sees of it: its text (TextMesh, tk2d text meshes), its material's values, its scale when not 1, its sound
+			string look = "";
 			foreach (Component component in target.GetComponents<Component>())
 			{
 				FieldInfo field = component.GetType().GetField("text");
 				PropertyInfo property = component.GetType().GetProperty("text", typeof(string));
 				object text = field != null ? field.GetValue(component) : property != null ? property.GetValue(component) : null;
-				state += text is string ? " text \"" + ((string)text).Replace("\n", "\\n") + "\"" : "";
+				look += text is string ? " text " + text : "";
+			}
+			Renderer renderer = target.GetComponent<Renderer>();
+			if (renderer != null && renderer.sharedMaterial != null)
+			{
+				foreach (KeyValuePair<string, float> value in (Dictionary<string, float>)Kit.Get(renderer.sharedMaterial, "floats"))
+				{
+					look += " " + value.Key + " " + value.Value.ToString("0.##", CultureInfo.InvariantCulture);
+				}
+			}
+			if (target.transform.localScale != Vector3.one)
+			{
+				look += " scale " + target.transform.localScale;
 			}
 			AudioSource source = target.GetComponent<AudioSource>();
 			if (source != null)
 			{
-				state += " audio " + (source.clip != null ? source.clip.name : "none") + (source.isPlaying ? " playing" : "") + " volume " + source.volume.ToString("0.##", CultureInfo.InvariantCulture);
+				look += " audio " + (source.clip != null ? source.clip.name : "none") + (source.isPlaying ? " playing" : "") + " volume " + source.volume.ToString("0.##", CultureInfo.InvariantCulture);
 			}
-			Engine.Print("show " + path + " active " + target.activeInHierarchy + " position " + target.transform.position + state);
+			Engine.Print("show " + path + " active " + target.activeInHierarchy + " position " + target.transform.position + state + " rotation " + target.transform.eulerAngles + look);
 		}
 	}
 }
