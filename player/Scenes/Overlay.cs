@@ -181,7 +181,8 @@ namespace Player
 		}
 
 		// The promo page, far from the overlay at (3000, 0), seen by its own camera (depth 3) once that has moved in
-		// (out: 20 units up, where nothing is). Content scrolls sideways: border bar (big title or trailer, newsletter), small titles.
+		// (out: 20 units up, where nothing is); its background keeps touches from what lies under it. Content scrolls sideways:
+		// border bar (big title or trailer, newsletter), small titles.
 		private static void PromoPage()
 		{
 			GameObject page = Kit.Obj("PromoPage", null, new Vector3(3000f, 0f, 0f));
@@ -194,6 +195,9 @@ namespace Player
 			CsPromoPageCamera pageCamera = Kit.Add<CsPromoPageCamera>(rig, "pageCamera", camera, "pointCameraIn", Kit.Obj("PromoCameraIn", rig).transform,
 				"pointCameraOut", Kit.Obj("PromoCameraOut", rig, new Vector3(0f, 20f, 0f)).transform);
 
+			GameObject background = Kit.Obj("PromoBackground", page, new Vector3(0f, 0f, 12f));
+			Kit.Box(background, new Vector3(13.4f, 10f, 0.1f));
+			Kit.Blank(background);
 			GameObject headline = Kit.Obj("PromoHeadline", page, new Vector3(0f, 4.3f, 10f));
 			CsPromoPageHeadline pageHeadline = Kit.Add<CsPromoPageHeadline>(headline, "headlineText", headline.AddComponent<TextMesh>());
 			GameObject close = Button("PromoClose", page, new Vector3(-5.5f, -4f, 9f), new Vector3(1.2f, 0.8f, 0.2f));

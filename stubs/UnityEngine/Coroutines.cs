@@ -193,7 +193,8 @@ namespace UnityEngine
 				case Wait.Routine:
 					return waitRoutine.done;
 				case Wait.Www:
-					return waitWww.isDone;
+					// a download is never done within the frame that asked for it
+					return waitFrame < Time.frameCount && waitWww.isDone;
 				default:
 					return false;
 			}
