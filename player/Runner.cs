@@ -144,6 +144,10 @@ namespace Player
 				case "show":
 					Show(Word(words, 1));
 					break;
+				case "load":
+					Application.LoadLevel(Word(words, 1));
+					Frame();
+					break;
 				default:
 					output.WriteLine("unknown command " + words[0]);
 					break;
@@ -285,22 +289,21 @@ namespace Player
 					state += clip.enabled ? " animation " + clip.name : "";
 				}
 			}
-			// what the player sees of it: its text (TextMesh, tk2d text meshes), its material's values, its scale when not 1, its sound
-			string look = "";
-			foreach (Component component in target.GetComponents<Component>())
-			{
-				FieldInfo field = component.GetType().GetField("text");
-				PropertyInfo property = component.GetType().GetProperty("text", typeof(string));
-				object text = field != null ? field.GetValue(component) : property != null ? property.GetValue(component) : null;
-				look += text is string ? " text " + text : "";
-			}
+			// what the player sees of it: its text (also a 2D Toolkit one), a renderer turned off, its material's values and texture size, its scale when not 1, its sound
+			TextMesh text = target.GetComponent<TextMesh>();
+			tk2dMultiFontTextMesh multiFontText = target.GetComponent<tk2dMultiFontTextMesh>();
+			tk2dTextMesh tk2dText = target.GetComponent<tk2dTextMesh>();
+			string look = text != null ? " text " + text.text : multiFontText != null ? " text " + multiFontText.text : tk2dText != null ? " text " + tk2dText.text : "";
 			Renderer renderer = target.GetComponent<Renderer>();
+			look += renderer != null && !renderer.enabled ? " renderer off" : "";
 			if (renderer != null && renderer.sharedMaterial != null)
 			{
 				foreach (KeyValuePair<string, float> value in (Dictionary<string, float>)Kit.Get(renderer.sharedMaterial, "floats"))
 				{
 					look += " " + value.Key + " " + value.Value.ToString("0.##", CultureInfo.InvariantCulture);
 				}
+				Texture texture = renderer.sharedMaterial.mainTexture;
+				look += texture != null ? " texture " + texture.width + "x" + texture.height : "";
 			}
 			if (target.transform.localScale != Vector3.one)
 			{

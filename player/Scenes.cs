@@ -14,6 +14,7 @@ namespace Player
 			Engine.scenes["example"] = Examples.BuildExample;
 			Engine.scenes["backbutton"] = Examples.BuildBackButton;
 			Engine.scenes["mainscreenoverlay"] = Overlay.Build;
+			Engine.scenes["Promotion"] = Promotion.Build;
 		}
 	}
 }

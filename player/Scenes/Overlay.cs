@@ -27,7 +27,7 @@ namespace Player
 
 			GameObject buttons = Kit.Obj("OverlayButtons", overlay);
 			GameObject parentsButton = Button("ParentsButton", buttons, new Vector3(-5.5f, 4f, 10f), new Vector3(1.2f, 1.2f, 0.2f));
-			GameObject moreApps = MoreAppsTile(buttons);
+			GameObject moreApps = Promotion.Tile(buttons, new Vector3(5.5f, 4f, 10f));
 			GameObject rateMeButton = Kit.Obj("RateMeButton", buttons, new Vector3(5.5f, -4f, 10f));
 			Kit.Blank(rateMeButton);
 			CsRateMeButtonAnimator rateMeButtonAnimator = rateMeButton.AddComponent<CsRateMeButtonAnimator>();
@@ -49,25 +49,6 @@ namespace Player
 			Kit.Touchable(button, size);
 			Kit.Blank(button);
 			return button;
-		}
-
-		// The "more apps" tile of the cross-promotion (ScreenPromotionScript2, children found by name): the promo page's button.
-		private static GameObject MoreAppsTile(GameObject parent)
-		{
-			GameObject tile = Button("MoreAppsTile", parent, new Vector3(5.5f, 4f, 10f), new Vector3(1.2f, 1.2f, 0.2f));
-			Animation animation = tile.AddComponent<Animation>();
-			animation.clip = Kit.Clip("MoreAppsIn", 1f, false, "0.5 OnScreenAnimation");
-			animation.AddClip(animation.clip, animation.clip.name);
-			animation.playAutomatically = false;
-			GameObject image = Kit.Obj("PromotionalImage", tile);
-			image.AddComponent<TexturePlane>();
-			image.renderer.enabled = false;
-			GameObject loading = Kit.Obj("LoadingImage", tile);
-			loading.AddComponent<tk2dAnimatedSprite>();
-			Kit.Blank(loading);
-			Kit.Obj("PopUpSound", tile).AddComponent<AudioSource>().playOnAwake = false;
-			tile.AddComponent<ScreenPromotionScript2>();
-			return tile;
 		}
 
 		// The parents page (inactive until the lock is passed): layers of toggles, home, info, like, newsletter, the info pop-up.

@@ -193,8 +193,7 @@ namespace UnityEngine
 				case Wait.Routine:
 					return waitRoutine.done;
 				case Wait.Www:
-					// a download is never done within the frame that asked for it
-					return waitFrame < Time.frameCount && waitWww.isDone;
+					return waitFrame < Time.frameCount && waitWww.Finish();
 				default:
 					return false;
 			}

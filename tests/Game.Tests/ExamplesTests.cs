@@ -1,10 +1,7 @@
 using System;
 using System.Collections.Generic;
+using System.IO;
 using System.Linq;
-using System.Net;
-using System.Net.Sockets;
-using System.Text;
-using System.Threading;
 using Xunit;
 
 namespace Game.Tests
@@ -129,17 +126,30 @@ namespace Game.Tests
 			Assert.Contains("scale (0.0, 0.0, 1.0)", again.All("show RatePanel")[0]);
 		}
 
-		private const string promotion = "<gameplay><crosspromotion-title>More games</crosspromotion-title>" +
-			"<bigpromotion><name>Big Game</name><image>http://img.example/big.png</image><headline>New!</headline><url>http://store.example/big</url><gid>7</gid></bigpromotion>" +
-			"<promotion><name>Small One</name><image>http://img.example/s1.png</image><url>http://store.example/s1</url><gid>8</gid></promotion>" +
-			"<promotion><name>Small Two</name><image>http://img.example/s2.png</image><url>http://store.example/s2</url><gid>9</gid></promotion></gameplay>";
+		// The promotion server stand-in (stubs/PromoServer) answering from a data folder, named by PROMO_SERVER while a test runs.
+		private sealed class Promotion : IDisposable
+		{
+			public readonly PromotionTests.Server server;
+
+			public Promotion(string folder)
+			{
+				server = new PromotionTests.Server(folder);
+				Environment.SetEnvironmentVariable("PROMO_SERVER", server.address);
+			}
+
+			public void Dispose()
+			{
+				Environment.SetEnvironmentVariable("PROMO_SERVER", null);
+				server.Dispose();
+			}
+		}
 
 		// The promo page (filled from the downloaded promotion) moves in; a title opens its address only behind the lock;
 		// close moves the page out.
 		[Fact]
 		public void PromoPageListsTheTitlesOpensThemBehindTheLockAndCloses()
 		{
-			using (PromoServer server = new PromoServer(promotion))
+			using (Promotion promotion = new Promotion(Path.Combine(AppContext.BaseDirectory, "data")))
 			{
 				Play.Run("allexamples", "quit");
 				Play play = Play.Again("allexamples", Taps("wait 1\nshow PromoCamera\ntap MoreAppsTile\nwait 2\nshow PromoCamera\nshow PromoHeadline\nshow BigTitle(Clone)/BigTitleName\n" +
@@ -148,12 +158,12 @@ namespace Game.Tests
 				List<string> camera = play.All("show PromoCamera");
 				Assert.Contains("position (3000.0, 20.0, 0.0)", camera[0]);
 				Assert.Contains("position (3000.0, 0.0, 0.0)", camera[1]);
-				Assert.True(play.Has("show PromoHeadline active True position (3000.0, 4.3, 10.0) rotation (0.0, 0.0, 0.0) text More games"));
-				Assert.True(play.Has("BigTitleName active True position (2995.5, 0.0, 9.9) rotation (0.0, 0.0, 0.0) text Big Game"));
-				Assert.True(play.Has("SmallTitleName active True position (2998.0, 2.1, 9.9) rotation (0.0, 0.0, 0.0) text Small One"));
-				Assert.Contains("/s2.png", server.requests);
-				float tried = play.When("tracking CrossPromoClickSmallIcon GameID=8");
-				float opened = play.When("url http://store.example/s1");
+				Assert.True(play.Has("show PromoHeadline active True position (3000.0, 4.3, 10.0) rotation (0.0, 0.0, 0.0) text More games with Toto"));
+				Assert.True(play.Has("BigTitleName active True position (2995.5, 0.0, 9.9) rotation (0.0, 0.0, 0.0) text Toto's Friends"));
+				Assert.True(play.Has("SmallTitleName active True position (2998.0, 2.1, 9.9) rotation (0.0, 0.0, 0.0) text Panda Bakery"));
+				Assert.Contains("GET /images/game9.png 200", promotion.server.Requests());
+				float tried = play.When("tracking CrossPromoClickSmallIcon GameID=41");
+				float opened = play.When("url market://details?id=com.example.game1");
 				Assert.True(tried > 0f && opened - tried > 1.5f);
 				Assert.True(play.When("Parent lock is unlocked!") <= opened);
 				Assert.Contains("position (3000.0, 20.0, 0.0)", camera[2]);
@@ -164,61 +174,18 @@ namespace Game.Tests
 		[Fact]
 		public void PromoPageShowsTheTrailerInsteadOfTheBigTitle()
 		{
-			using (new PromoServer(promotion.Replace("<bigpromotion>", "<trailer><imageurl>http://store.example/trailer</imageurl><bigimage>http://img.example/trailer.png</bigimage></trailer><bigpromotion>")))
+			string folder = Play.data + "-promotion";
+			string data = Path.Combine(AppContext.BaseDirectory, "data");
+			Directory.CreateDirectory(Path.Combine(folder, "images"));
+			File.Copy(Path.Combine(data, "images", "game1.png"), Path.Combine(folder, "images", "game1.png"), true);
+			File.WriteAllText(Path.Combine(folder, "promotion.xml"), File.ReadAllText(Path.Combine(data, "promotion.xml")).Replace("<bigpromotion>",
+				"<trailer><imageurl>http://trailer.example/toto</imageurl><bigimage>http://gt.promoserver.example:8080/images/game1.png</bigimage></trailer><bigpromotion>"));
+			using (new Promotion(folder))
 			{
 				Play play = Play.Run("allexamples", "wait 1\ntap MoreAppsTile\nwait 2\nshow Trailer(Clone)\nshow BigTitle(Clone)\nquit");
 
 				Assert.True(play.Has("show Trailer(Clone) active True position (2995.5, 1.0, 10.0)"));
 				Assert.True(play.Has("error no object BigTitle(Clone)"));
-			}
-		}
-
-		// A promotion server on this machine while a test runs: the promotion XML at the game server's path, a picture
-		// (any bytes) at every other; the paths asked for are kept.
-		private sealed class PromoServer : IDisposable
-		{
-			private readonly HttpListener listener = new HttpListener();
-			public readonly List<string> requests = new List<string>();
-
-			public PromoServer(string xml)
-			{
-				TcpListener probe = new TcpListener(IPAddress.Loopback, 0);
-				probe.Start();
-				int port = ((IPEndPoint)probe.LocalEndpoint).Port;
-				probe.Stop();
-				listener.Prefixes.Add("http://127.0.0.1:" + port + "/");
-				listener.Start();
-				new Thread(() => Serve(Encoding.UTF8.GetBytes(xml))) { IsBackground = true }.Start();
-				Environment.SetEnvironmentVariable("PROMO_SERVER", "127.0.0.1:" + port);
-			}
-
-			private void Serve(byte[] xml)
-			{
-				try
-				{
-					while (true)
-					{
-						HttpListenerContext context = listener.GetContext();
-						string path = context.Request.Url.AbsolutePath;
-						lock (requests)
-						{
-							requests.Add(path);
-						}
-						byte[] body = path.StartsWith("/gameserver/") ? xml : new byte[3000];
-						context.Response.OutputStream.Write(body, 0, body.Length);
-						context.Response.Close();
-					}
-				}
-				catch (Exception)
-				{
-					// stopped
-				}
-			}
-
-			public void Dispose()
-			{
-				Environment.SetEnvironmentVariable("PROMO_SERVER", null);
-				listener.Close();
 			}
 		}
 	}

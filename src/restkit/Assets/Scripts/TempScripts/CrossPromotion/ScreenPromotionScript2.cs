@@ -39,6 +39,7 @@ public class ScreenPromotionScript2 : MonoBehaviour
 		GetComponent<UnityInputDetectorBehaviour>().OnTouch += OnTouch;
 		promotionScene = UnityObjectHelper.FindObjectByType<PromotionScene>();
 		LoadingAnimation(true);
+		ShowScreen();
 	}
 	
 	// Update is called once per frame
@@ -69,7 +70,11 @@ public class ScreenPromotionScript2 : MonoBehaviour
 	
 	private void OnTouch(UnityInputDetectorTouch t)
 	{
-		
+		// (in the maker's overlay there is no promotion list: the overlay opens its promo page)
+		if(IsLoaded() && promotionScene != null)
+		{
+			promotionScene.SlideIn();
+		}
 	}
 	
 	private void LoadCustomText()
