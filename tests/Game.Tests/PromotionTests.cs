@@ -21,7 +21,7 @@ namespace Game.Tests
 			}
 
 			// A server answering from another data folder.
-			public Server(string folder)
+			internal Server(string folder)
 			{
 				TcpListener probe = new TcpListener(IPAddress.Loopback, 0);
 				probe.Start();
