@@ -11,6 +11,10 @@ namespace Player
 			Engine.scenes["Intro"] = Intro.Build;
 			Engine.scenes["Mainroom"] = Mainroom.Build;
 			Engine.scenes["Bathroom"] = Bathroom.Build;
+			Engine.scenes["allexamples"] = Examples.BuildHub;
+			Engine.scenes["example"] = Examples.BuildExample;
+			Engine.scenes["backbutton"] = Examples.BuildBackButton;
+			Engine.scenes["mainscreenoverlay"] = Overlay.Build;
 			Engine.scenes["Promotion"] = Promotion.Build;
 		}
 	}

@@ -55,7 +55,7 @@ namespace Player
 			Part("WallLeft", null, new Vector3(-3.55f, 0f, 2f), new Vector3(0.1f, 0.7f, 6f));
 			Part("WallRight", null, new Vector3(3.45f, 0f, 2f), new Vector3(0.1f, 0.7f, 6f));
 			Part("WallBack", null, new Vector3(0f, 0f, 5.05f), new Vector3(7f, 0.7f, 0.1f));
-			Part("WallFront", null, new Vector3(0f, -0.2f, -1.05f), new Vector3(7f, 0.3f, 0.1f));
+			Part("WallFront", null, new Vector3(0f, -0.1f, -1.05f), new Vector3(7f, 0.3f, 0.1f));
 
 			BathRoomEnvironmentData environment = Kit.Add<BathRoomEnvironmentData>(Kit.Obj("EnvironmentData", root),
 				"randomPositionParent", Points("SwimPoints", new Vector3(-1.5f, 0f, 0.5f), new Vector3(1.5f, 0f, 0.5f), new Vector3(-1f, 0f, 2.5f),

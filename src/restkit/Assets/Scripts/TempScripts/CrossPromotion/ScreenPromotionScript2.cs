@@ -70,7 +70,8 @@ public class ScreenPromotionScript2 : MonoBehaviour
 	
 	private void OnTouch(UnityInputDetectorTouch t)
 	{
-		if(IsLoaded())
+		// (in the maker's overlay there is no promotion list: the overlay opens its promo page)
+		if(IsLoaded() && promotionScene != null)
 		{
 			promotionScene.SlideIn();
 		}
