@@ -10,6 +10,11 @@ namespace Player
 			Engine.scenes["OBBDownloader"] = OBBDownloader.Build;
 			Engine.scenes["Intro"] = Intro.Build;
 			Engine.scenes["Mainroom"] = Mainroom.Build;
+			Engine.scenes["Bathroom"] = Bathroom.Build;
+			Engine.scenes["allexamples"] = Examples.BuildHub;
+			Engine.scenes["example"] = Examples.BuildExample;
+			Engine.scenes["backbutton"] = Examples.BuildBackButton;
+			Engine.scenes["mainscreenoverlay"] = Overlay.Build;
 			Engine.scenes["Playroom"] = Playroom.Build;
 			Engine.scenes["Promotion"] = Promotion.Build;
 		}

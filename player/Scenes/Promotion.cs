@@ -15,15 +15,16 @@ namespace Player
 			camera.tag = "MainCamera";
 			camera.gameObject.AddComponent<PromotionCamera>();
 
-			Tile();
+			Tile(null, new Vector3(-2f, 1.4f, 0f));
 			Kit.Obj("CrossPromotion").AddComponent<CrossPromotionScript2>();
 			List(camera);
 		}
 
 		// "MoreAppsTile": exists before CrossPromotionScript2 wakes (it downloads only then); its pop-in clip plays the pop-up sound.
-		private static void Tile()
+		// (Also the overlay's promo page button.)
+		public static GameObject Tile(GameObject parent, Vector3 position)
 		{
-			GameObject tile = Kit.Obj("MoreAppsTile", null, new Vector3(-2f, 1.4f, 0f));
+			GameObject tile = Kit.Obj("MoreAppsTile", parent, position);
 			Kit.Touchable(tile, new Vector3(1f, 0.6f, 0.01f));
 			Animation animation = tile.AddComponent<Animation>();
 			animation.playAutomatically = false;
@@ -39,6 +40,7 @@ namespace Player
 			popUp.playOnAwake = false;
 			popUp.clip = new AudioClip("popup");
 			Text("MoreAppsText", tile, new Vector3(0f, -0.4f, 0f));
+			return tile;
 		}
 
 		// "Promotion": slides in and out (placeholder clips with the collider events), the banner on top, the swipe container below.

@@ -16,7 +16,12 @@ namespace Game.Tests
 			private readonly HttpListener listener;
 			private readonly StringWriter log = new StringWriter();
 
-			public Server()
+			public Server() : this(Path.Combine(AppContext.BaseDirectory, "data"))
+			{
+			}
+
+			// A server answering from another data folder.
+			internal Server(string folder)
 			{
 				TcpListener probe = new TcpListener(IPAddress.Loopback, 0);
 				probe.Start();
@@ -24,7 +29,7 @@ namespace Game.Tests
 				probe.Stop();
 				listener = PromoServer.Program.Listen(port);
 				TextWriter writer = TextWriter.Synchronized(log);
-				new Thread(() => PromoServer.Program.Serve(listener, Path.Combine(AppContext.BaseDirectory, "data"), writer)) { IsBackground = true }.Start();
+				new Thread(() => PromoServer.Program.Serve(listener, folder, writer)) { IsBackground = true }.Start();
 				address = "127.0.0.1:" + port;
 			}
 
