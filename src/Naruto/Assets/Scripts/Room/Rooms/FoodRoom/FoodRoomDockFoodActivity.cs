@@ -1,6 +1,6 @@
 using UnityEngine;
 
-// The dock food (RoomActivityType.Food): food dragged out of the dock is held over the room; the pet waits under it,
+// The dock food (RoomActivityType.Food): food dragged out of the dock is held over the room (its drag planes); the pet waits under it,
 // jumps at it and eats it. In a mood that refuses the food the pet shakes its head at it. Food let go uneaten
 // drops to the ground (a piece of groundFood falls there) and a new one is in the dock.
 public class FoodRoomDockFoodActivity : RoomActivity
@@ -14,7 +14,6 @@ public class FoodRoomDockFoodActivity : RoomActivity
 	[SerializeField]
 	private float petSpeed = 2f;
 
-	private RoomActivityController activityController;
 	private Pet pet;
 	private Drag drag;
 	private FoodItem food;
@@ -22,8 +21,7 @@ public class FoodRoomDockFoodActivity : RoomActivity
 
 	void Start()
 	{
-		activityController = RoomActivityController.GetController();
-		pet = activityController.GetPet();
+		pet = RoomActivityController.GetController().GetPet();
 		drag = foodItem.GetComponent<Drag>();
 		food = foodItem.GetComponent<FoodItem>();
 
@@ -40,9 +38,7 @@ public class FoodRoomDockFoodActivity : RoomActivity
 
 	void OnFoodDragged()
 	{
-		// out of the dock, the food is dragged on over the room, seen by the room camera
 		ToggleDragColliders(true);
-		drag.StartDragging(Input.GetTouch(0).fingerId, activityController.GetCameraManager().GetCamera());
 		TryStart();
 	}
 
