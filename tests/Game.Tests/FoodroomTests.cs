@@ -191,7 +191,7 @@ namespace Game.Tests
 		{
 			Play play = Play.Run("Foodroom", "wait 5\ntap MapToggle\nwait 1\ntap MapHome\nwait 1\nquit");
 
-			Assert.True(play.Has("scene Intro") || play.Has("error Scene 'Intro' couldn't be loaded"));
+			Assert.InRange(play.When("scene Intro"), 6.6f, 6.8f);
 		}
 	}
 }
