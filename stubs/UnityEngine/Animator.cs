@@ -49,6 +49,7 @@ namespace UnityEngine
 	{
 		public string name;
 		public AnimationClip clip;
+		public string exit;
 
 		public float length
 		{
@@ -107,6 +108,12 @@ namespace UnityEngine
 		public void SetDefaultState(string name, int layer = 0)
 		{
 			Layer(layer).defaultState = name;
+		}
+
+		// Host API: the controller's transition at the end of a state's clip (its exit time) to another state of its layer.
+		public void SetExit(string name, string next, int layer = 0)
+		{
+			Find(Layer(layer), name).exit = next;
 		}
 
 		// Host API: the state a layer is in (the player's "show").
@@ -432,6 +439,10 @@ namespace UnityEngine
 				l.fresh = false;
 				l.time += dt * speed;
 				AnimationClip.FireEvents(s.clip, gameObject, from, l.time, includeFrom, s.loop, () => l.current == s && !l.fresh);
+				if (s.exit != null && l.current == s && !l.fresh && !s.loop && l.time >= s.length)
+				{
+					Enter(i, Find(l, s.exit), 0f);
+				}
 			}
 		}
 	}
