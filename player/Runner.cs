@@ -227,7 +227,7 @@ namespace Player
 				return new Vector2(x, Number(Word(words, next - 1)));
 			}
 			GameObject target = Find(words[next++]);
-			Collider collider = target.GetComponentsInChildren<Collider>().FirstOrDefault(c => c.enabled) ?? target.GetComponentInChildren<Collider>();
+			Collider collider = target.GetComponentsInChildren<Collider>().FirstOrDefault(c => c.enabled && c.bounds.size != Vector3.zero) ?? target.GetComponentInChildren<Collider>();
 			Vector3 centre = collider != null ? collider.bounds.center : target.transform.position;
 			foreach (Camera camera in Engine.Live<Camera>().Where(c => c.enabled && c.gameObject.activeInHierarchy).OrderByDescending(c => c.depth))
 			{
@@ -281,7 +281,28 @@ namespace Player
 					state += clip.enabled ? " animation " + clip.name : "";
 				}
 			}
-			Engine.Print("show " + path + " active " + target.activeInHierarchy + " position " + target.transform.position + state + " rotation " + target.transform.eulerAngles);
+			Engine.Print("show " + path + " active " + target.activeInHierarchy + " position " + target.transform.position + state + " rotation " + target.transform.eulerAngles + Looks(target.GetComponent<Renderer>()));
+		}
+
+		// A renderer: on or off, its material's float properties and colour alpha.
+		private static string Looks(Renderer renderer)
+		{
+			if (renderer == null)
+			{
+				return "";
+			}
+			string looks = " renderer " + (renderer.enabled ? "on" : "off");
+			Material material = renderer.sharedMaterial;
+			if (material != null)
+			{
+				Dictionary<string, float> floats = (Dictionary<string, float>)typeof(Material).GetField("floats", BindingFlags.Instance | BindingFlags.NonPublic).GetValue(material);
+				foreach (KeyValuePair<string, float> value in floats)
+				{
+					looks += " " + value.Key + " " + value.Value.ToString("0.##", CultureInfo.InvariantCulture);
+				}
+				looks += " alpha " + material.color.a.ToString("0.##", CultureInfo.InvariantCulture);
+			}
+			return looks;
 		}
 	}
 }

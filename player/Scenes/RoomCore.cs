@@ -32,7 +32,7 @@ namespace Player
 
 			GameObject floor = Kit.Obj("Floor", null, new Vector3(0f, -0.5f, 0f));
 			floor.layer = LayerMask.NameToLayer("Ground");
-			Kit.Box(floor, new Vector3(30f, 1f, 30f));
+			NavMesh.floors.Add(Kit.Box(floor, new Vector3(30f, 1f, 30f)));
 
 			core.room = Kit.Obj("Room");
 			core.roomSoundNames = new List<string>(roomSounds);

@@ -50,6 +50,7 @@ namespace UnityEngine
 		public float length = 1f;
 		public WrapMode wrapMode = WrapMode.Default;
 		internal List<AnimationEvent> eventList = new List<AnimationEvent>();
+		internal List<KeyValuePair<string, AnimationCurve>> curves = new List<KeyValuePair<string, AnimationCurve>>();
 
 		public AnimationClip()
 		{
@@ -81,6 +82,33 @@ namespace UnityEngine
 		public void AddEvent(float time, string functionName, string stringParameter = null)
 		{
 			AddEvent(new AnimationEvent(time, functionName, stringParameter));
+		}
+
+		// Host API: a curve the legacy Animation plays on the animated object's own Transform
+		// (relativePath "", properties "localScale.x|y|z", "localPosition.x|y|z").
+		public void SetCurve(string relativePath, Type type, string propertyName, AnimationCurve curve)
+		{
+			curves.Add(new KeyValuePair<string, AnimationCurve>(propertyName, curve));
+		}
+
+		internal void ApplyCurves(Transform target, float time)
+		{
+			foreach (KeyValuePair<string, AnimationCurve> c in curves)
+			{
+				string[] parts = c.Key.Split('.');
+				int axis = "xyz".IndexOf(parts[1]);
+				float value = c.Value.Evaluate(Mathf.Min(time, length));
+				Vector3 v = parts[0] == "localScale" ? target.localScale : target.localPosition;
+				v[axis] = value;
+				if (parts[0] == "localScale")
+				{
+					target.localScale = v;
+				}
+				else
+				{
+					target.localPosition = v;
+				}
+			}
 		}
 
 		// Sends the events whose time lies in [from, to] (from excluded unless includeFrom) of an
@@ -451,6 +479,10 @@ namespace UnityEngine
 				WrapMode wrap = s.effectiveWrap;
 				bool loop = wrap == WrapMode.Loop || wrap == WrapMode.PingPong;
 				AnimationState current = s;
+				if (s.clip != null && s.clip.curves.Count > 0)
+				{
+					s.clip.ApplyCurves(transform, loop ? s.time % Mathf.Max(s.length, 0.001f) : s.time);
+				}
 				AnimationClip.FireEvents(s.clip, gameObject, from, s.time, includeFrom, loop, () => current.enabled && current.clip != null);
 				if (s.enabled && !loop && wrap != WrapMode.ClampForever && s.time >= s.length)
 				{

@@ -1,4 +1,4 @@
-// Stand-in for Unity 4 navigation (engine): the floor is all walkable; agents walk straight to their destination at their speed.
+// Stand-in for Unity 4 navigation (engine): the floor the host gives is all walkable; agents walk straight to their destination at their speed.
 using System;
 using System.Collections.Generic;
 
@@ -14,15 +14,39 @@ namespace UnityEngine
 
 	public static class NavMesh
 	{
-		// every point is on the walkable floor: the nearest one is the point itself
+		// Host API: the walkable floor of the loaded scene (the top faces of these colliders). With no live
+		// floor every point is walkable.
+		public static readonly List<Collider> floors = new List<Collider>();
+
+		// the nearest floor point within maxDistance
 		public static bool SamplePosition(Vector3 sourcePosition, out NavMeshHit hit, float maxDistance, int areaMask)
 		{
 			hit = new NavMeshHit();
-			hit.position = sourcePosition;
-			hit.normal = Vector3.up;
-			hit.distance = 0f;
-			hit.hit = true;
-			return true;
+			floors.RemoveAll(floor => floor == null);
+			if (floors.Count == 0)
+			{
+				hit.position = sourcePosition;
+				hit.normal = Vector3.up;
+				hit.hit = true;
+				return true;
+			}
+			float nearest = float.PositiveInfinity;
+			foreach (Collider floor in floors)
+			{
+				Bounds bounds = floor.bounds;
+				Vector3 point = new Vector3(Mathf.Clamp(sourcePosition.x, bounds.min.x, bounds.max.x), bounds.max.y,
+					Mathf.Clamp(sourcePosition.z, bounds.min.z, bounds.max.z));
+				float distance = Vector3.Distance(sourcePosition, point);
+				if (distance < nearest && distance <= maxDistance)
+				{
+					nearest = distance;
+					hit.position = point;
+					hit.normal = Vector3.up;
+					hit.distance = distance;
+					hit.hit = true;
+				}
+			}
+			return hit.hit;
 		}
 	}
 

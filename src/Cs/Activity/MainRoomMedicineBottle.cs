@@ -119,6 +119,7 @@ public class MainRoomMedicineBottle : MonoBehaviour
 		ResetRotation();
 
 		drag.enabled = true;
+		dockItem.ToggleCollider( true );
 
 		dockItem.OnItemStartDrag += OnStartDrag;		
 		dockItem.OnItemReleased += OnReleased;

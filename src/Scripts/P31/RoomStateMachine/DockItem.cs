@@ -81,7 +81,7 @@ public class DockItem : MonoBehaviour
 		Reset();
 	}
 
-	// back in its slot at once
+	// back in its slot at once (no longer following a finger)
 	public void Reset()
 	{
 		LeanTween.cancel(gameObject);
@@ -90,6 +90,7 @@ public class DockItem : MonoBehaviour
 		transform.localRotation = slotLocalRotation;
 		transform.localScale = slotLocalScale;
 		state = DockItemState.InDock;
+		GetComponent<Drag>().StopDragging();
 		RaiseEvent(OnItemBack);
 	}
 
