@@ -131,6 +131,10 @@ namespace Player
 					Move(to, words.Length > next ? Number(words[next]) : 0.5f);
 					Release();
 					break;
+				case "pause":
+					Engine.ApplicationPause(true);
+					Engine.ApplicationPause(false);
+					break;
 				case "key":
 					Input.SetKey(KeyCode.Escape, true);
 					Frame();
@@ -139,6 +143,10 @@ namespace Player
 					break;
 				case "show":
 					Show(Word(words, 1));
+					break;
+				case "load":
+					Application.LoadLevel(Word(words, 1));
+					Frame();
 					break;
 				default:
 					output.WriteLine("unknown command " + words[0]);
@@ -281,28 +289,36 @@ namespace Player
 					state += clip.enabled ? " animation " + clip.name : "";
 				}
 			}
-			Engine.Print("show " + path + " active " + target.activeInHierarchy + " position " + target.transform.position + state + " rotation " + target.transform.eulerAngles + Looks(target.GetComponent<Renderer>()));
-		}
-
-		// A renderer: on or off, its material's float properties and colour alpha.
-		private static string Looks(Renderer renderer)
-		{
-			if (renderer == null)
+			// what the player sees of it: its text (also a 2D Toolkit one), its particles playing (emission rate), a renderer turned off, its material's values, colour alpha (when set) and texture size, its scale when not 1, its sound
+			TextMesh text = target.GetComponent<TextMesh>();
+			tk2dMultiFontTextMesh multiFontText = target.GetComponent<tk2dMultiFontTextMesh>();
+			tk2dTextMesh tk2dText = target.GetComponent<tk2dTextMesh>();
+			string look = text != null ? " text " + text.text : multiFontText != null ? " text " + multiFontText.text : tk2dText != null ? " text " + tk2dText.text : "";
+			ParticleSystem particles = target.GetComponent<ParticleSystem>();
+			look += particles == null ? "" : particles.isPlaying ? " particles " + particles.emissionRate.ToString("0.##", CultureInfo.InvariantCulture) : " particles off";
+			Renderer renderer = target.GetComponent<Renderer>();
+			look += renderer != null && !renderer.enabled ? " renderer off" : "";
+			if (renderer != null && renderer.sharedMaterial != null)
 			{
-				return "";
-			}
-			string looks = " renderer " + (renderer.enabled ? "on" : "off");
-			Material material = renderer.sharedMaterial;
-			if (material != null)
-			{
-				Dictionary<string, float> floats = (Dictionary<string, float>)typeof(Material).GetField("floats", BindingFlags.Instance | BindingFlags.NonPublic).GetValue(material);
-				foreach (KeyValuePair<string, float> value in floats)
+				foreach (KeyValuePair<string, float> value in (Dictionary<string, float>)Kit.Get(renderer.sharedMaterial, "floats"))
 				{
-					looks += " " + value.Key + " " + value.Value.ToString("0.##", CultureInfo.InvariantCulture);
+					look += " " + value.Key + " " + value.Value.ToString("0.##", CultureInfo.InvariantCulture);
 				}
-				looks += " alpha " + material.color.a.ToString("0.##", CultureInfo.InvariantCulture);
+				Dictionary<string, Color> colors = (Dictionary<string, Color>)Kit.Get(renderer.sharedMaterial, "colors");
+				look += colors.ContainsKey("_Color") ? " alpha " + colors["_Color"].a.ToString("0.##", CultureInfo.InvariantCulture) : "";
+				Texture texture = renderer.sharedMaterial.mainTexture;
+				look += texture != null ? " texture " + texture.width + "x" + texture.height : "";
 			}
-			return looks;
+			if (target.transform.localScale != Vector3.one)
+			{
+				look += " scale " + target.transform.localScale;
+			}
+			AudioSource source = target.GetComponent<AudioSource>();
+			if (source != null)
+			{
+				look += " audio " + (source.clip != null ? source.clip.name : "none") + (source.isPlaying ? " playing" : "") + " volume " + source.volume.ToString("0.##", CultureInfo.InvariantCulture);
+			}
+			Engine.Print("show " + path + " active " + target.activeInHierarchy + " position " + target.transform.position + state + " rotation " + target.transform.eulerAngles + look);
 		}
 	}
 }

@@ -35,7 +35,7 @@ namespace Game.Tests
 			Assert.True(play.When("anim Pet Walk") < climb && play.When("anim Bed ClimbToBed") == climb);
 			float asleep = play.When("anim Pet Sleep", climb);
 			Assert.True(play.When("anim Pet ToBed", climb) < asleep && play.When("anim PetSnot snotin") == asleep);
-			Assert.Contains("renderer on alpha 1", play.All("show EyeCover")[0]);
+			Assert.Contains("rotation (0.0, 270.0, 0.0) alpha 1", play.All("show EyeCover")[0]);
 			float rock = play.When("show EyeCover");
 			Assert.InRange(play.When("sound swingbed"), rock, rock + 0.5f);
 			float pop = play.When("sound snot");
@@ -75,18 +75,24 @@ namespace Game.Tests
 			Assert.True(play.When("anim Pet BlendWalk", onBed) > 0f);
 		}
 
+		// Started from the Intro, as on a device, so that the room's music is known (the radio hands back to it).
 		[Fact]
-		public void RadioMakesThePetDanceToAnotherSongOnEachTapUntilTheDockButton()
+		public void RadioMakesThePetDanceToAnotherSongOnEachTapUntilTheDockButtonBringsTheRoomMusicBack()
 		{
-			Play play = Play.Returning("Mainroom", "wait 4.5\ndrag RadioItem 600 400\nwait 4\ntap RadioItem/Radio/RadioBody\nwait 2\n" +
+			Play play = Play.Returning("Intro", "wait 9\ntap PlayButton\nwait 6\ndrag RadioItem 600 400\nwait 4\ntap RadioItem/Radio/RadioBody\nwait 2\n" +
 				"tap RadioItem/Radio/RadioBody\nwait 2\ntap DockButton\nwait 3\nshow RadioItem\nquit");
 
-			Assert.True(play.When("anim Pet BlendRun", 5f) < play.When("anim Pet StartDance"));
-			Assert.Equal(new[] { "music song1", "music song2", "music song1" }, play.All("music").Select(l => l.Substring(l.IndexOf(' ') + 1)));
+			float room = play.When("scene Mainroom");
+			Assert.True(room < play.When("anim Pet BlendRun", room + 3f) && play.When("anim Pet BlendRun", room + 3f) < play.When("anim Pet StartDance"));
+			List<string> songs = play.All("music song");
+			Assert.Equal(3, songs.Count);
+			Assert.NotEqual(songs[0].Split(' ')[2], songs[1].Split(' ')[2]);
 			Assert.Equal(3, play.All("sound radioontouch").Count);
-			Assert.Equal(3, play.All("anim Pet Dance").Count);
+			Assert.True(play.When("anim Pet Dance") == play.When("music song"));
 			float end = play.When("anim Pet EndDance");
-			Assert.True(end > 13f && play.When("anim RadioModel radioIdle", 7f) == end);
+			Assert.True(end > play.When("music song", play.When("music song", play.When("music song"))));
+			Assert.Equal(end, play.When("anim RadioModel radioIdle", room + 1f));
+			Assert.Equal(end, play.When("music Mainroom", room + 1f));
 			Assert.True(play.When("anim Pet BlendWalk", end) > 0f);
 			Assert.Contains("position (996.0, -4.0, 12.0)", play.All("show RadioItem")[0]);
 		}

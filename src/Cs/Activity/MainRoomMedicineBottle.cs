@@ -119,7 +119,6 @@ public class MainRoomMedicineBottle : MonoBehaviour
 		ResetRotation();
 
 		drag.enabled = true;
-		dockItem.ToggleCollider( true );
 
 		dockItem.OnItemStartDrag += OnStartDrag;		
 		dockItem.OnItemReleased += OnReleased;
