@@ -17,6 +17,7 @@ namespace Player
 			Engine.scenes["mainscreenoverlay"] = Overlay.Build;
 			Engine.scenes["Playroom"] = Playroom.Build;
 			Engine.scenes["Promotion"] = Promotion.Build;
+			Engine.scenes["Foodroom"] = Foodroom.Build;
 		}
 	}
 }
