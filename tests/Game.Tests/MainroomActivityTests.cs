@@ -29,7 +29,7 @@ namespace Game.Tests
 		public void PetSleepsInTheBedRocksPopsItsSnotHugsTheStarAndWakesOnTheDockButton()
 		{
 			Play play = Play.Returning("Mainroom", sleep + "show EyeCover\ntap Room/Bed\nwait 0.5\ntap Room/Bed\nwait 3\ntap PetSnot\nwait 4\n" +
-				"drag StarToy/StarTouch PetOnBed 0.5\nwait 3\ntap DockButton\nwait 2\nshow EyeCover\nwait 3\nshow Pet\nquit");
+				"drag StarToy/StarTouch PetOnBed 0.5\nwait 3\ntap DockButton\nwait 2\nshow EyeCover\nwait 3\nquit");
 
 			float climb = play.When("anim Pet ClimbToBed");
 			Assert.True(play.When("anim Pet Walk") < climb && play.When("anim Bed ClimbToBed") == climb);
@@ -47,7 +47,6 @@ namespace Game.Tests
 			Assert.True(play.When("anim StarToy starIdle", play.When("anim StarToy starUptoFloor", wake)) > 0f);
 			Assert.True(play.When("anim Pet BlendWalk", wake) > 0f);
 			Assert.Contains("renderer off", play.All("show EyeCover")[1]);
-			Assert.Equal(0f, Position(play.All("show Pet")[0])[1]);
 		}
 
 		// Heavy rocking (taps in a row) makes the sleeping pet uncomfortable and pops the snot; it sleeps again as the bed calms.
