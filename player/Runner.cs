@@ -238,7 +238,7 @@ namespace Player
 				return new Vector2(x, Number(Word(words, next - 1)));
 			}
 			GameObject target = Find(words[next++]);
-			Collider collider = target.GetComponentsInChildren<Collider>().FirstOrDefault(c => c.enabled) ?? target.GetComponentInChildren<Collider>();
+			Collider collider = target.GetComponentsInChildren<Collider>().FirstOrDefault(c => c.enabled && c.bounds.size != Vector3.zero) ?? target.GetComponentInChildren<Collider>();
 			Vector3 centre = collider != null ? collider.bounds.center : target.transform.position;
 			foreach (Camera camera in Engine.Live<Camera>().Where(c => c.enabled && c.gameObject.activeInHierarchy).OrderByDescending(c => c.depth))
 			{
@@ -314,7 +314,7 @@ namespace Player
 					state += clip.enabled ? " animation " + clip.name : "";
 				}
 			}
-			// what the player sees of it: its text (also a 2D Toolkit one), its particles playing (emission rate), a renderer turned off, its material's values and texture size, its scale when not 1, its sound
+			// what the player sees of it: its text (also a 2D Toolkit one), its particles playing (emission rate), a renderer turned off, its material's values, colour alpha (when set) and texture size, its scale when not 1, its sound
 			TextMesh text = target.GetComponent<TextMesh>();
 			tk2dMultiFontTextMesh multiFontText = target.GetComponent<tk2dMultiFontTextMesh>();
 			tk2dTextMesh tk2dText = target.GetComponent<tk2dTextMesh>();
@@ -329,6 +329,8 @@ namespace Player
 				{
 					look += " " + value.Key + " " + value.Value.ToString("0.##", CultureInfo.InvariantCulture);
 				}
+				Dictionary<string, Color> colors = (Dictionary<string, Color>)Kit.Get(renderer.sharedMaterial, "colors");
+				look += colors.ContainsKey("_Color") ? " alpha " + colors["_Color"].a.ToString("0.##", CultureInfo.InvariantCulture) : "";
 				Texture texture = renderer.sharedMaterial.mainTexture;
 				look += texture != null ? " texture " + texture.width + "x" + texture.height : "";
 			}

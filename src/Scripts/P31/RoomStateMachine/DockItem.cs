@@ -86,7 +86,7 @@ public class DockItem : MonoBehaviour
 		Reset();
 	}
 
-	// back in its slot at once
+	// back in its slot at once (no longer following a finger)
 	public void Reset()
 	{
 		LeanTween.cancel(gameObject);
@@ -96,6 +96,7 @@ public class DockItem : MonoBehaviour
 		transform.localScale = slotLocalScale;
 		collider.enabled = true;
 		state = DockItemState.InDock;
+		GetComponent<Drag>().StopDragging();
 		RaiseEvent(OnItemBack);
 	}
 
