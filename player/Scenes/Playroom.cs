@@ -401,10 +401,12 @@ namespace Player
 				"routePath", Path(route, name + "Path", from, from + bow, to + bow, to));
 		}
 
-		// A jump at a bubble (the pet's four random ones).
+		// A jump at a bubble (the pet's four random ones): the rig (its "Master" bone, with the head and body on it) goes half a unit up and back down.
 		private static AnimationClip JumpAtBubble(int number)
 		{
-			return Kit.Clip("JumpAtBubble" + number, 1f, false, "end OnAnimationEvent OnJumpAtBubbleComplete");
+			AnimationClip clip = Kit.Clip("JumpAtBubble" + number, 1f, false, "end OnAnimationEvent OnJumpAtBubbleComplete");
+			clip.SetCurve("Master", typeof(Transform), "localPosition.y", new AnimationCurve(new Keyframe(0f, 0f), new Keyframe(0.5f, 0.5f), new Keyframe(1f, 0f)));
+			return clip;
 		}
 
 		// The bubble blower at the front right: its tool (held up before the camera while the game runs) blows bubbles that fly in over

@@ -84,18 +84,20 @@ namespace UnityEngine
 			AddEvent(new AnimationEvent(time, functionName, stringParameter));
 		}
 
-		// Host API: a curve the legacy Animation plays on the animated object's own Transform
-		// (relativePath "", properties "localScale.x|y|z", "localPosition.x|y|z").
+		// Host API: a curve the legacy Animation or the Animator plays on the animated object's own Transform (relativePath "")
+		// or on a child's (its path below it); properties "localScale.x|y|z", "localPosition.x|y|z".
 		public void SetCurve(string relativePath, Type type, string propertyName, AnimationCurve curve)
 		{
-			curves.Add(new KeyValuePair<string, AnimationCurve>(propertyName, curve));
+			curves.Add(new KeyValuePair<string, AnimationCurve>(relativePath + ":" + propertyName, curve));
 		}
 
-		internal void ApplyCurves(Transform target, float time)
+		internal void ApplyCurves(Transform animated, float time)
 		{
 			foreach (KeyValuePair<string, AnimationCurve> c in curves)
 			{
-				string[] parts = c.Key.Split('.');
+				string[] path = c.Key.Split(':');
+				Transform target = path[0].Length == 0 ? animated : animated.Find(path[0]);
+				string[] parts = path[1].Split('.');
 				int axis = "xyz".IndexOf(parts[1]);
 				float value = c.Value.Evaluate(Mathf.Min(time, length));
 				Vector3 v = parts[0] == "localScale" ? target.localScale : target.localPosition;

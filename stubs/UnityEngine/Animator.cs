@@ -1,4 +1,5 @@
-// Stand-in for the Animator (Mecanim) component and AnimatorStateInfo (Unity 4 engine): plays the host's placeholder states, sends clip events.
+// Stand-in for the Animator (Mecanim) component and AnimatorStateInfo (Unity 4 engine): plays the host's placeholder states (their curves
+// and exit transitions), sends clip events.
 using System;
 using System.Collections.Generic;
 
@@ -438,6 +439,10 @@ namespace UnityEngine
 				bool includeFrom = l.fresh;
 				l.fresh = false;
 				l.time += dt * speed;
+				if (s.clip != null && s.clip.curves.Count > 0)
+				{
+					s.clip.ApplyCurves(transform, s.loop ? l.time % Mathf.Max(s.length, 0.001f) : l.time);
+				}
 				AnimationClip.FireEvents(s.clip, gameObject, from, l.time, includeFrom, s.loop, () => l.current == s && !l.fresh);
 				if (s.exit != null && l.current == s && !l.fresh && !s.loop && l.time >= s.length)
 				{

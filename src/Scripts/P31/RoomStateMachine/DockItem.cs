@@ -100,14 +100,21 @@ public class DockItem : MonoBehaviour
 		RaiseEvent(OnItemBack);
 	}
 
-	// back in its slot, growing in from nothing
+	// back in its slot, growing in from nothing; it can be taken out again once grown (even if its collider was turned off meanwhile)
 	public void Respawn()
 	{
 		Reset();
 		transform.localScale = Vector3.zero;
 		LeanTweenParams param = new LeanTweenParams();
 		param.easeType = LeanTweenType.easeOutBack;
+		param.onComplete = "OnRespawned";
+		param.onCompleteTarget = gameObject;
 		LeanTween.scale(gameObject, slotLocalScale, 0.3f, param.ToHash());
+	}
+
+	private void OnRespawned()
+	{
+		collider.enabled = true;
 	}
 
 	public void ToggleCollider(bool isEnabled)
