@@ -78,14 +78,14 @@ namespace Player
 			}), "splashPosition", Kit.Obj("SlideSplash", root, new Vector3(-1f, 0f, 1.5f)).transform));
 
 			GameObject panel = core.dock.transform.Find("DockPanel").gameObject;
-			GameObject toyPlane = DragPlane("ToyDragPlane", null, new Vector3(0f, 0.6f, 2f), new Vector3(20f, 0.02f, 20f));
-			GameObject headPlane = DragPlane("TotoHeadDrag", null, Vector3.zero, new Vector3(0.8f, 0.02f, 0.8f));
-			GameObject holePlane = DragPlane("TreeHoleDrag", null, new Vector3(-2f, 1.9f, 2.7f), new Vector3(0.8f, 0.02f, 0.8f));
+			BoxCollider toyPlane = Kit.DragPlane("ToyDragPlane", root, new Vector3(0f, 0.6f, 2f), new Vector3(20f, 0.02f, 20f));
+			BoxCollider headPlane = Kit.DragPlane("TotoHeadDrag", root, Vector3.zero, new Vector3(0.8f, 0.02f, 0.8f));
+			BoxCollider holePlane = Kit.DragPlane("TreeHoleDrag", root, new Vector3(-2f, 1.9f, 2.7f), new Vector3(0.8f, 0.02f, 0.8f));
 			BathRoomToy[] toys = { Toy(panel, "Duck", -4f, toyPlane, headPlane, holePlane), Toy(panel, "Boat", -3f, toyPlane, headPlane, holePlane),
 				Toy(panel, "Fish", -2f, toyPlane, headPlane, holePlane) };
 			GameObject area = Part("WaterArea", null, new Vector3(0f, 0f, 2f), new Vector3(7f, 0.05f, 6f));
 			Kit.Fields(main, "bathRoomPlaying", Kit.Add<BathRoomPlaying>(Kit.Obj("Playing", root), "waterAreaCollider", area.GetComponent<Collider>(),
-				"totoHeadDraggingCollider", headPlane.GetComponent<Collider>(), "allToys", toys));
+				"totoHeadDraggingCollider", headPlane, "allToys", toys));
 
 			Kit.Fields(main, "bathRoomWashing", Washing(core, panel, washingPosition), "bathRoomDiving", Diving(),
 				"bathControl", BathControl(), "bathRoomPlayingWithFrog", Frog(holePlane));
@@ -97,15 +97,6 @@ namespace Player
 		{
 			GameObject go = Kit.Obj(name, parent ?? root, position);
 			Kit.Box(go, size);
-			return go;
-		}
-
-		// A drag surface (layer DragCollider, off until a drag turns it on).
-		private static GameObject DragPlane(string name, GameObject parent, Vector3 position, Vector3 size)
-		{
-			GameObject go = Part(name, parent, position, size);
-			go.layer = LayerMask.NameToLayer("DragCollider");
-			go.GetComponent<Collider>().enabled = false;
 			return go;
 		}
 
@@ -170,13 +161,13 @@ namespace Player
 		}
 
 		// A toy in a dock slot: dock item parts, rigidbody (held while in the dock), wave, ripple; dragged over the toy planes.
-		private static BathRoomToy Toy(GameObject panel, string name, float x, params GameObject[] planes)
+		private static BathRoomToy Toy(GameObject panel, string name, float x, params Collider[] planes)
 		{
 			GameObject slot = Kit.Obj(name + "Slot", panel, new Vector3(x, 0f, 0f));
 			GameObject toy = Kit.Obj(name, slot);
 			UnityInputDetectorBehaviour detector = Kit.Touchable(toy, new Vector3(0.3f, 0.3f, 0.3f));
 			Kit.Blank(toy);
-			Kit.Add<Drag>(toy, "colliders", planes.Select(plane => plane.GetComponent<Collider>()));
+			Kit.Add<Drag>(toy, "colliders", planes);
 			Kit.Add<DockItem>(toy, "inputDetector", detector);
 			Rigidbody body = toy.AddComponent<Rigidbody>();
 			body.isKinematic = true;
@@ -221,7 +212,7 @@ namespace Player
 
 			GameObject brush = Part("Brush", null, new Vector3(1.5f, 0.5f, 0.5f), new Vector3(0.3f, 0.1f, 0.1f));
 			brush.AddComponent<UnityInputDetectorBehaviour>();
-			Kit.Add<Drag>(brush, "colliders", new[] { DragPlane("BrushDragPlane", null, new Vector3(0f, 0.5f, 0.55f), new Vector3(4f, 3f, 0.02f)).GetComponent<Collider>() });
+			Kit.Add<Drag>(brush, "colliders", new[] { Kit.DragPlane("BrushDragPlane", root, new Vector3(0f, 0.5f, 0.55f), new Vector3(4f, 3f, 0.02f)) });
 			GameObject brushModel = Kit.Obj("BrushModel", brush);
 			Legacy(brushModel, "brushShake:0.5");
 			BathRoomBrush brushScript = Kit.Add<BathRoomBrush>(brush, "slideInStartPosition", Kit.Obj("BrushStart", root, new Vector3(1.5f, 0.5f, 0.5f)).transform,
@@ -289,7 +280,7 @@ namespace Player
 		}
 
 		// The frog in the tree at the back left, with the tree hole's colliders that push dragged-in toys back out.
-		private static BathRoomPlayingWithFrog Frog(GameObject holePlane)
+		private static BathRoomPlayingWithFrog Frog(Collider holePlane)
 		{
 			GameObject frog = Part("Frog", null, new Vector3(-2.1f, 2.2f, 3f), new Vector3(0.4f, 0.4f, 0.4f));
 			frog.transform.eulerAngles = new Vector3(0f, 150f, 0f);

@@ -80,16 +80,6 @@ namespace Player
 			Branch(core);
 		}
 
-		// A drag plane (layer DragCollider, off until a drag turns it on).
-		private static BoxCollider DragPlane(RoomCore core, string name, Vector3 position, Vector3 size)
-		{
-			GameObject plane = Kit.Obj(name, core.room, position);
-			plane.layer = LayerMask.NameToLayer("DragCollider");
-			BoxCollider box = Kit.Box(plane, size);
-			box.enabled = false;
-			return box;
-		}
-
 		// A draggable thing: Drag over the planes, with a touch box and a blank look on one GameObject.
 		private static GameObject Draggable(string name, GameObject parent, Vector3 position, Vector3 size, params Collider[] planes)
 		{
@@ -109,7 +99,7 @@ namespace Player
 			table.layer = LayerMask.NameToLayer("NoPetReaction");
 			UnityInputDetectorBehaviour start = Kit.Touchable(table, new Vector3(2f, 0.4f, 1f));
 			Kit.Blank(table);
-			BoxCollider plane = DragPlane(core, "SandwichDragPlane", new Vector3(2f, 0.55f, 0f), new Vector3(8f, 0.01f, 6f));
+			BoxCollider plane = Kit.DragPlane("SandwichDragPlane", core.room, new Vector3(2f, 0.55f, 0f), new Vector3(8f, 0.01f, 6f));
 			Color32 crumbs = new Color32(230, 180, 120, 255);
 
 			GameObject basket = Draggable("BasketBread", core.room, new Vector3(1.3f, 0.5f, -0.2f), new Vector3(0.3f, 0.1f, 0.3f), plane);
@@ -173,7 +163,7 @@ namespace Player
 			}
 			FoodRoomIngredientManager manager = Kit.Add<FoodRoomIngredientManager>(ingredients, "clipMatericals", materials, "rope", sandwichRope);
 
-			BoxCollider upright = DragPlane(core, "CondimentDragPlane", new Vector3(1.2f, 1f, -0.75f), new Vector3(6f, 4f, 0.01f));
+			BoxCollider upright = Kit.DragPlane("CondimentDragPlane", core.room, new Vector3(1.2f, 1f, -0.75f), new Vector3(6f, 4f, 0.01f));
 			Transform topLimit = Kit.Obj("CondimentTopLimit", core.room, new Vector3(1.2f, 1.3f, -0.8f)).transform;
 			FoodRoomCondiment[] condiments = new FoodRoomCondiment[2];
 			for (int i = 0; i < 2; i++)
@@ -221,7 +211,7 @@ namespace Player
 			capsule.height = 0.4f;
 			capsule.radius = 0.08f;
 			ice.AddComponent<UnityInputDetectorBehaviour>();
-			BoxCollider plane = DragPlane(core, "IceCreamDragPlane", new Vector3(-1.8f, 0.45f, 0f), new Vector3(6f, 0.01f, 6f));
+			BoxCollider plane = Kit.DragPlane("IceCreamDragPlane", core.room, new Vector3(-1.8f, 0.45f, 0f), new Vector3(6f, 0.01f, 6f));
 			Kit.Add<Drag>(ice, "colliders", new[] { plane }, "autoStartAndStop", false);
 			Kit.Add<KeepInSquareAreaNoFixedUpdate>(ice, "areaCorner1", Kit.Obj("IceCreamArea1", core.room, new Vector3(-3f, 0f, -1.5f)).transform,
 				"areaCorner2", Kit.Obj("IceCreamArea2", core.room, new Vector3(-0.5f, 2f, 1f)).transform);
@@ -299,7 +289,7 @@ namespace Player
 			UnityInputDetectorBehaviour detector = Kit.Touchable(item, new Vector3(0.4f, 0.4f, 0.4f));
 			item.AddComponent<Rigidbody>().isKinematic = true;
 			Kit.Blank(item);
-			Kit.Add<Drag>(item, "colliders", new[] { DragPlane(core, "FoodDragPlane", new Vector3(0f, 0.75f, 0f), new Vector3(12f, 0.01f, 12f)) });
+			Kit.Add<Drag>(item, "colliders", new[] { Kit.DragPlane("FoodDragPlane", core.room, new Vector3(0f, 0.75f, 0f), new Vector3(12f, 0.01f, 12f)) });
 			Kit.Add<DockItem>(item, "inputDetector", detector);
 			item.AddComponent<FoodItem>();
 

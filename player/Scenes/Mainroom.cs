@@ -98,16 +98,6 @@ namespace Player
 			return animation;
 		}
 
-		// A drag plane (DragCollider layer), off until a drag turns it on.
-		private static BoxCollider DragPlane(GameObject parent, string name, Vector3 position, Vector3 size)
-		{
-			GameObject go = Kit.Obj(name, parent, position);
-			go.layer = LayerMask.NameToLayer("DragCollider");
-			BoxCollider plane = Kit.Box(go, size);
-			plane.enabled = false;
-			return plane;
-		}
-
 		// A particle system (with the renderer its users toggle), not playing at start.
 		private static ParticleSystem Particles(GameObject parent, string name)
 		{
@@ -204,7 +194,7 @@ namespace Player
 				Kit.Clip("starUptoFloor", 1f, false, "0.4 PlayHitGroundSound1", "0.7 PlayHitGroundSound2", "end OnHitFloor"));
 			GameObject touch = Prop(star, "StarTouch", new Vector3(0f, 0.2f, 0f), new Vector3(0.4f, 0.4f, 0.2f));
 			Drag drag = touch.AddComponent<Drag>();
-			drag.colliders.Add(DragPlane(core.room, "StarDragPlane", new Vector3(-3f, 0.8f, 2.5f), new Vector3(6f, 0.02f, 6f)));
+			drag.colliders.Add(Kit.DragPlane("StarDragPlane", core.room, new Vector3(-3f, 0.8f, 2.5f), new Vector3(6f, 0.02f, 6f)));
 			MainRoomToyStar toy = Kit.Add<MainRoomToyStar>(star, "onBedPosition", Kit.Obj("StarOnBed", bed, new Vector3(0.3f, 0.6f, 0.3f)).transform,
 				"petOnBedCollider", petOnBed, "bedInputCollider", bed.GetComponent<BoxCollider>(),
 				"inputDetector", touch.GetComponent<UnityInputDetectorBehaviour>());
@@ -271,7 +261,7 @@ namespace Player
 			Idle(Kit.Obj("FeatherModel", feather), Kit.Clip("featherIdle", 1f, true), Kit.Clip("featherBrush", 0.5f, true));
 			MainRoomFeather featherScript = Kit.Add<MainRoomFeather>(feather, "dockItem", item,
 				"target", Kit.Obj("FeatherPosition", core.room, new Vector3(1.3f, 0.8f, -0.1f)).transform,
-				"dragCollider", DragPlane(core.room, "FeatherDragPlane", new Vector3(0.5f, 1f, 0f), new Vector3(6f, 3f, 0.02f)),
+				"dragCollider", Kit.DragPlane("FeatherDragPlane", core.room, new Vector3(0.5f, 1f, 0f), new Vector3(6f, 3f, 0.02f)),
 				"tickleBone", Kit.Obj("FeatherTip", feather).transform, "rotateCenter", Kit.Obj("FeatherRotateCenter", item.gameObject).transform);
 
 			GameObject area = Kit.Obj("TickleArea", core.room);
@@ -315,7 +305,7 @@ namespace Player
 
 			GameObject spoon = Prop(core.room, "Spoon", new Vector3(1.2f, 0.6f, -0.8f), new Vector3(0.4f, 0.1f, 0.15f));
 			Drag drag = spoon.AddComponent<Drag>();
-			drag.colliders.Add(DragPlane(core.room, "SpoonDragPlane", new Vector3(-0.6f, 0.8f, 0.3f), new Vector3(4f, 2f, 0.02f)));
+			drag.colliders.Add(Kit.DragPlane("SpoonDragPlane", core.room, new Vector3(-0.6f, 0.8f, 0.3f), new Vector3(4f, 2f, 0.02f)));
 			MainRoomMedicineSpoon spoonScript = Kit.Add<MainRoomMedicineSpoon>(spoon,
 				"spoonPosition", Kit.Obj("SpoonPosition", core.room, new Vector3(0f, 0.6f, 0.3f)).transform,
 				"spoonOnDrinkPosition", Kit.Obj("SpoonOnDrinkPosition", core.room, new Vector3(-0.8f, 0.55f, 0.45f)).transform, "petHeadCollider", headCollider);

@@ -74,9 +74,8 @@ namespace Player
 		// at the hoop, at the squirrel or anywhere; the squirrel dodges and brings lost balls back.
 		private static PlayingBallActivity BallGame(RoomCore core, PlayRoomSwingController swing)
 		{
-			GameObject dragPlane = Kit.Obj("BallDragPlane", core.room, new Vector3(0f, 1f, 0f));
-			dragPlane.layer = LayerMask.NameToLayer("DragCollider");
-			Kit.Box(dragPlane, new Vector3(60f, 0.02f, 60f), true).enabled = false;
+			BoxCollider dragPlane = Kit.DragPlane("BallDragPlane", core.room, new Vector3(0f, 1f, 0f), new Vector3(60f, 0.02f, 60f));
+			dragPlane.isTrigger = true;
 
 			GameObject balls = Kit.Obj("Balls", core.room);
 			PlayRoomBall[] ballList = { Ball(balls, "Ball1", new Vector3(1f, 0.2f, 1f), dragPlane), Ball(balls, "Ball2", new Vector3(-1.5f, 0.2f, 4f), dragPlane) };
@@ -155,14 +154,14 @@ namespace Player
 		}
 
 		// A ball: PlayRoomBall, its throw, Drag over the drag plane, a falling body, a touchable sphere, a renderer that fades.
-		private static PlayRoomBall Ball(GameObject balls, string name, Vector3 position, GameObject dragPlane)
+		private static PlayRoomBall Ball(GameObject balls, string name, Vector3 position, BoxCollider dragPlane)
 		{
 			GameObject ball = Kit.Obj(name, balls, position);
 			ball.AddComponent<SphereCollider>().radius = 0.2f;
 			ball.AddComponent<UnityInputDetectorBehaviour>();
 			Kit.Add<Rigidbody>(ball, "drag", 1.5f);
 			Kit.Add<PlayRoomThrowAbility>(ball, "speedOnXZ", 4f);
-			Kit.Add<Drag>(ball, "colliders", new[] { dragPlane.GetComponent<BoxCollider>() });
+			Kit.Add<Drag>(ball, "colliders", new[] { dragPlane });
 			return Kit.Add<PlayRoomBall>(ball, "targetRenderer", Kit.Blank(Kit.Obj(name + "Model", ball)));
 		}
 
