@@ -83,10 +83,7 @@ namespace Player
 		// A draggable thing: Drag over the planes, with a touch box and a blank look on one GameObject.
 		private static GameObject Draggable(string name, GameObject parent, Vector3 position, Vector3 size, params Collider[] planes)
 		{
-			GameObject go = Kit.Obj(name, parent, position);
-			go.layer = LayerMask.NameToLayer("NoPetReaction");
-			Kit.Touchable(go, size);
-			Kit.Blank(go);
+			GameObject go = Kit.Prop(name, parent, position, size);
 			Kit.Add<Drag>(go, "colliders", planes, "autoStartAndStop", false);
 			return go;
 		}
@@ -95,10 +92,7 @@ namespace Player
 		// salt and pepper shake over it, the plate gets dirty and is licked clean after the sandwich.
 		private static FoodRoomSandwichActivity Sandwich(RoomCore core, Transform mouth)
 		{
-			GameObject table = Kit.Obj("SandwichTable", core.room, new Vector3(2f, 0.2f, -0.4f));
-			table.layer = LayerMask.NameToLayer("NoPetReaction");
-			UnityInputDetectorBehaviour start = Kit.Touchable(table, new Vector3(2f, 0.4f, 1f));
-			Kit.Blank(table);
+			GameObject table = Kit.Prop("SandwichTable", core.room, new Vector3(2f, 0.2f, -0.4f), new Vector3(2f, 0.4f, 1f));
 			BoxCollider plane = Kit.DragPlane("SandwichDragPlane", core.room, new Vector3(2f, 0.55f, 0f), new Vector3(8f, 0.01f, 6f));
 			Color32 crumbs = new Color32(230, 180, 120, 255);
 
@@ -169,10 +163,7 @@ namespace Player
 			for (int i = 0; i < 2; i++)
 			{
 				GameObject condiment = Kit.Obj(i == 0 ? "Salt" : "Pepper", core.room, new Vector3(0.9f + 0.3f * i, 0.75f, -0.75f));
-				GameObject bottle = Kit.Obj("Bottle", condiment);
-				bottle.layer = LayerMask.NameToLayer("NoPetReaction");
-				Kit.Touchable(bottle, new Vector3(0.12f, 0.25f, 0.12f));
-				Kit.Blank(bottle);
+				GameObject bottle = Kit.Prop("Bottle", condiment, Vector3.zero, new Vector3(0.12f, 0.25f, 0.12f));
 				ParticleSystem grains = Kit.Obj("Grains", condiment).AddComponent<ParticleSystem>();
 				grains.playOnAwake = false;
 				Kit.Add<Drag>(condiment, "colliders", new[] { upright }, "autoStartAndStop", false);
@@ -182,7 +173,7 @@ namespace Player
 			}
 
 			return core.Activity<FoodRoomSandwichActivity>("SandwichActivity", new[] { MoodStateType.Sick }, new[] { new MoodDataObj(Moods.Hunger, 2f) },
-				"gameStartDetector", start, "sandwichCamera", core.PoseCamera("SandwichCamera", new Vector3(2f, 2f, -3.2f), new Vector3(28f, 0f, 0f)),
+				"gameStartDetector", table.GetComponent<UnityInputDetectorBehaviour>(), "sandwichCamera", core.PoseCamera("SandwichCamera", new Vector3(2f, 2f, -3.2f), new Vector3(28f, 0f, 0f)),
 				"sandwich", container, "ingredientManager", manager,
 				"petMovePosition", Kit.Obj("SandwichPetMove", core.room, new Vector3(2f, 0f, 0.9f)).transform,
 				"petSitPosition", Kit.Obj("SandwichPetSit", core.room, new Vector3(2f, 0f, 0.5f), new Vector3(0f, 180f, 0f)).transform,
@@ -194,10 +185,7 @@ namespace Player
 		// the drawer with two sprinkle bottles beside it.
 		private static FoodRoomIceCreamActivity IceCream(RoomCore core)
 		{
-			GameObject machine = Kit.Obj("IceCreamMachine", core.room, new Vector3(-2.2f, 0.9f, -0.3f));
-			machine.layer = LayerMask.NameToLayer("NoPetReaction");
-			UnityInputDetectorBehaviour start = Kit.Touchable(machine, new Vector3(0.7f, 0.6f, 0.4f));
-			Kit.Blank(machine);
+			GameObject machine = Kit.Prop("IceCreamMachine", core.room, new Vector3(-2.2f, 0.9f, -0.3f), new Vector3(0.7f, 0.6f, 0.4f));
 			Transform tray = Kit.Obj("IceCreamTray", core.room, new Vector3(-2.2f, 0.45f, -0.75f)).transform;
 			GameObject holder = Kit.Obj("IceCreamHolder", core.room, new Vector3(-2.2f, 0.5f, -0.75f));
 			GameObject stringObject = Kit.Obj("IceCreamString", core.room, new Vector3(-2.2f, 0.85f, -0.75f));
@@ -248,10 +236,8 @@ namespace Player
 
 			for (int i = 0; i < 3; i++)
 			{
-				GameObject key = Kit.Obj("IceButton" + (i + 1), core.room, new Vector3(-2.4f + 0.2f * i, 1f, -0.55f));
-				key.layer = LayerMask.NameToLayer("NoPetReaction");
-				Kit.Touchable(key, new Vector3(0.15f, 0.15f, 0.05f));
-				Kit.Blank(key).sharedMaterial = button;
+				GameObject key = Kit.Prop("IceButton" + (i + 1), core.room, new Vector3(-2.4f + 0.2f * i, 1f, -0.55f), new Vector3(0.15f, 0.15f, 0.05f));
+				key.GetComponent<Renderer>().sharedMaterial = button;
 				Kit.Add<FoodRoomIceCreamButton>(key, "Id", 2 + i, "iceCream", iceCream);
 			}
 
@@ -264,10 +250,7 @@ namespace Player
 			GameObject drawer = Kit.Obj("IceCreamDrawer", core.room, new Vector3(-1.3f, 0.6f, -0.8f));
 			for (int i = 0; i < 2; i++)
 			{
-				GameObject bottle = Kit.Obj("SprinkleBottle" + (i + 1), drawer, new Vector3(-0.1f + 0.2f * i, 0f, 0f));
-				bottle.layer = LayerMask.NameToLayer("NoPetReaction");
-				Kit.Touchable(bottle, new Vector3(0.1f, 0.2f, 0.1f));
-				Kit.Blank(bottle);
+				GameObject bottle = Kit.Prop("SprinkleBottle" + (i + 1), drawer, new Vector3(-0.1f + 0.2f * i, 0f, 0f), new Vector3(0.1f, 0.2f, 0.1f));
 				Kit.Add<FoodRoomSprinkleBottle>(bottle, "sprinklePosition", Kit.Obj("SprinklePosition" + (i + 1), core.room, new Vector3(-1.8f, 1.2f, -0.75f), new Vector3(180f, 0f, 0f)).transform,
 					"bottleNeck", Kit.Obj("Neck", bottle, new Vector3(0f, 0.1f, 0f)).transform, "sprinklePrefab", sprinkle);
 			}
@@ -275,7 +258,7 @@ namespace Player
 				"closePosition", Kit.Obj("DrawerClosed", core.room, new Vector3(-1.3f, 0.6f, -0.8f)).transform);
 
 			return core.Activity<FoodRoomIceCreamActivity>("IceCreamActivity", new[] { MoodStateType.Sick }, new[] { new MoodDataObj(Moods.Happiness, 1.5f), new MoodDataObj(Moods.Hunger, 1f) },
-				"gameStartDetector", start, "iceCreamCamera", core.PoseCamera("IceCreamCamera", new Vector3(-1.9f, 1.8f, -2.8f), new Vector3(25f, 0f, 0f)),
+				"gameStartDetector", machine.GetComponent<UnityInputDetectorBehaviour>(), "iceCreamCamera", core.PoseCamera("IceCreamCamera", new Vector3(-1.9f, 1.8f, -2.8f), new Vector3(25f, 0f, 0f)),
 				"iceCream", iceCream, "drawer", iceDrawer,
 				"petWaitPosition", Kit.Obj("IceCreamPetWait", core.room, new Vector3(-1.6f, 0f, 0.2f), new Vector3(0f, 180f, 0f)).transform,
 				"petReturnPosition", Kit.Obj("IceCreamPetReturn", core.room, new Vector3(-0.5f, 0f, 0.5f)).transform);
@@ -284,13 +267,10 @@ namespace Player
 		// The food in the dock (a DockItem that is also a FoodItem) and the piece that drops to the ground when it is let go.
 		private static FoodRoomDockFoodActivity DockFood(RoomCore core)
 		{
-			GameObject item = Kit.Obj("FoodDockItem", core.dock.transform.Find("DockPanel").gameObject, new Vector3(-4f, 0f, -0.5f));
-			item.layer = LayerMask.NameToLayer("NoPetReaction");
-			UnityInputDetectorBehaviour detector = Kit.Touchable(item, new Vector3(0.4f, 0.4f, 0.4f));
+			GameObject item = Kit.Prop("FoodDockItem", core.dock.transform.Find("DockPanel").gameObject, new Vector3(-4f, 0f, -0.5f), new Vector3(0.4f, 0.4f, 0.4f));
 			item.AddComponent<Rigidbody>().isKinematic = true;
-			Kit.Blank(item);
 			Kit.Add<Drag>(item, "colliders", new[] { Kit.DragPlane("FoodDragPlane", core.room, new Vector3(0f, 0.75f, 0f), new Vector3(12f, 0.01f, 12f)) });
-			Kit.Add<DockItem>(item, "inputDetector", detector);
+			Kit.Add<DockItem>(item, "inputDetector", item.GetComponent<UnityInputDetectorBehaviour>());
 			item.AddComponent<FoodItem>();
 
 			GameObject piece = Kit.Obj("FoodPiece");
@@ -315,11 +295,8 @@ namespace Player
 			for (int i = 0; i < 2; i++)
 			{
 				Vector3 nest = new Vector3(-2.8f + 0.6f * i, 2.4f, 3.5f);
-				GameObject bird = Kit.Obj("Bird" + (i + 1), activity.gameObject, nest);
-				bird.layer = LayerMask.NameToLayer("NoPetReaction");
-				Kit.Touchable(bird, new Vector3(0.3f, 0.3f, 0.3f));
+				GameObject bird = Kit.Prop("Bird" + (i + 1), activity.gameObject, nest, new Vector3(0.3f, 0.3f, 0.3f));
 				bird.AddComponent<Rigidbody>().isKinematic = true;
-				Kit.Blank(bird);
 				Animator animator = Kit.Obj("Bird" + (i + 1) + "Model", bird).AddComponent<Animator>();
 				Kit.States(animator, 0, 1f, "Idle", "Fly");
 				Kit.Add<FoodRoomBird>(bird, "pet", core.pet,
@@ -346,10 +323,7 @@ namespace Player
 		// The branch the birds sit on: a tap drops leaves (Leaf children with particles).
 		private static void Branch(RoomCore core)
 		{
-			GameObject branch = Kit.Obj("Branch", core.room, new Vector3(-2.5f, 2.2f, 3.5f));
-			branch.layer = LayerMask.NameToLayer("NoPetReaction");
-			Kit.Touchable(branch, new Vector3(1.6f, 0.2f, 0.3f));
-			Kit.Blank(branch);
+			GameObject branch = Kit.Prop("Branch", core.room, new Vector3(-2.5f, 2.2f, 3.5f), new Vector3(1.6f, 0.2f, 0.3f));
 			for (int i = 0; i < 2; i++)
 			{
 				GameObject leaf = Kit.Obj("Leaf" + (i + 1), branch, new Vector3(-0.5f + i, -0.1f, 0f));
@@ -362,10 +336,7 @@ namespace Player
 		// The water bottle: tap it and the pet goes to drink; holding the bottle lets water out.
 		private static FoodRoomDrinkWaterManager Water(RoomCore core)
 		{
-			GameObject bottle = Kit.Obj("WaterBottle", core.room, new Vector3(2.6f, 1f, 3f));
-			bottle.layer = LayerMask.NameToLayer("NoPetReaction");
-			UnityInputDetectorBehaviour detector = Kit.Touchable(bottle, new Vector3(0.4f, 0.8f, 0.4f));
-			Kit.Blank(bottle);
+			GameObject bottle = Kit.Prop("WaterBottle", core.room, new Vector3(2.6f, 1f, 3f), new Vector3(0.4f, 0.8f, 0.4f));
 			Animation animation = Kit.Obj("BottleModel", bottle).AddComponent<Animation>();
 			animation.AddClip(Kit.Clip("foodroomwateridle", 1f, true), "foodroomwateridle");
 			animation.AddClip(Kit.Clip("foodroomwater", 1f, true), "foodroomwater");
@@ -377,7 +348,7 @@ namespace Player
 
 			return core.Activity<FoodRoomDrinkWaterManager>("Water", new[] { MoodStateType.Sick }, new[] { new MoodDataObj(Moods.Hunger, 1f) },
 				"drinkWaterCamera", core.PoseCamera("DrinkWaterCamera", new Vector3(1.5f, 1.8f, -0.5f), new Vector3(15f, 20f, 0f)),
-				"WaterBottleInputDetector", detector, "waterBottle", bottle.GetComponent<FoodRoomWaterBottle>(),
+				"WaterBottleInputDetector", bottle.GetComponent<UnityInputDetectorBehaviour>(), "waterBottle", bottle.GetComponent<FoodRoomWaterBottle>(),
 				"PetTargetPosition", Kit.Obj("WaterPetTarget", core.room, new Vector3(2.2f, 0f, 2.2f), new Vector3(0f, 30f, 0f)).transform,
 				"PetDrinkWaterPosition", Kit.Obj("WaterPetDrink", core.room, new Vector3(2.45f, 0f, 2.6f), new Vector3(0f, 30f, 0f)).transform,
 				"PetOriginalPosition", Kit.Obj("WaterPetReturn", core.room, new Vector3(1f, 0f, 0.5f)).transform,

@@ -67,23 +67,13 @@ namespace Player
 			Lamp(core);
 			GameObject charm = Kit.Obj("WindCharm", core.room, new Vector3(-1.8f, 2.4f, 3.5f));
 			Idle(Kit.Obj("WindCharmModel", charm), Kit.Clip("windCharmIdle", 2f, true), Kit.Clip("windCharmTouch", 1.5f, false));
-			Prop(charm, "WindCharmTouch", new Vector3(0f, -0.3f, 0f), new Vector3(0.4f, 0.8f, 0.4f));
+			Kit.Prop("WindCharmTouch", charm, new Vector3(0f, -0.3f, 0f), new Vector3(0.4f, 0.8f, 0.4f));
 			Kit.Add<MainRoomWindCharm>(charm, "pet", core.pet);
 
 			Transform slots = (Transform)Kit.Get(core.dock, "itemsPanel");
 			Radio(core, slots);
 			Feather(core, slots);
 			Medicine(core, slots);
-		}
-
-		// A touchable prop (collider and detector, placeholder art) on NoPetReaction: taps on it do not move the pet.
-		private static GameObject Prop(GameObject parent, string name, Vector3 position, Vector3 size)
-		{
-			GameObject go = Kit.Obj(name, parent, position);
-			go.layer = LayerMask.NameToLayer("NoPetReaction");
-			Kit.Touchable(go, size);
-			Kit.Blank(go);
-			return go;
 		}
 
 		// A legacy Animation with these clips, playing the first at start.
@@ -110,11 +100,8 @@ namespace Player
 		// A dock item in its slot of the dock's panel: DockItem (+ Drag) with its own detector and collider.
 		private static DockItem DockSlot(Transform slots, string name, float x)
 		{
-			GameObject go = Kit.Obj(name, slots.gameObject, new Vector3(x, 0f, 0f));
-			go.layer = LayerMask.NameToLayer("NoPetReaction");
-			UnityInputDetectorBehaviour detector = Kit.Touchable(go, new Vector3(0.8f, 0.8f, 0.2f));
-			Kit.Blank(go);
-			return Kit.Add<DockItem>(go, "inputDetector", detector);
+			GameObject go = Kit.Prop(name, slots.gameObject, new Vector3(x, 0f, 0f), new Vector3(0.8f, 0.8f, 0.2f));
+			return Kit.Add<DockItem>(go, "inputDetector", go.GetComponent<UnityInputDetectorBehaviour>());
 		}
 
 		// The two curtains at the window (tap: close / open; both shade the walls' light).
@@ -125,7 +112,7 @@ namespace Player
 			MainRoomCurtain[] curtains = new MainRoomCurtain[2];
 			for (int i = 0; i < 2; i++)
 			{
-				GameObject curtain = Prop(core.room, i == 0 ? "CurtainL" : "CurtainR", new Vector3(i == 0 ? -1f : 1f, 2.2f, 5.3f), new Vector3(0.9f, 1.6f, 0.1f));
+				GameObject curtain = Kit.Prop(i == 0 ? "CurtainL" : "CurtainR", core.room, new Vector3(i == 0 ? -1f : 1f, 2.2f, 5.3f), new Vector3(0.9f, 1.6f, 0.1f));
 				Animator animator = curtain.AddComponent<Animator>();
 				animator.AddState("Open", Kit.Clip("Open", 1f, false, "end OnOpened"));
 				animator.AddState("Close", Kit.Clip("Close", 1f, false, "end OnClosed"));
@@ -140,7 +127,7 @@ namespace Player
 		private static void Lamp(RoomCore core)
 		{
 			GameObject lamp = Kit.Obj("Lamp", core.room, new Vector3(2.8f, 0f, 4f));
-			GameObject input = Prop(lamp, "LampSwitch", new Vector3(0f, 0.8f, 0f), new Vector3(0.4f, 1.6f, 0.4f));
+			GameObject input = Kit.Prop("LampSwitch", lamp, new Vector3(0f, 0.8f, 0f), new Vector3(0.4f, 1.6f, 0.4f));
 			Kit.Add<MainRoomLight>(lamp, "lightInput", input.GetComponent<UnityInputDetectorBehaviour>(),
 				"lightRenderer", Kit.Blank(Kit.Obj("LampLight", lamp, new Vector3(0f, 1.7f, 0f))));
 		}
@@ -148,7 +135,7 @@ namespace Player
 		// The bed (tap: the pet goes to sleep; taps and drags rock it), the star toy beside it, the snot bubble and eye cover on the pet.
 		private static void Bed(RoomCore core, MainRoomCurtainController curtains)
 		{
-			GameObject bed = Prop(core.room, "Bed", new Vector3(-3.2f, 0f, 2.5f), new Vector3(1.4f, 0.4f, 2f));
+			GameObject bed = Kit.Prop("Bed", core.room, new Vector3(-3.2f, 0f, 2.5f), new Vector3(1.4f, 0.4f, 2f));
 			bed.GetComponent<BoxCollider>().center = new Vector3(0f, 0.2f, 0f);
 			Animator animator = bed.AddComponent<Animator>();
 			animator.AddState("Idle", Kit.Clip("Idle", 1f, true));
@@ -192,7 +179,7 @@ namespace Player
 			GameObject star = Kit.Obj("StarToy", core.room, new Vector3(-2.3f, 0f, 3.7f));
 			Idle(star, Kit.Clip("starIdle", 1f, true), Kit.Clip("hugToy", 1f, true),
 				Kit.Clip("starUptoFloor", 1f, false, "0.4 PlayHitGroundSound1", "0.7 PlayHitGroundSound2", "end OnHitFloor"));
-			GameObject touch = Prop(star, "StarTouch", new Vector3(0f, 0.2f, 0f), new Vector3(0.4f, 0.4f, 0.2f));
+			GameObject touch = Kit.Prop("StarTouch", star, new Vector3(0f, 0.2f, 0f), new Vector3(0.4f, 0.4f, 0.2f));
 			Drag drag = touch.AddComponent<Drag>();
 			drag.colliders.Add(Kit.DragPlane("StarDragPlane", core.room, new Vector3(-3f, 0.8f, 2.5f), new Vector3(6f, 0.02f, 6f)));
 			MainRoomToyStar toy = Kit.Add<MainRoomToyStar>(star, "onBedPosition", Kit.Obj("StarOnBed", bed, new Vector3(0.3f, 0.6f, 0.3f)).transform,
@@ -231,7 +218,7 @@ namespace Player
 			DockItem item = DockSlot(slots, "RadioItem", -4f);
 			GameObject radio = Kit.Obj("Radio", item.gameObject);
 			Idle(Kit.Obj("RadioModel", radio), Kit.Clip("radioIdle", 1f, true), Kit.Clip("radioDance", 1f, true));
-			GameObject body = Prop(radio, "RadioBody", Vector3.zero, new Vector3(0.6f, 0.4f, 0.3f));
+			GameObject body = Kit.Prop("RadioBody", radio, Vector3.zero, new Vector3(0.6f, 0.4f, 0.3f));
 			MainRoomRadio radioScript = Kit.Add<MainRoomRadio>(radio, "dockItem", item,
 				"RadioPosition", Kit.Obj("RadioPosition", core.room, new Vector3(2.2f, 0.3f, 3f), new Vector3(0f, 200f, 0f)).transform,
 				"hidePosition", Kit.Obj("RadioHidePosition", core.room, new Vector3(2.2f, -1.5f, 3f)).transform, "musicParticle", Particles(radio, "MusicNotes"));
@@ -303,7 +290,7 @@ namespace Player
 			headCollider.isTrigger = true;
 			headCollider.enabled = false;
 
-			GameObject spoon = Prop(core.room, "Spoon", new Vector3(1.2f, 0.6f, -0.8f), new Vector3(0.4f, 0.1f, 0.15f));
+			GameObject spoon = Kit.Prop("Spoon", core.room, new Vector3(1.2f, 0.6f, -0.8f), new Vector3(0.4f, 0.1f, 0.15f));
 			Drag drag = spoon.AddComponent<Drag>();
 			drag.colliders.Add(Kit.DragPlane("SpoonDragPlane", core.room, new Vector3(-0.6f, 0.8f, 0.3f), new Vector3(4f, 2f, 0.02f)));
 			MainRoomMedicineSpoon spoonScript = Kit.Add<MainRoomMedicineSpoon>(spoon,
