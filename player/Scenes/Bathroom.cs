@@ -70,12 +70,10 @@ namespace Player
 				"petSoundsContainer", root.transform.Find("RoomPetSounds").GetComponent<SoundDictionaryContainer>(), "dock", core.dock, "map", core.map,
 				"totoCollider", totoCollider, "navDetector", water.AddComponent<UnityInputDetectorBehaviour>());
 
-			GameObject path = Kit.Obj("SlideInPath", root);
-			Kit.Fields(main, "bathRoomSlidingIn", Kit.Add<BathRoomSlidingIn>(Kit.Obj("SlidingIn", root), "slideInPath", Kit.Add<LeanTweenPath>(path, "pts", new[]
-			{
-				Kit.Obj("P0", path, new Vector3(-3.5f, 1.2f, 3.8f)).transform, Kit.Obj("P1", path, new Vector3(-2.5f, 0.8f, 3f)).transform,
-				Kit.Obj("P2", path, new Vector3(-1.2f, 0.2f, 1.8f)).transform, Kit.Obj("P3", path, new Vector3(-0.3f, 0f, 1.2f)).transform
-			}), "splashPosition", Kit.Obj("SlideSplash", root, new Vector3(-1f, 0f, 1.5f)).transform));
+			LeanTweenPath slideInPath = Kit.Path("SlideInPath", root, new Vector3(-3.5f, 1.2f, 3.8f), new Vector3(-2.5f, 0.8f, 3f),
+				new Vector3(-1.2f, 0.2f, 1.8f), new Vector3(-0.3f, 0f, 1.2f));
+			Kit.Fields(main, "bathRoomSlidingIn", Kit.Add<BathRoomSlidingIn>(Kit.Obj("SlidingIn", root), "slideInPath", slideInPath,
+				"splashPosition", Kit.Obj("SlideSplash", root, new Vector3(-1f, 0f, 1.5f)).transform));
 
 			GameObject panel = core.dock.transform.Find("DockPanel").gameObject;
 			BoxCollider toyPlane = Kit.DragPlane("ToyDragPlane", root, new Vector3(0f, 0.6f, 2f), new Vector3(20f, 0.02f, 20f));

@@ -57,12 +57,8 @@ namespace Player
 			crunches.AddComponent<PetCrunches>();
 
 			// Come-in: the pet slides in from the left and lands at the origin, facing the camera.
-			GameObject path = Kit.Obj("ComeInPath", core.room);
-			LeanTweenPath comeInPath = Kit.Add<LeanTweenPath>(path, "pts", new[]
-			{
-				Kit.Obj("P0", path, new Vector3(-7f, 0.3f, 1f)).transform, Kit.Obj("P1", path, new Vector3(-5f, 0.3f, 1f)).transform,
-				Kit.Obj("P2", path, new Vector3(-2f, 0.2f, 0.5f)).transform, Kit.Obj("P3", path, new Vector3(-0.8f, 0f, 0f)).transform
-			});
+			LeanTweenPath comeInPath = Kit.Path("ComeInPath", core.room, new Vector3(-7f, 0.3f, 1f), new Vector3(-5f, 0.3f, 1f),
+				new Vector3(-2f, 0.2f, 0.5f), new Vector3(-0.8f, 0f, 0f));
 			core.Activity<FoodRoomComeInActivity>("ComeIn", null, null, "comeInPath", comeInPath,
 				"sliderCameraPos", core.PoseCamera("SliderCamera", new Vector3(-2f, 2.5f, -6f), new Vector3(15f, -10f, 0f)),
 				"petOriginalPos", Kit.Obj("PetOriginalPos", core.room).transform, "petStartPos", comeInPath.pts[0]);
@@ -122,7 +118,7 @@ namespace Player
 
 			// the clips come along one path on the rope, one after the other, and stop when the first passes the stop point
 			GameObject ingredients = Kit.Obj("Ingredients", core.room);
-			LeanTweenPath clipPath = Path(core.room, "ClipPath", new Vector3(5.5f, 1f, -0.3f), new Vector3(4.2f, 1f, -0.5f),
+			LeanTweenPath clipPath = Kit.Path("ClipPath", core.room, new Vector3(5.5f, 1f, -0.3f), new Vector3(4.2f, 1f, -0.5f),
 				new Vector3(2.8f, 1f, -0.7f), new Vector3(1.5f, 1f, -0.9f));
 			Transform stop = Kit.Obj("ClipStop", core.room, new Vector3(1.9f, 1f, -0.84f)).transform;
 			for (int i = 0; i < 3; i++)
@@ -300,24 +296,13 @@ namespace Player
 				Animator animator = Kit.Obj("Bird" + (i + 1) + "Model", bird).AddComponent<Animator>();
 				Kit.States(animator, 0, 1f, "Idle", "Fly");
 				Kit.Add<FoodRoomBird>(bird, "pet", core.pet,
-					"birdBusyPath", Path(core.room, "BirdBusyPath" + (i + 1), nest + new Vector3(0f, 0.3f, 0f), nest + new Vector3(-1f, 1.2f, 0f),
+					"birdBusyPath", Kit.Path("BirdBusyPath" + (i + 1), core.room, nest + new Vector3(0f, 0.3f, 0f), nest + new Vector3(-1f, 1.2f, 0f),
 						nest + new Vector3(1f, 1.2f, 0f), nest + new Vector3(0f, 0.5f, 0f)),
-					"birdPlayPath", Path(core.room, "BirdPlayPath" + (i + 1), nest + new Vector3(0.3f, -0.6f, -0.5f), new Vector3(-1f, 0.8f, 0.5f),
+					"birdPlayPath", Kit.Path("BirdPlayPath" + (i + 1), core.room, nest + new Vector3(0.3f, -0.6f, -0.5f), new Vector3(-1f, 0.8f, 0.5f),
 						new Vector3(1f, 0.8f, 0.5f), returnObject.transform.position),
 					"returnCollider", returnCollider);
 			}
 			return activity;
-		}
-
-		private static LeanTweenPath Path(GameObject parent, string name, params Vector3[] points)
-		{
-			GameObject go = Kit.Obj(name, parent);
-			Transform[] pts = new Transform[points.Length];
-			for (int i = 0; i < points.Length; i++)
-			{
-				pts[i] = Kit.Obj("P" + i, go, points[i]).transform;
-			}
-			return Kit.Add<LeanTweenPath>(go, "pts", pts);
 		}
 
 		// The branch the birds sit on: a tap drops leaves (Leaf children with particles).

@@ -47,12 +47,8 @@ namespace Player
 					"end OnAnimationEvent OnSwallowMedicineEnd"));
 
 			// Come-in: the pet slides in from the left along the path and lands at the origin (the landing moves it 0.8 to the left).
-			GameObject path = Kit.Obj("ComeInPath", core.room);
-			LeanTweenPath comeInPath = Kit.Add<LeanTweenPath>(path, "pts", new[]
-			{
-				Kit.Obj("P0", path, new Vector3(-7f, 0.3f, 1f)).transform, Kit.Obj("P1", path, new Vector3(-5f, 0.3f, 1f)).transform,
-				Kit.Obj("P2", path, new Vector3(-2f, 0.2f, 0.5f)).transform, Kit.Obj("P3", path, new Vector3(0.8f, 0f, 0f)).transform
-			});
+			LeanTweenPath comeInPath = Kit.Path("ComeInPath", core.room, new Vector3(-7f, 0.3f, 1f), new Vector3(-5f, 0.3f, 1f),
+				new Vector3(-2f, 0.2f, 0.5f), new Vector3(0.8f, 0f, 0f));
 			core.Activity<MainRoomComeInActivity>("ComeIn", null, null, "comeInPath", comeInPath,
 				"sliderCameraPos", core.PoseCamera("SliderCamera", new Vector3(-2f, 2.5f, -6f), new Vector3(15f, 15f, 0f)));
 
@@ -195,12 +191,8 @@ namespace Player
 		// The snail crawling along the back of the room: root moved on the path, Animator child, touchable body child.
 		private static MainRoomSnail Snail(RoomCore core)
 		{
-			GameObject path = Kit.Obj("SnailPath", core.room);
-			LeanTweenPath snailPath = Kit.Add<LeanTweenPath>(path, "pts", new[]
-			{
-				Kit.Obj("P0", path, new Vector3(-3f, 0f, 3f)).transform, Kit.Obj("P1", path, new Vector3(-1f, 0f, 3.2f)).transform,
-				Kit.Obj("P2", path, new Vector3(1f, 0f, 3.2f)).transform, Kit.Obj("P3", path, new Vector3(3f, 0f, 3f)).transform
-			});
+			LeanTweenPath snailPath = Kit.Path("SnailPath", core.room, new Vector3(-3f, 0f, 3f), new Vector3(-1f, 0f, 3.2f),
+				new Vector3(1f, 0f, 3.2f), new Vector3(3f, 0f, 3f));
 			GameObject snail = Kit.Obj("Snail", core.room, new Vector3(-3f, 0f, 3f));
 			Animator animator = Kit.Obj("SnailModel", snail).AddComponent<Animator>();
 			Kit.States(animator, 0, 1f, "SnailWalk", "SnailJumpIntoShell", "SnailOutofShell", "Empty");

@@ -205,12 +205,8 @@ namespace Player
 			GameObject seat = Kit.Obj("SwingSeat", swingObject, new Vector3(0f, -1.4f, 0f));
 			UnityInputDetectorBehaviour seatInput = Kit.Touchable(seat, new Vector3(0.9f, 0.2f, 0.5f));
 			Kit.Blank(seat);
-			GameObject jumpOffPath = Kit.Obj("SwingJumpOffPath", core.room);
-			LeanTweenPath path = Kit.Add<LeanTweenPath>(jumpOffPath, "pts", new[]
-			{
-				Kit.Obj("P0", jumpOffPath, new Vector3(3.2f, 0.2f, 2.4f)).transform, Kit.Obj("P1", jumpOffPath, new Vector3(3.1f, 0.8f, 1.9f)).transform,
-				Kit.Obj("P2", jumpOffPath, new Vector3(3f, 0.6f, 1.4f)).transform, Kit.Obj("P3", jumpOffPath, new Vector3(2.9f, 0f, 1.2f)).transform
-			});
+			LeanTweenPath path = Kit.Path("SwingJumpOffPath", core.room, new Vector3(3.2f, 0.2f, 2.4f), new Vector3(3.1f, 0.8f, 1.9f),
+				new Vector3(3f, 0.6f, 1.4f), new Vector3(2.9f, 0f, 1.2f));
 			core.Activity<PlayRoomSwing>("Swing", new[] { MoodStateType.Sick, MoodStateType.Happiness_Sick }, null,
 				"swingCamera", core.PoseCamera("SwingCamera", new Vector3(3.2f, 1.8f, -2f), new Vector3(10f, 0f, 0f)),
 				"swingInputDetector", seatInput, "swingObstacle", frame.AddComponent<NavMeshObstacle>(), "swingController", controller,
@@ -278,18 +274,6 @@ namespace Player
 			return Kit.Add<DockItem>(item, "inputDetector", input);
 		}
 
-		// A LeanTweenPath under parent through the given world points (one Bezier segment: start, two controls, end).
-		private static LeanTweenPath Path(GameObject parent, string name, params Vector3[] points)
-		{
-			GameObject path = Kit.Obj(name, parent);
-			Transform[] pts = new Transform[points.Length];
-			for (int i = 0; i < points.Length; i++)
-			{
-				pts[i] = Kit.Obj(name + "P" + i, path, points[i]).transform;
-			}
-			return Kit.Add<LeanTweenPath>(path, "pts", pts);
-		}
-
 		// The jump rope at the back left, between the bridge and the hoop: dragged out of the dock (second slot), the stakes rise, the bird
 		// flies to the right stake and the pet stands between them facing the camera; a touch on the rope area starts the spinning
 		// and makes the pet jump. The rope's clip events: the rope passes under the pet's feet between OnBottomAreaEnter and Exit.
@@ -318,8 +302,8 @@ namespace Player
 			Vector3 sit = centre + new Vector3(1.3f, 1f, 0f);
 			Kit.Add<PlayRoomRopeBirdController>(birds, "bird", Kit.Add<PlayRoomRopeBird>(birdObject, "birdAnimator", birdAnimator),
 				"birdSitPosition", Kit.Obj("BirdSit", birds, sit).transform, "birdFlyOutPosition", Kit.Obj("BirdFlyOut", birds, new Vector3(-9f, 6f, 9f)).transform,
-				"birdFlyInPaths", new[] { Path(birds, "BirdFlyIn", new Vector3(-9f, 6f, 8f), new Vector3(-7f, 4f, 7f), new Vector3(-4f, 2.5f, 5f), sit + new Vector3(0f, 0.4f, 0f)) },
-				"birdFlyOutPaths", new[] { Path(birds, "BirdFlyOut", sit, new Vector3(-2f, 2.5f, 5.5f), new Vector3(-1f, 4f, 7f), new Vector3(0f, 6f, 9f)) });
+				"birdFlyInPaths", new[] { Kit.Path("BirdFlyIn", birds, new Vector3(-9f, 6f, 8f), new Vector3(-7f, 4f, 7f), new Vector3(-4f, 2.5f, 5f), sit + new Vector3(0f, 0.4f, 0f)) },
+				"birdFlyOutPaths", new[] { Kit.Path("BirdFlyOut", birds, sit, new Vector3(-2f, 2.5f, 5.5f), new Vector3(-1f, 4f, 7f), new Vector3(0f, 6f, 9f)) });
 
 			// the touch area: a screen in front of the pet (seen by the rope camera), live only during the game
 			GameObject touch = Kit.Obj("RopeTouch", core.room, centre + new Vector3(0f, 0.8f, -0.8f));
@@ -397,7 +381,7 @@ namespace Player
 			Vector3 to = end.transform.position;
 			Vector3 bow = new Vector3(0f, 0f, depth);
 			return Kit.Add<PlayRoomMemoryRoute>(route, "startPlace", start, "endPlace", end,
-				"routePath", Path(route, name + "Path", from, from + bow, to + bow, to));
+				"routePath", Kit.Path(name + "Path", route, from, from + bow, to + bow, to));
 		}
 
 		// A jump at a bubble (the pet's four random ones): the rig (its "Master" bone, with the head and body on it) goes half a unit up and back down.
