@@ -29,6 +29,17 @@ namespace Player
 			}
 		}
 
+		// "RandomAnimations" under an activity: one MoodRandomAnimations per mood state with the random idles that suit it.
+		public static GameObject RandomAnimations(GameObject activity)
+		{
+			GameObject holder = Kit.Obj("RandomAnimations", activity);
+			foreach (MoodStateType mood in new[] { MoodStateType.Sick, MoodStateType.Happiness_Sick, MoodStateType.Happiness_Tired, MoodStateType.Happiness_Normal, MoodStateType.Happiness_Energetic })
+			{
+				Kit.Add<MoodRandomAnimations>(holder, "name", mood, "animationList", RandomIdles(mood));
+			}
+			return holder;
+		}
+
 		// Builds the pet "Pet" under room (with the Animator and its placeholder clips, Pet, PetStateMachine, NavMeshAgent,
 		// attach points, head controller with PetHead + two PetEyes, PetEffectManager (flies, stars, shadow, footSoundPlayers), PetShadow,
 		// ThinkingController with its bubble, its own SoundManager), and the mood object "Mood" (PetMoodManager + RewardManager,

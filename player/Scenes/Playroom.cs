@@ -138,11 +138,7 @@ namespace Player
 				"headCollider", PetCollider(petColliders, "PetHeadCollider", new Vector3(0.35f, 0.35f, 0.35f)),
 				"bodyCollider", PetCollider(petColliders, "PetBodyCollider", new Vector3(0.45f, 0.4f, 0.6f)));
 
-			GameObject randomAnimations = Kit.Obj("RandomAnimations", activity);
-			foreach (MoodStateType mood in new[] { MoodStateType.Sick, MoodStateType.Happiness_Sick, MoodStateType.Happiness_Tired, MoodStateType.Happiness_Normal, MoodStateType.Happiness_Energetic })
-			{
-				Kit.Add<MoodRandomAnimations>(randomAnimations, "name", mood, "animationList", PetBuilder.RandomIdles(mood));
-			}
+			GameObject randomAnimations = PetBuilder.RandomAnimations(activity);
 
 			RoomActivityData data = core.Data(activity, null, new MoodDataObj(Moods.Happiness, 0.5f));
 			PlayingBallActivity game = Kit.Add<PlayingBallActivity>(activity, "activityData", data, "randomAnimationNode", randomAnimations.transform,

@@ -92,11 +92,7 @@ namespace Player
 			T activity = Activity<T>("Default", null, rewards, fields);
 			GameObject go = activity.gameObject;
 
-			GameObject holder = Kit.Obj("RandomAnimations", go);
-			foreach (MoodStateType mood in new[] { MoodStateType.Sick, MoodStateType.Happiness_Sick, MoodStateType.Happiness_Tired, MoodStateType.Happiness_Normal, MoodStateType.Happiness_Energetic })
-			{
-				Kit.Add<MoodRandomAnimations>(holder, "name", mood, "animationList", PetBuilder.RandomIdles(mood));
-			}
+			GameObject holder = PetBuilder.RandomAnimations(go);
 
 			GameObject tapEffect = Kit.Obj("TapEffect", go, new Vector3(0f, 0.01f, 0f));
 			GameObject tapPlayer = Kit.Obj("TapEffectPlayer", tapEffect);
