@@ -217,12 +217,7 @@ namespace Player
 		// is wound up by dragging round the key, then runs its waypoints while the pet chases it.
 		private static void Mouse(RoomCore core)
 		{
-			Transform panel = core.dock.transform.Find("DockPanel");
-			GameObject mouse = Kit.Obj("MouseItem", panel.gameObject, new Vector3(-4.5f, 0f, -0.5f));
-			Kit.Box(mouse, new Vector3(0.5f, 0.3f, 0.7f)).center = new Vector3(0f, 0.15f, 0f);
-			UnityInputDetectorBehaviour input = mouse.AddComponent<UnityInputDetectorBehaviour>();
-			mouse.AddComponent<Drag>();
-			Kit.Add<DockItem>(mouse, "inputDetector", input);
+			GameObject mouse = InDock(core, "MouseItem", -4.5f, new Vector3(0.5f, 0.3f, 0.7f)).gameObject;
 			Kit.Add<NavMeshAgent>(mouse, "speed", 3f);
 			GameObject model = Kit.Obj("MouseModel", mouse);
 			Kit.Blank(model);
