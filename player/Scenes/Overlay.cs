@@ -18,11 +18,7 @@ namespace Player
 		// 4-10 units in front: the lock nearest, then pop-ups, the parents page, the overlay buttons.
 		public static void Build()
 		{
-			Camera camera = Kit.Obj("OverlayCamera", null, new Vector3(2000f, 0f, 0f)).AddComponent<Camera>();
-			camera.orthographic = true;
-			camera.orthographicSize = 5f;
-			camera.depth = 4f;
-			camera.clearFlags = CameraClearFlags.Depth;
+			Camera camera = UIBuilder.OrthoCamera("OverlayCamera", null, new Vector3(2000f, 0f, 0f), 4f);
 			GameObject overlay = Kit.Obj("MainScreenOverlay", null, camera.transform.position);
 
 			GameObject buttons = Kit.Obj("OverlayButtons", overlay);
@@ -168,11 +164,7 @@ namespace Player
 		{
 			GameObject page = Kit.Obj("PromoPage", null, new Vector3(3000f, 0f, 0f));
 			GameObject rig = Kit.Obj("PromoCameraRig", page);
-			Camera camera = Kit.Obj("PromoCamera", rig).AddComponent<Camera>();
-			camera.orthographic = true;
-			camera.orthographicSize = 5f;
-			camera.depth = 3f;
-			camera.clearFlags = CameraClearFlags.Depth;
+			Camera camera = UIBuilder.OrthoCamera("PromoCamera", rig, Vector3.zero, 3f);
 			CsPromoPageCamera pageCamera = Kit.Add<CsPromoPageCamera>(rig, "pageCamera", camera, "pointCameraIn", Kit.Obj("PromoCameraIn", rig).transform,
 				"pointCameraOut", Kit.Obj("PromoCameraOut", rig, new Vector3(0f, 20f, 0f)).transform);
 

@@ -11,10 +11,16 @@ namespace Player
 		// The UI camera "UICamera" (orthographic, depth 1, far from the room, looking +z), untagged.
 		public static Camera BuildCamera()
 		{
-			Camera camera = Kit.Obj("UICamera", null, origin).AddComponent<Camera>();
+			return OrthoCamera("UICamera", null, origin, 1f);
+		}
+
+		// A camera drawn over those of lower depth (it clears depth only): orthographic, 13.3 x 10 units, looking +z.
+		public static Camera OrthoCamera(string name, GameObject parent, Vector3 position, float depth)
+		{
+			Camera camera = Kit.Obj(name, parent, position).AddComponent<Camera>();
 			camera.orthographic = true;
 			camera.orthographicSize = 5f;
-			camera.depth = 1f;
+			camera.depth = depth;
 			camera.clearFlags = CameraClearFlags.Depth;
 			return camera;
 		}
