@@ -1,7 +1,6 @@
 // The host's part: the maker's overlay, additive scene "mainscreenoverlay" (scenes.md §9): overlay buttons (parents,
 // more apps = promo page, rate-me), parents page with info pop-up, parent lock, rate-me pop-up, promo page, and the
 // CrossPromotionScript2 whose download fills the promo page.
-using System.Collections.Generic;
 using LorleMex;
 using LorleMex.ParentsPage;
 using LorleMex.ParentsPage.InfoPopUp;
@@ -128,8 +127,7 @@ namespace Player
 			GameObject parentLock = Kit.Obj("ParentLock", overlay, new Vector3(0f, 0f, 4f));
 			Button("CloseButton", parentLock, new Vector3(3.5f, 3.5f, -0.1f), new Vector3(1f, 1f, 0.2f));
 			Button("TapArea", parentLock, new Vector3(0f, -0.5f, 0f), new Vector3(6f, 6f, 0.2f));
-			GameObject number = Kit.Obj("TextTapNumber", Kit.Obj("Text", parentLock, new Vector3(0f, 3.5f, -0.1f)));
-			Kit.Add<tk2dMultiFontTextMesh>(number, "_text", "", "fonts", new List<tk2dFontData> { new tk2dFontData() });
+			Promotion.Text("TextTapNumber", Kit.Obj("Text", parentLock, new Vector3(0f, 3.5f, -0.1f)), Vector3.zero);
 			AudioSource sound = Kit.Obj("LockSound", parentLock).AddComponent<AudioSource>();
 			sound.clip = new AudioClip("lock");
 			sound.playOnAwake = false;

@@ -108,8 +108,8 @@ namespace Player
 			go.AddComponent<TexturePlane>();
 		}
 
-		// A 2D Toolkit text with one (empty) font: it keeps its text and draws no glyphs.
-		private static void Text(string name, GameObject parent, Vector3 position)
+		// A 2D Toolkit text with one (empty) font: it keeps its text and draws no glyphs. (Also the parent lock's tap number.)
+		public static void Text(string name, GameObject parent, Vector3 position)
 		{
 			Kit.Add<tk2dMultiFontTextMesh>(Kit.Obj(name, parent, position), "fonts", new List<tk2dFontData> { new tk2dFontData() }, "_text", "");
 		}
