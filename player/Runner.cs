@@ -176,6 +176,12 @@ namespace Player
 			return number;
 		}
 
+		// A value as show prints it: at most two decimals.
+		private static string Format(float value)
+		{
+			return value.ToString("0.##", CultureInfo.InvariantCulture);
+		}
+
 		private void Frame()
 		{
 			Engine.Step();
@@ -303,7 +309,7 @@ namespace Player
 				state = " anim " + animator.CurrentState();
 				for (int layer = 1; layer < animator.layerCount; layer++)
 				{
-					state += animator.GetLayerWeight(layer) > 0f ? " layer " + animator.CurrentState(layer) + " " + animator.GetLayerWeight(layer).ToString("0.##", CultureInfo.InvariantCulture) : "";
+					state += animator.GetLayerWeight(layer) > 0f ? " layer " + animator.CurrentState(layer) + " " + Format(animator.GetLayerWeight(layer)) : "";
 				}
 			}
 			Animation legacy = target.GetComponent<Animation>();
@@ -320,17 +326,17 @@ namespace Player
 			tk2dTextMesh tk2dText = target.GetComponent<tk2dTextMesh>();
 			string look = text != null ? " text " + text.text : multiFontText != null ? " text " + multiFontText.text : tk2dText != null ? " text " + tk2dText.text : "";
 			ParticleSystem particles = target.GetComponent<ParticleSystem>();
-			look += particles == null ? "" : particles.isPlaying ? " particles " + particles.emissionRate.ToString("0.##", CultureInfo.InvariantCulture) : " particles off";
+			look += particles == null ? "" : particles.isPlaying ? " particles " + Format(particles.emissionRate) : " particles off";
 			Renderer renderer = target.GetComponent<Renderer>();
 			look += renderer != null && !renderer.enabled ? " renderer off" : "";
 			if (renderer != null && renderer.sharedMaterial != null)
 			{
 				foreach (KeyValuePair<string, float> value in (Dictionary<string, float>)Kit.Get(renderer.sharedMaterial, "floats"))
 				{
-					look += " " + value.Key + " " + value.Value.ToString("0.##", CultureInfo.InvariantCulture);
+					look += " " + value.Key + " " + Format(value.Value);
 				}
 				Dictionary<string, Color> colors = (Dictionary<string, Color>)Kit.Get(renderer.sharedMaterial, "colors");
-				look += colors.ContainsKey("_Color") ? " alpha " + colors["_Color"].a.ToString("0.##", CultureInfo.InvariantCulture) : "";
+				look += colors.ContainsKey("_Color") ? " alpha " + Format(colors["_Color"].a) : "";
 				Texture texture = renderer.sharedMaterial.mainTexture;
 				look += texture != null ? " texture " + texture.width + "x" + texture.height : "";
 			}
@@ -341,7 +347,7 @@ namespace Player
 			AudioSource source = target.GetComponent<AudioSource>();
 			if (source != null)
 			{
-				look += " audio " + (source.clip != null ? source.clip.name : "none") + (source.isPlaying ? " playing" : "") + " volume " + source.volume.ToString("0.##", CultureInfo.InvariantCulture);
+				look += " audio " + (source.clip != null ? source.clip.name : "none") + (source.isPlaying ? " playing" : "") + " volume " + Format(source.volume);
 			}
 			Engine.Print("show " + path + " active " + target.activeInHierarchy + " position " + target.transform.position + state + " rotation " + target.transform.eulerAngles + look);
 		}
