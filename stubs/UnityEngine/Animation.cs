@@ -91,15 +91,20 @@ namespace UnityEngine
 			curves.Add(new KeyValuePair<string, AnimationCurve>(relativePath + ":" + propertyName, curve));
 		}
 
-		internal void ApplyCurves(Transform animated, float time)
+		// Sets the curves' values at a play time (looping clips start again every length seconds).
+		internal static void ApplyCurves(AnimationClip clip, Transform animated, float time, bool loop)
 		{
-			foreach (KeyValuePair<string, AnimationCurve> c in curves)
+			if (clip == null)
+			{
+				return;
+			}
+			foreach (KeyValuePair<string, AnimationCurve> c in clip.curves)
 			{
 				string[] path = c.Key.Split(':');
 				Transform target = path[0].Length == 0 ? animated : animated.Find(path[0]);
 				string[] parts = path[1].Split('.');
 				int axis = "xyz".IndexOf(parts[1]);
-				float value = c.Value.Evaluate(Mathf.Min(time, length));
+				float value = c.Value.Evaluate(Mathf.Min(loop ? time % Mathf.Max(clip.length, 0.001f) : time, clip.length));
 				Vector3 v = parts[0] == "localScale" ? target.localScale : target.localPosition;
 				v[axis] = value;
 				if (parts[0] == "localScale")
@@ -481,10 +486,7 @@ namespace UnityEngine
 				WrapMode wrap = s.effectiveWrap;
 				bool loop = wrap == WrapMode.Loop || wrap == WrapMode.PingPong;
 				AnimationState current = s;
-				if (s.clip != null && s.clip.curves.Count > 0)
-				{
-					s.clip.ApplyCurves(transform, loop ? s.time % Mathf.Max(s.length, 0.001f) : s.time);
-				}
+				AnimationClip.ApplyCurves(s.clip, transform, s.time, loop);
 				AnimationClip.FireEvents(s.clip, gameObject, from, s.time, includeFrom, loop, () => current.enabled && current.clip != null);
 				if (s.enabled && !loop && wrap != WrapMode.ClampForever && s.time >= s.length)
 				{

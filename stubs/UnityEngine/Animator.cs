@@ -439,10 +439,7 @@ namespace UnityEngine
 				bool includeFrom = l.fresh;
 				l.fresh = false;
 				l.time += dt * speed;
-				if (s.clip != null && s.clip.curves.Count > 0)
-				{
-					s.clip.ApplyCurves(transform, s.loop ? l.time % Mathf.Max(s.length, 0.001f) : l.time);
-				}
+				AnimationClip.ApplyCurves(s.clip, transform, l.time, s.loop);
 				AnimationClip.FireEvents(s.clip, gameObject, from, l.time, includeFrom, s.loop, () => l.current == s && !l.fresh);
 				if (s.exit != null && l.current == s && !l.fresh && !s.loop && l.time >= s.length)
 				{
