@@ -40,9 +40,9 @@ namespace Player
 				Kit.Clip("WaitForFoodEnd2", 0.5f, false, "end OnAnimationEvent OnWaitForFoodEnd2"),
 				Kit.Clip("JumpAtFood", 0.8f, false, "0.4 OnAnimationEvent PlayBiteSound", "end OnAnimationEvent OnJumpAtFoodEnd"),
 				Kit.Clip("JumpAtFoodEnd", 0.5f, false, "end OnAnimationEvent OnJumpToFoodEndAndStartToEat"),
-				Kit.Clip(PetAnimationNames.refuseToEat, 1.5f, false, "end OnAnimationEvent OnRefuseToEatEnd"));
+				Kit.Clip(PetAnimationNames.refuseToEat, 1.5f, false, "end OnAnimationEvent OnRefuseToEatEnd"),
+				Kit.Clip("FacialExcitedLookLoop", 1f, true));
 			Pet pet = core.pet;
-			pet.GetComponent<Animator>().AddState("FacialExcitedLookLoop", Kit.Clip("FacialExcitedLookLoop", 1f, true), PetAnimationNames.facialLayer);
 
 			// the pet's head meets the food (a trigger with a kinematic body), its mouth shows the crumbs
 			Transform mouth = pet.transform.Find("Master/Body/Head/Mouth");

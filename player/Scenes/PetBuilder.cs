@@ -117,8 +117,9 @@ namespace Player
 			return pet;
 		}
 
-		// The room's refusal clips that play on the facial layer (a room's own ShakeHead, with its own end event, replaces the shared one).
-		private static readonly string[] facialStates = { "ShakeHead", "SwimShakeHead", "FloatingRefuse" };
+		// The room clips that play on the facial layer: refusals (a room's own ShakeHead, with its own end event, replaces the shared one)
+		// and the food room's excited look.
+		private static readonly string[] facialStates = { "ShakeHead", "SwimShakeHead", "FloatingRefuse", "FacialExcitedLookLoop" };
 
 		// Shared states on the base and facial layers, the room's states, and one layer per HappinessState (2..5).
 		private static void AddStates(Animator animator, AnimationClip[] roomStates)
