@@ -33,6 +33,18 @@ namespace Player
 				Kit.Clip("SmallJump", 1f, false), Kit.Clip("BigJump", 1f, false),
 				Kit.Clip("ShakeHead", 1.2f, false, shakeEnd), Kit.Clip("SwimShakeHead", 1.2f, false, shakeEnd),
 				Kit.Clip("FloatingRefuse", 1.2f, false, "0.2 OnAnimationEvent PlayRefuseSound", shakeEnd));
+			// the controller's exit transitions: the one-shot clips go back to Idle (the refusals to the facial layer's FacialNone),
+			// IdleToFloating on to the floating loop
+			Animator petAnimator = core.pet.GetComponent<Animator>();
+			foreach (string state in new[] { "Tap1", "Tap2", "Surprise", "TickleLaugh", "PushToysAway", "ShakeOffToy", "BrushGood" })
+			{
+				petAnimator.SetExit(state, "Idle");
+			}
+			foreach (string state in new[] { "ShakeHead", "SwimShakeHead", "FloatingRefuse" })
+			{
+				petAnimator.SetExit(state, "FacialNone", PetAnimationNames.facialLayer);
+			}
+			petAnimator.SetExit("IdleToFloating", "Floating");
 			root = core.room;
 			root.name = "BathRoom";
 			// before the scripts whose Awake asks BathRoomMain.Instance() (bubble valve, diving board)

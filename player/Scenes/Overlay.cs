@@ -185,6 +185,7 @@ namespace Player
 			Kit.Box(content, new Vector3(1f, 8f, 0.1f));
 
 			GameObject bar = Kit.Obj("BorderBar", content, new Vector3(0f, 0f, -0.5f));
+			Kit.Box(bar, new Vector3(3f, 8f, 0.1f)).center = new Vector3(1.5f, 0f, 0f);
 			GameObject subscribe = Button("PromoSubscribe", bar, new Vector3(1.5f, -3f, 0f), new Vector3(3f, 0.8f, 0.2f));
 			CsPromoPageTrailer trailer = Title<CsPromoPageTrailer>("Trailer", new Vector3(3f, 3f, 0.2f));
 			CsPromoPageBigTitle bigTitle = Title<CsPromoPageBigTitle>("BigTitle", new Vector3(3f, 3f, 0.2f));

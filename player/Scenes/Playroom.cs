@@ -119,6 +119,7 @@ namespace Player
 			foreach (string name in new[] { "BeingTapped01", "BeingTapped02" })
 			{
 				squirrelAnimator.AddState(name, Kit.Clip(name, 1f, false, "0.2 PlayHelloSound"));
+				squirrelAnimator.SetExit(name, "Idle");
 			}
 			squirrelAnimator.AddState("Dodge", Kit.Clip("Dodge", 0.8f, false, "0.1 PlayAngrySound", "end OnDodgeComplete"));
 			squirrelAnimator.AddState("JumpBack", Kit.Clip("JumpBack", 0.8f, false, "end OnThrowAnimationComplete"));
@@ -144,7 +145,8 @@ namespace Player
 			PlayingBallActivity game = Kit.Add<PlayingBallActivity>(activity, "activityData", data, "randomAnimationNode", randomAnimations.transform,
 				"squirrel", squirrel, "balls", ballList, "hoopTarget", hoop.transform, "squirrelTarget", squirrelTarget.transform,
 				"partitioningPlaneReference", Kit.Obj("PartitioningPlane", activity, new Vector3(0f, 0f, 3f)).transform,
-				"standingDistanceToPushBall", 0.5f, "walkingDistance", 2.5f, "basketChecker", basketChecker, "petCollider", petCollider);
+				"standingDistanceToPushBall", 0.5f, "walkingDistance", 2.5f, "basketChecker", basketChecker, "petCollider", petCollider,
+				"tapEffect", core.TapEffect(activity));
 			Kit.Set(squirrel, "playingBallActivity", game);
 			return game;
 		}

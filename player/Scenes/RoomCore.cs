@@ -94,6 +94,24 @@ namespace Player
 
 			GameObject holder = PetBuilder.RandomAnimations(go);
 
+			GameObject lickTarget = Kit.Obj("LickTarget", pet.gameObject, new Vector3(0f, 0.4f, 0.3f));
+			GameObject particles = Kit.Obj("LickingParticle", go);
+			for (int i = 0; i < 3; i++)
+			{
+				Kit.Obj("Lick" + i, particles).AddComponent<ParticleSystem>().playOnAwake = false;
+			}
+
+			Kit.Fields(activity, "randomAnimationHolder", holder.transform, "tapEffect", TapEffect(go),
+				"lickingWhileHappy", true, "lickingCamera", PoseCamera("LickingCamera", lickingCameraPosition, lickingCameraEuler),
+				"petLickingTransform", lickTarget.transform, "lickingPosition", Kit.Obj("LickingPosition", go, lickingPosition).transform,
+				"lickingParticle", particles.AddComponent<PetLickingParticle>());
+			SetDefault(activity);
+			return activity;
+		}
+
+		// The tap effect pool "TapEffect" under go (a floor tap shows it where the pet walks to), with the room sound "tapground".
+		public EffectPlayerPool TapEffect(GameObject go)
+		{
 			GameObject tapEffect = Kit.Obj("TapEffect", go, new Vector3(0f, 0.01f, 0f));
 			GameObject tapPlayer = Kit.Obj("TapEffectPlayer", tapEffect);
 			tapPlayer.AddComponent<EffectPlayer>();
@@ -103,20 +121,7 @@ namespace Player
 				roomSoundNames.Add("tapground");
 				Kit.Sounds(roomSounds, roomSoundNames.ToArray());
 			}
-
-			GameObject lickTarget = Kit.Obj("LickTarget", pet.gameObject, new Vector3(0f, 0.4f, 0.3f));
-			GameObject particles = Kit.Obj("LickingParticle", go);
-			for (int i = 0; i < 3; i++)
-			{
-				Kit.Obj("Lick" + i, particles).AddComponent<ParticleSystem>().playOnAwake = false;
-			}
-
-			Kit.Fields(activity, "randomAnimationHolder", holder.transform, "tapEffect", tapEffect.AddComponent<EffectPlayerPool>(),
-				"lickingWhileHappy", true, "lickingCamera", PoseCamera("LickingCamera", lickingCameraPosition, lickingCameraEuler),
-				"petLickingTransform", lickTarget.transform, "lickingPosition", Kit.Obj("LickingPosition", go, lickingPosition).transform,
-				"lickingParticle", particles.AddComponent<PetLickingParticle>());
-			SetDefault(activity);
-			return activity;
+			return tapEffect.AddComponent<EffectPlayerPool>();
 		}
 
 		public void SetDefault(RoomActivity activity)

@@ -60,6 +60,15 @@ namespace Game.Tests
 			Assert.True(play.Has("show Pet active True position (0.0, 0.0, 1.0) anim Idle"));
 		}
 
+		// A tap's clip goes back to Idle, so bubbles turned on after it still make the pet laugh.
+		[Fact]
+		public void BubblesAfterATapOnThePetMakeItLaugh()
+		{
+			Play play = Play.Run("Bathroom", playing + "tap TotoCollider\nwait 4\ntap Valve\nwait 1\nquit");
+
+			Assert.True(play.When("anim Pet TickleLaugh") > 10.5f);
+		}
+
 		[Fact]
 		public void HotWaterBucketWarmsThenHeatsTheWaterWhichCoolsStepByStep()
 		{

@@ -170,6 +170,18 @@ namespace Game.Tests
 			}
 		}
 
+		// Without promotion data the page opens empty and the cross moves it out.
+		[Fact]
+		public void PromoPageOpensEmptyWithoutAServerAndCloses()
+		{
+			Play play = Play.Run("allexamples", "wait 1\ntap MoreAppsTile\nwait 1.5\nshow PromoCamera\ntap PromoClose\nwait 1.5\nshow PromoCamera\nquit");
+
+			List<string> camera = play.All("show PromoCamera");
+			Assert.Contains("position (3000.0, 0.0, 0.0)", camera[0]);
+			Assert.Contains("position (3000.0, 20.0, 0.0)", camera[1]);
+			Assert.False(play.Has(" error "));
+		}
+
 		// With a trailer in the promotion the page shows the trailer instead of the big title.
 		[Fact]
 		public void PromoPageShowsTheTrailerInsteadOfTheBigTitle()
