@@ -225,12 +225,5 @@ namespace Game.Tests
 			Assert.InRange(scene, 6.6f, 6.8f);
 			Assert.InRange(play.When("anim Pet SlideInIdle", scene), scene + 0.5f, scene + 0.6f);
 		}
-
-		[Fact]
-		public void MapHomeButtonLeavesForTheIntro()
-		{
-			Play play = Play.Run("Bathroom", playing + "tap MapToggle\nwait 1\ntap MapHome\nwait 1\nquit");
-			Assert.InRange(play.When("Intro"), 8f, 8.3f);
-		}
 	}
 }

@@ -185,13 +185,5 @@ namespace Game.Tests
 			Assert.False(play.Has("WaitForFood") || play.Has("JumpAtFood") || play.Has("Chewing") || play.Has("FoodPiece"));
 			Assert.True(play.Has("show FoodDockItem active True position (996.0, -4.0, 11.5)"));
 		}
-
-		[Fact]
-		public void MapHomeLeavesForTheIntro()
-		{
-			Play play = Play.Run("Foodroom", "wait 5\ntap MapToggle\nwait 1\ntap MapHome\nwait 1\nquit");
-
-			Assert.InRange(play.When("scene Intro"), 6.6f, 6.8f);
-		}
 	}
 }

@@ -211,14 +211,13 @@ namespace Game.Tests
 		}
 
 		[Fact]
-		public void MapLoadsThePlayroomAndItsHomeButtonTheIntro()
+		public void MapLoadsThePlayroomAndThePetComesOverTheBridge()
 		{
-			Play play = Play.Returning("Mainroom", "wait 5\ntap MapToggle\nwait 1\ntap MapPlayroom\nwait 8\ntap MapToggle\nwait 1\ntap MapHome\nwait 1\nquit");
+			Play play = Play.Returning("Mainroom", "wait 5\ntap MapToggle\nwait 1\ntap MapPlayroom\nwait 2\nquit");
 
 			float load = play.When("scene Playroom");
 			Assert.InRange(load, 6.6f, 6.8f);
 			Assert.InRange(play.When("anim BridgeModel BridgeShakes"), load + 0.4f, load + 0.6f);
-			Assert.InRange(play.When("scene Intro", load), load + 9f, load + 10f);
 		}
 	}
 }

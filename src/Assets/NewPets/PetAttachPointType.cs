@@ -1,11 +1,10 @@
-public enum PetAttachPointType
-{
-	Master,
-	Head,
-	Body,
-	LeftEye,
-	RightEye,
-	ShellTop,
-	Mouth,
-	Lip
+public enum PetAttachPointType {
+  Master,
+  Head,
+  Body,
+  LeftEye,
+  RightEye,
+  ShellTop,
+  Mouth,
+  Lip
 }

@@ -1,5 +1,4 @@
-public enum PetRendererComponentType
-{
-	Head,
-	ClosedEye3
+public enum PetRendererComponentType {
+  Head,
+  ClosedEye3
 }

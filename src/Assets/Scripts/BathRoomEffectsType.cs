@@ -1,11 +1,11 @@
 public enum BathRoomEffectsType
 {
-	FrogJumpingSplash,
-	PollenFloatingEffect,
-	TapWaterSplash,
-	TotoJumpingSlpash,
-	TotoPushingToysSplash,
-	TotoShakeWaterEffect,
-	TotoSlidingSplash,
-	ToyFallingSplash
+    FrogJumpingSplash,
+    PollenFloatingEffect,
+    TapWaterSplash,
+    TotoJumpingSlpash,
+    TotoPushingToysSplash,
+    TotoShakeWaterEffect,
+    TotoSlidingSplash,
+    ToyFallingSplash
 }

@@ -1,10 +1,10 @@
 public enum BathRoomFrogStatus
 {
-	IdleInTree,
-	JumpToWater,
-	Swim,
-	ClaimbToStone,
-	IdleOnStone,
-	JumpOffStone,
-	RunAway
+    IdleInTree,
+    JumpToWater,
+    Swim,
+    ClaimbToStone,
+    IdleOnStone,
+    JumpOffStone,
+    RunAway
 }

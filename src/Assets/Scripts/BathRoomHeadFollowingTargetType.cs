@@ -1,6 +1,6 @@
 public enum BathRoomHeadFollowingTargetType
 {
-	None,
-	Toy,
-	Frog
+    None,
+    Toy,
+    Frog
 }

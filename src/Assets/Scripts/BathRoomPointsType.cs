@@ -1,6 +1,6 @@
 public enum BathRoomPointsType
 {
-	RandomPositionOnNavMesh,
-	FrogLandsPoint,
-	FrogClaimbToPoint
+    RandomPositionOnNavMesh,
+    FrogLandsPoint,
+    FrogClaimbToPoint
 }

@@ -1,5 +1,4 @@
-public enum MedicineBottleState
-{
+public enum MedicineBottleState {
 	InDock,
 	MoveToPouringPos,
 	WaitForTapping,

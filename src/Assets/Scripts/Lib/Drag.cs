@@ -5,8 +5,7 @@ using UnityEngine;
 // drag colliders (planes on the DragCollider layer); with none hit it keeps its distance to the camera.
 // With autoStartAndStop, a touch on the object's own UnityInputDetectorBehaviour starts the drag
 // and releasing that finger stops it.
-public class Drag : MonoBehaviour
-{
+public class Drag : MonoBehaviour {
 	public delegate void DragHandler(Drag drag);
 
 	public event DragHandler OnDragStart;
@@ -22,39 +21,31 @@ public class Drag : MonoBehaviour
 	private Camera dragCamera;
 	private float cameraDistance;
 
-	private void Start()
-	{
+	private void Start() {
 		UnityInputDetectorBehaviour inputDetector = GetComponent<UnityInputDetectorBehaviour>();
-		if (inputDetector != null)
-		{
+		if (inputDetector != null) {
 			inputDetector.OnTouch += HandleOnTouch;
 		}
 		UnityInputDetectorBehaviour.OnTouchReleaseAnywhere += HandleOnTouchReleaseAnywhere;
 	}
 
-	private void OnDestroy()
-	{
+	private void OnDestroy() {
 		UnityInputDetectorBehaviour.OnTouchReleaseAnywhere -= HandleOnTouchReleaseAnywhere;
 	}
 
-	private void HandleOnTouch(UnityInputDetectorTouch touch)
-	{
-		if (autoStartAndStop && enabled && !isDragging)
-		{
+	private void HandleOnTouch(UnityInputDetectorTouch touch) {
+		if (autoStartAndStop && enabled && !isDragging) {
 			StartDragging(touch.fingerId, touch.camera);
 		}
 	}
 
-	private void HandleOnTouchReleaseAnywhere(UnityInputDetectorTouch touch)
-	{
-		if (autoStartAndStop && isDragging && touch.fingerId == fingerId)
-		{
+	private void HandleOnTouchReleaseAnywhere(UnityInputDetectorTouch touch) {
+		if (autoStartAndStop && isDragging && touch.fingerId == fingerId) {
 			StopDragging();
 		}
 	}
 
-	public void StartDragging(int fingerId, Camera camera)
-	{
+	public void StartDragging(int fingerId, Camera camera) {
 		this.fingerId = fingerId;
 		dragCamera = camera;
 		cameraDistance = camera.WorldToScreenPoint(transform.position).z;
@@ -63,34 +54,26 @@ public class Drag : MonoBehaviour
 	}
 
 	// the drag goes on through another camera; where no drag collider is hit, the object is kept at that distance from it
-	public void SwitchCamera(Camera camera, float distance)
-	{
+	public void SwitchCamera(Camera camera, float distance) {
 		dragCamera = camera;
 		cameraDistance = distance;
 	}
 
-	public void StopDragging()
-	{
-		if (isDragging)
-		{
+	public void StopDragging() {
+		if (isDragging) {
 			isDragging = false;
 			RaiseEvent(OnDragEnd);
 		}
 	}
 
-	private void Update()
-	{
-		if (!isDragging)
-		{
+	private void Update() {
+		if (!isDragging) {
 			return;
 		}
-		foreach (Touch touch in Input.touches)
-		{
-			if (touch.fingerId == fingerId)
-			{
+		foreach (Touch touch in Input.touches) {
+			if (touch.fingerId == fingerId) {
 				Vector3 position = GetDragPosition(touch.position);
-				if (position != transform.position)
-				{
+				if (position != transform.position) {
 					transform.position = position;
 					RaiseEvent(OnDrag);
 				}
@@ -98,16 +81,13 @@ public class Drag : MonoBehaviour
 		}
 	}
 
-	private Vector3 GetDragPosition(Vector2 screenPosition)
-	{
+	private Vector3 GetDragPosition(Vector2 screenPosition) {
 		Ray ray = dragCamera.ScreenPointToRay(screenPosition);
 		RaycastHit hit;
 		float nearest = float.MaxValue;
 		Vector3 position = dragCamera.ScreenToWorldPoint(new Vector3(screenPosition.x, screenPosition.y, cameraDistance));
-		foreach (Collider dragCollider in colliders)
-		{
-			if (dragCollider.enabled && dragCollider.Raycast(ray, out hit, 1000f) && hit.distance < nearest)
-			{
+		foreach (Collider dragCollider in colliders) {
+			if (dragCollider.enabled && dragCollider.Raycast(ray, out hit, 1000f) && hit.distance < nearest) {
 				nearest = hit.distance;
 				position = hit.point;
 			}
@@ -115,10 +95,8 @@ public class Drag : MonoBehaviour
 		return position;
 	}
 
-	private void RaiseEvent(DragHandler handler)
-	{
-		if (handler != null)
-		{
+	private void RaiseEvent(DragHandler handler) {
+		if (handler != null) {
 			handler(this);
 		}
 	}

@@ -2,8 +2,7 @@ using System.Collections;
 using UnityEngine;
 
 // Options of a LeanTween call, turned into the plug-in's Hashtable by ToHash.
-public class LeanTweenParams
-{
+public class LeanTweenParams {
 	public LeanTweenType? easeType;
 	public LeanTweenType? loopType;
 	public AnimationCurve animationCurve;
@@ -13,33 +12,26 @@ public class LeanTweenParams
 	public GameObject onCompleteTarget;
 	public object onCompleteParams;
 
-	public Hashtable ToHash()
-	{
+	public Hashtable ToHash() {
 		Hashtable hash = new Hashtable();
 		hash["delay"] = delay;
 		hash["orientToPath"] = orientToPath;
-		if (animationCurve != null)
-		{
+		if (animationCurve != null) {
 			hash["ease"] = animationCurve;
 		}
-		else if (easeType.HasValue)
-		{
+		else if (easeType.HasValue) {
 			hash["ease"] = easeType.Value;
 		}
-		if (loopType.HasValue)
-		{
+		if (loopType.HasValue) {
 			hash["loopType"] = loopType.Value;
 		}
-		if (onComplete != null)
-		{
+		if (onComplete != null) {
 			hash["onComplete"] = onComplete;
 		}
-		if (onCompleteTarget != null)
-		{
+		if (onCompleteTarget != null) {
 			hash["onCompleteTarget"] = onCompleteTarget;
 		}
-		if (onCompleteParams != null)
-		{
+		if (onCompleteParams != null) {
 			hash["onCompleteParam"] = onCompleteParams;
 		}
 		return hash;

@@ -2,8 +2,7 @@ using System.Collections;
 using UnityEngine;
 
 // Options of an iTween call, turned into the plug-in's Hashtable by ToHash.
-public class iTweenParams
-{
+public class iTweenParams {
 	public Vector3? position;
 	public Vector3? rotation;
 	public Vector3? scale;
@@ -17,52 +16,40 @@ public class iTweenParams
 	public string onComplete;
 	public GameObject onCompleteTarget;
 
-	public Hashtable ToHash()
-	{
+	public Hashtable ToHash() {
 		Hashtable hash = new Hashtable();
 		hash["islocal"] = isLocal;
-		if (position.HasValue)
-		{
+		if (position.HasValue) {
 			hash["position"] = position.Value;
 		}
-		if (rotation.HasValue)
-		{
+		if (rotation.HasValue) {
 			hash["rotation"] = rotation.Value;
 		}
-		if (scale.HasValue)
-		{
+		if (scale.HasValue) {
 			hash["scale"] = scale.Value;
 		}
-		if (time.HasValue)
-		{
+		if (time.HasValue) {
 			hash["time"] = time.Value;
 		}
-		if (easeType.HasValue)
-		{
+		if (easeType.HasValue) {
 			hash["easetype"] = easeType.Value;
 		}
-		if (from.HasValue)
-		{
+		if (from.HasValue) {
 			hash["from"] = from.Value;
 		}
-		if (to.HasValue)
-		{
+		if (to.HasValue) {
 			hash["to"] = to.Value;
 		}
-		if (onUpdate != null)
-		{
+		if (onUpdate != null) {
 			hash["onupdate"] = onUpdate;
 		}
-		if (onUpdateTarget != null)
-		{
+		if (onUpdateTarget != null) {
 			hash["onupdatetarget"] = onUpdateTarget;
 		}
-		if (onComplete != null)
-		{
+		if (onComplete != null) {
 			hash["oncomplete"] = onComplete;
 		}
-		if (onCompleteTarget != null)
-		{
+		if (onCompleteTarget != null) {
 			hash["oncompletetarget"] = onCompleteTarget;
 		}
 		return hash;

@@ -1,4 +1,3 @@
 // The game's name for MusicManager.
-public class PetMusicManager : MusicManager
-{
+public class PetMusicManager : MusicManager {
 }

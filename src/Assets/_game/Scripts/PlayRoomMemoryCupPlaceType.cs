@@ -1,6 +1,6 @@
 public enum PlayRoomMemoryCupPlaceType
 {
-	Left,
-	Middle,
-	Right
+    Left,
+    Middle,
+    Right
 }

@@ -1,10 +1,8 @@
-namespace LorleMex.ParentsPage
-{
-	public enum CsParentsPageLayerType
-	{
-		Default,
-		SoundSettings,
-		InAppPurchase,
-		CustomToggle
-	}
+namespace LorleMex.ParentsPage {
+    public enum CsParentsPageLayerType {
+        Default,
+        SoundSettings,
+        InAppPurchase,
+        CustomToggle
+    }
 }

@@ -1,4 +1,3 @@
-namespace LorleMex.ParentsPage
-{
-	public delegate void ICsOpenableHandler(ICsOpenable openable);
+namespace LorleMex.ParentsPage {
+    public delegate void ICsOpenableHandler(ICsOpenable openable);
 }

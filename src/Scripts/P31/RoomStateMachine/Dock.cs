@@ -3,8 +3,7 @@ using UnityEngine;
 // The dock at the bottom of the screen (seen by the UI camera): a panel of item slots that slides in
 // and out, and a button. The button opens or closes the panel; during an activity it is flipped
 // into a "stop" button. Every touch of the button is reported by OnDockButtonTouched.
-public class Dock : MonoBehaviour
-{
+public class Dock : MonoBehaviour {
 	public delegate void DockHandler(Dock dock);
 
 	public event DockHandler OnDockButtonTouched;
@@ -22,73 +21,58 @@ public class Dock : MonoBehaviour
 	private bool isLocked;
 	private bool isButtonReverse;
 
-	public void Initialize()
-	{
+	public void Initialize(){
 		buttonInput.OnTouchAndRelease += HandleOnButtonTouched;
 		isShown = false;
 		itemsPanel.localPosition = closedPosition.localPosition;
 	}
 
-	private void HandleOnButtonTouched(UnityInputDetectorTouch touch)
-	{
+	private void HandleOnButtonTouched(UnityInputDetectorTouch touch){
 		SimulateButtonTouched();
 	}
 
-	public void SimulateButtonTouched()
-	{
-		if (!isButtonReverse && !isLocked)
-		{
-			if (isShown)
-			{
+	public void SimulateButtonTouched(){
+		if (!isButtonReverse && !isLocked){
+			if (isShown){
 				CloseDock();
-			}
-			else
-			{
+			}else{
 				ShowDock();
 			}
 		}
-		if (OnDockButtonTouched != null)
-		{
+		if (OnDockButtonTouched != null){
 			OnDockButtonTouched(this);
 		}
 	}
 
-	public void FlipButton()
-	{
+	public void FlipButton(){
 		isButtonReverse = !isButtonReverse;
 		buttonInput.transform.Rotate(0f, 0f, 180f);
 	}
 
-	public bool IsButtonReverse()
-	{
+	public bool IsButtonReverse(){
 		return isButtonReverse;
 	}
 
 	// a locked dock lets no item out
-	public void SetLock(bool toLock)
-	{
+	public void SetLock(bool toLock){
 		isLocked = toLock;
 	}
 
-	public bool IsLocked()
-	{
+	public bool IsLocked(){
 		return isLocked;
 	}
 
-	public void ShowDock()
-	{
+	public void ShowDock(){
 		isShown = true;
 		MovePanelTo(shownPosition);
 	}
 
-	public void CloseDock()
-	{
+	public void CloseDock(){
 		isShown = false;
 		MovePanelTo(closedPosition);
 	}
 
-	private void MovePanelTo(Transform position)
-	{
+	private void MovePanelTo(Transform position){
 		LeanTween.cancel(itemsPanel.gameObject);
 		LeanTweenParams param = new LeanTweenParams();
 		param.easeType = LeanTweenType.easeOutQuad;

@@ -3,10 +3,8 @@ using UnityEngine;
 // An item in a dock slot. Dragged out of the dock (its Drag), it leaves the slot; released, it stays in the
 // room until it flies back, is reset or respawns in its slot.
 [RequireComponent(typeof(Drag))]
-public class DockItem : MonoBehaviour
-{
-	private enum DockItemState
-	{
+public class DockItem : MonoBehaviour {
+	private enum DockItemState {
 		InDock,
 		Dragged,
 		InRoom
@@ -31,8 +29,7 @@ public class DockItem : MonoBehaviour
 	private Quaternion slotLocalRotation;
 	private Vector3 slotLocalScale;
 
-	private void Awake()
-	{
+	private void Awake(){
 		dock = GetComponentInParent<Dock>();
 		slot = transform.parent;
 		slotLocalPosition = transform.localPosition;
@@ -44,14 +41,11 @@ public class DockItem : MonoBehaviour
 		drag.OnDragEnd += HandleOnDragEnd;
 	}
 
-	private void HandleOnDragStart(Drag drag)
-	{
-		if (state != DockItemState.InDock)
-		{
+	private void HandleOnDragStart(Drag drag){
+		if (state != DockItemState.InDock){
 			return;
 		}
-		if (dock.IsLocked())
-		{
+		if (dock.IsLocked()){
 			drag.StopDragging();
 			return;
 		}
@@ -61,17 +55,14 @@ public class DockItem : MonoBehaviour
 		RaiseEvent(OnItemStartDrag);
 	}
 
-	private void HandleOnDragEnd(Drag drag)
-	{
-		if (state == DockItemState.Dragged)
-		{
+	private void HandleOnDragEnd(Drag drag){
+		if (state == DockItemState.Dragged){
 			state = DockItemState.InRoom;
 			RaiseEvent(OnItemReleased);
 		}
 	}
 
-	public void FlyBackToDock()
-	{
+	public void FlyBackToDock(){
 		LeanTween.cancel(gameObject);
 		LeanTweenParams param = new LeanTweenParams();
 		param.easeType = LeanTweenType.easeInOutQuad;
@@ -81,14 +72,12 @@ public class DockItem : MonoBehaviour
 		LeanTween.rotate(gameObject, (slot.rotation * slotLocalRotation).eulerAngles, 0.5f);
 	}
 
-	private void OnFlownBack()
-	{
+	private void OnFlownBack(){
 		Reset();
 	}
 
 	// back in its slot at once (no longer following a finger)
-	public void Reset()
-	{
+	public void Reset(){
 		LeanTween.cancel(gameObject);
 		transform.parent = slot;
 		transform.localPosition = slotLocalPosition;
@@ -101,8 +90,7 @@ public class DockItem : MonoBehaviour
 	}
 
 	// back in its slot, growing in from nothing; it can be taken out again once grown (even if its collider was turned off meanwhile)
-	public void Respawn()
-	{
+	public void Respawn(){
 		Reset();
 		transform.localScale = Vector3.zero;
 		LeanTweenParams param = new LeanTweenParams();
@@ -112,20 +100,16 @@ public class DockItem : MonoBehaviour
 		LeanTween.scale(gameObject, slotLocalScale, 0.3f, param.ToHash());
 	}
 
-	private void OnRespawned()
-	{
+	private void OnRespawned(){
 		collider.enabled = true;
 	}
 
-	public void ToggleCollider(bool isEnabled)
-	{
+	public void ToggleCollider(bool isEnabled){
 		collider.enabled = isEnabled;
 	}
 
-	private void RaiseEvent(DockItemHandler handler)
-	{
-		if (handler != null)
-		{
+	private void RaiseEvent(DockItemHandler handler){
+		if (handler != null){
 			handler();
 		}
 	}

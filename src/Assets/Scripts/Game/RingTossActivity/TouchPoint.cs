@@ -1,6 +1,5 @@
 using UnityEngine;
 
 // Marks the child that holds an object's touch collider.
-public class TouchPoint : MonoBehaviour
-{
+public class TouchPoint : MonoBehaviour {
 }

@@ -1,5 +1,4 @@
-public enum BathRoomMiniGameType
-{
+public enum BathRoomMiniGameType {
 	BathControl,
 	DivingBoardGame,
 	SlideInGame,

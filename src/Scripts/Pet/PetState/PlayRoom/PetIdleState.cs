@@ -2,8 +2,8 @@ using UnityEngine;
 
 public class PetIdleState : PetPlayRoomIdleState
 {
-	public void OnPetTap()
-	{
-		PlayRoomPetOnTouch();
-	}
+    public void OnPetTap()
+    {
+        PlayRoomPetOnTouch();
+    }
 }

@@ -1,15 +1,12 @@
 using UnityEngine;
 
 // PetNavWalkToState at a run.
-public class PetNavRunToState : PetNavWalkToState
-{
-	public PetNavRunToState()
-	{
+public class PetNavRunToState : PetNavWalkToState {
+	public PetNavRunToState(){
 		stateName = StateEnum.RunState;
 	}
 
-	protected override void InitMoveAnimation()
-	{
+	protected override void InitMoveAnimation(){
 		InitRunAnimation();
 	}
 }

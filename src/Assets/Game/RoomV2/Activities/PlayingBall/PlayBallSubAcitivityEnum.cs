@@ -1,5 +1,4 @@
-public enum PlayBallSubAcitivityEnum
-{
-	IdleActivity,
-	ChasingBall
+public enum PlayBallSubAcitivityEnum {
+  IdleActivity,
+  ChasingBall
 }

@@ -1,5 +1,4 @@
-public enum PlayRoomMemoryRouteState
-{
-	Idle,
-	Executing
+public enum PlayRoomMemoryRouteState {
+  Idle,
+  Executing
 }

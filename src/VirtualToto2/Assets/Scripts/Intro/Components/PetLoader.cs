@@ -6,53 +6,53 @@ using UnityEngine;
 // The new scene's scripts ask IsLoading() when they start and wait for that event.
 public class PetLoader : MonoBehaviour
 {
-	public delegate void PetLoaderHandler(PetLoader petLoader);
+    public delegate void PetLoaderHandler(PetLoader petLoader);
 
-	public static event PetLoaderHandler OnLoadAnimationOutComplete;
+    public static event PetLoaderHandler OnLoadAnimationOutComplete;
 
-	private const string introSceneName = "Intro";
-	private const float loadingAnimationTime = 0.5f;
+    private const string introSceneName = "Intro";
+    private const float loadingAnimationTime = 0.5f;
 
-	private static PetLoader loader;
+    private static PetLoader loader;
 
-	public static void LoadRoom(RoomType roomType)
-	{
-		Load(roomType.ToString());
-	}
+    public static void LoadRoom(RoomType roomType)
+    {
+        Load(roomType.ToString());
+    }
 
-	public static void LoadIntro()
-	{
-		Load(introSceneName);
-	}
+    public static void LoadIntro()
+    {
+        Load(introSceneName);
+    }
 
-	public static bool IsLoading()
-	{
-		return loader != null;
-	}
+    public static bool IsLoading()
+    {
+        return loader != null;
+    }
 
-	private static void Load(string sceneName)
-	{
-		if (loader == null)
-		{
-			GameObject loaderObject = new GameObject("PetLoader");
-			DontDestroyOnLoad(loaderObject);
-			loader = loaderObject.AddComponent<PetLoader>();
-			loader.StartCoroutine(loader.LoadScene(sceneName));
-		}
-	}
+    private static void Load(string sceneName)
+    {
+        if (loader == null)
+        {
+            GameObject loaderObject = new GameObject("PetLoader");
+            DontDestroyOnLoad(loaderObject);
+            loader = loaderObject.AddComponent<PetLoader>();
+            loader.StartCoroutine(loader.LoadScene(sceneName));
+        }
+    }
 
-	private IEnumerator LoadScene(string sceneName)
-	{
-		yield return new WaitForSeconds(loadingAnimationTime);
-		Application.LoadLevel(sceneName);
-		yield return null;
-		PetMusicManager.StartMusicFor(sceneName);
-		yield return new WaitForSeconds(loadingAnimationTime);
-		loader = null;
-		if (OnLoadAnimationOutComplete != null)
-		{
-			OnLoadAnimationOutComplete(this);
-		}
-		Destroy(gameObject);
-	}
+    private IEnumerator LoadScene(string sceneName)
+    {
+        yield return new WaitForSeconds(loadingAnimationTime);
+        Application.LoadLevel(sceneName);
+        yield return null;
+        PetMusicManager.StartMusicFor(sceneName);
+        yield return new WaitForSeconds(loadingAnimationTime);
+        loader = null;
+        if (OnLoadAnimationOutComplete != null)
+        {
+            OnLoadAnimationOutComplete(this);
+        }
+        Destroy(gameObject);
+    }
 }

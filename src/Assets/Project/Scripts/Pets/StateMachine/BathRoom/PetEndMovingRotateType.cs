@@ -1,5 +1,4 @@
-public enum PetEndMovingRotateType
-{
+public enum PetEndMovingRotateType {
 	BeforeEndByDistance,
 	AfterEndByTime,
 	TowardsCalculatedForward

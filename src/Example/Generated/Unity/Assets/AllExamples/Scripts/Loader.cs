@@ -3,8 +3,7 @@ using UnityEngine;
 
 // Loads a scene; once it is loaded, OnLoadAdditionalScenes lets listeners add scenes to it
 // (GetLoadingScene tells which scene is being loaded).
-public class Loader : MonoBehaviour
-{
+public class Loader : MonoBehaviour {
 	public delegate void LoaderHandler(Loader loader);
 
 	public static event LoaderHandler OnLoadAdditionalScenes;
@@ -13,8 +12,7 @@ public class Loader : MonoBehaviour
 
 	private string sceneName;
 
-	public static void LoadScene(string sceneName)
-	{
+	public static void LoadScene(string sceneName) {
 		GameObject loaderObject = new GameObject("Loader");
 		DontDestroyOnLoad(loaderObject);
 		loader = loaderObject.AddComponent<Loader>();
@@ -22,22 +20,18 @@ public class Loader : MonoBehaviour
 		loader.StartCoroutine(loader.Load());
 	}
 
-	public static bool IsLoading()
-	{
+	public static bool IsLoading() {
 		return loader != null;
 	}
 
-	public static string GetLoadingScene()
-	{
+	public static string GetLoadingScene() {
 		return loader.sceneName;
 	}
 
-	private IEnumerator Load()
-	{
+	private IEnumerator Load() {
 		Application.LoadLevel(sceneName);
 		yield return null;
-		if (OnLoadAdditionalScenes != null)
-		{
+		if (OnLoadAdditionalScenes != null) {
 			OnLoadAdditionalScenes(this);
 		}
 		loader = null;
