@@ -148,6 +148,31 @@ namespace Game.Tests
 			Assert.DoesNotContain("/images/game", server.Requests().Substring(before.Length));
 		}
 
+		// An image the server cannot send is passed over: the games after it still get theirs.
+		[Fact]
+		public void AnImageThatFailsToDownloadIsPassedOver()
+		{
+			string folder = Play.data + "-missing";
+			string data = Path.Combine(AppContext.BaseDirectory, "data");
+			Directory.CreateDirectory(Path.Combine(folder, "images"));
+			File.Copy(Path.Combine(data, "promotion.xml"), Path.Combine(folder, "promotion.xml"), true);
+			foreach (string image in Directory.GetFiles(Path.Combine(data, "images"), "*.png"))
+			{
+				if (Path.GetFileName(image) != "game1.png")
+				{
+					File.Copy(image, Path.Combine(folder, "images", Path.GetFileName(image)), true);
+				}
+			}
+			using (Server missing = new Server(folder))
+			{
+				Environment.SetEnvironmentVariable("PROMO_SERVER", missing.address);
+				Play play = Play.Run("Promotion", slideIn + "quit");
+
+				Assert.True(play.Has("log WWW Error: 404"));
+				Assert.Contains("GET /images/game9.png 200", missing.Requests());
+			}
+		}
+
 		[Fact]
 		public void PastTheEndTheListSpringsBack()
 		{

@@ -131,6 +131,7 @@ public class PromotionScene : MonoBehaviour
 	{
 		Debug.Log("Start Loading Image!!!");
 		loadState = LoadImageState.Loading;
+		textureRedownloads = 0;
 		if(imageIndex == 0 && !useTrailer)
 		{
 			imageIndex++;
@@ -358,6 +359,8 @@ public class PromotionScene : MonoBehaviour
 				if(AssertTextureRedownloadsReached())
 				{
 					Debug.Log("Texture cannot be redownloaded");
+					loadState = imageIndex >= listButtons.Count + 1 ? LoadImageState.Loaded : LoadImageState.Unload;
+					imageIndex++;
 				}
 				else
 				{
@@ -371,6 +374,8 @@ public class PromotionScene : MonoBehaviour
 		else
 		{
 			Debug.Log("WWW Error: " + www.error);
+			loadState = imageIndex >= listButtons.Count + 1 ? LoadImageState.Loaded : LoadImageState.Unload;
+			imageIndex++;
 		}
 	}
 	//write file to Data
@@ -381,16 +386,17 @@ public class PromotionScene : MonoBehaviour
 		try
 		{
 			byte[] bytes = www;
-			System.IO.FileStream stream = System.IO.File.Create(path + fileName);
-			stream.Write(bytes, 0, bytes.Length);
-			stream.Close();
-			imageIndex++;
+			using(System.IO.FileStream stream = System.IO.File.Create(path + fileName))
+			{
+				stream.Write(bytes, 0, bytes.Length);
+			}
 			Debug.Log("Write Success!!!");
 		}
 		catch(System.Exception e)
 		{
 			Debug.Log(e);
 		}
+		imageIndex++;
 	}
 	//load cache file
 	IEnumerator WaitForBytes(WWW www)
