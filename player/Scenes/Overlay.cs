@@ -182,7 +182,7 @@ namespace Player
 			swipeContainer.isVertical = false;
 			swipeContainer.minMoveDistance = 0.2f;
 			GameObject content = Kit.Obj("contentcontainer", swipe, new Vector3(0f, 0f, -0.5f));
-			Kit.Box(content, new Vector3(1f, 8f, 0.1f));
+			Kit.Box(content, new Vector3(3f, 8f, 0.1f)).center = new Vector3(0.5f, 0f, 0f);
 
 			GameObject bar = Kit.Obj("BorderBar", content, new Vector3(0f, 0f, -0.5f));
 			Kit.Box(bar, new Vector3(3f, 8f, 0.1f)).center = new Vector3(1.5f, 0f, 0f);

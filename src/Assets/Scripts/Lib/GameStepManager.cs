@@ -116,6 +116,10 @@ public class GameStepManager : DispatchingMonoBehaviour
 			behindCamera = obj.AddComponent<Camera>();
 			behindCamera.depth = 0;
 		}
+		if(steps.Count == 0)
+		{
+			return;
+		}
 		GameStepInfo step = steps[0];
 		CopyCameraViewSettings(step.frontCamera, frontCamera);
 		CopyCameraViewSettings(step.camera, midCamera);		

@@ -19,7 +19,7 @@ public class MiniGameTester : DispatchingMonoBehaviour
 		
 		
 		MiniGameTester[] testers = GameObject.FindObjectsOfType(typeof(MiniGameTester)) as MiniGameTester[];
-		if(testers.Length > 1)
+		if(System.Array.Exists(testers, tester => tester != this && tester.active))
 		{
 			Destroy(this.gameObject);
 		}

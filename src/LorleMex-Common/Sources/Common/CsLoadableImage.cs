@@ -39,6 +39,7 @@ namespace LorleMex
 			{
 				CsLogger.Log("CrossPromotion -> Unable to load image " + imageUrl + ": " + www.error);
 			}
+			www.Dispose();
 		}
 	}
 }

@@ -24,6 +24,10 @@ namespace LorleMex.ParentsPage {
                 activity.Call("startActivity", intentObject);
                 success = true;
             }
+            data.Dispose();
+            intentObject.Dispose();
+            packageManager.Dispose();
+            activity.Dispose();
 
             return success;
         }
@@ -31,12 +35,14 @@ namespace LorleMex.ParentsPage {
         private static int GetIntentActivitiesSize(AndroidJavaObject packageManager, AndroidJavaObject intentObject) {
             AndroidJavaObject javaObject = packageManager.Call<AndroidJavaObject>("queryIntentActivities", intentObject, 0);
             int v = javaObject.Call<int>("size");
+            javaObject.Dispose();
             return v;
         }
 
         private static AndroidJavaObject CreateUriFromUriString(string uriString) {
             AndroidJavaClass uriClass = new AndroidJavaClass("android.net.Uri");
             AndroidJavaObject uriObject = uriClass.CallStatic<AndroidJavaObject>("parse", uriString);
+            uriClass.Dispose();
             return uriObject;
         }
 
@@ -49,6 +55,7 @@ namespace LorleMex.ParentsPage {
         private static AndroidJavaObject GetUnityPlayerActivity() {
             AndroidJavaClass unityPlayer = new AndroidJavaClass("com.unity3d.player.UnityPlayer");
             AndroidJavaObject activity = unityPlayer.GetStatic<AndroidJavaObject>("currentActivity");
+            unityPlayer.Dispose();
             return activity;
         }
     }

@@ -471,6 +471,7 @@ public class tk2dMultiFontTextMesh : MonoBehaviour, tk2dRuntime.ISpriteCollectio
 				for(int i = wordArr.Count-1;i >= 0;i--) {
 					if(wordArr[i] == string.Empty) wordArr.RemoveAt(i);
 				}
+				wordArrLen = wordArr.Count;
 
 				float spaceWidth = GetMeshDimensionsForString(" ").x;
 

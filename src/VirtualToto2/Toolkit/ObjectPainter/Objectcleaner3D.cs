@@ -19,6 +19,11 @@ public class Objectcleaner3D : DispatchingMonoBehaviour
         UnityInputDetectorBehaviour.OnTouchReleaseAnywhere += OnTouchReleaseAnywhere;
     }
 
+    void OnDestroy()
+    {
+        UnityInputDetectorBehaviour.OnTouchReleaseAnywhere -= OnTouchReleaseAnywhere;
+    }
+
     void OnTouch(UnityInputDetectorTouch touch)
     {
         HandleCleaning();

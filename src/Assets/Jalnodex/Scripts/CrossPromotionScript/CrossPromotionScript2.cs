@@ -342,6 +342,7 @@ private string errorInfo;
 			{
 			case "uuid":
 				PlayerPrefs.SetString("uuid", element.Value);
+				sendAckUuid = true;
 				SendUuidAck();
 				break;
 			case "crosspromotion-image":

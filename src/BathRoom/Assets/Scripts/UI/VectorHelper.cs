@@ -47,7 +47,7 @@ public static class VectorHelper
 		return v;
 	}
 
-	public static Vector2 ModifyXZ(Vector3 v, float x, float z)
+	public static Vector3 ModifyXZ(Vector3 v, float x, float z)
 	{
 		v.x = x;
 		v.z = z;

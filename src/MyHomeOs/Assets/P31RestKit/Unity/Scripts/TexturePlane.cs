@@ -12,6 +12,7 @@ public class TexturePlane : MonoBehaviour {
 
     private Color prevColor;
     private Vector2 prevTextureSize;
+    private Mesh planeMesh;
 
         void Start() {
             Resize(0, 0);
@@ -47,7 +48,11 @@ public class TexturePlane : MonoBehaviour {
         }
         void Resize(float worldWidth, float worldHeight) {
         // Create Mesh
+        if(planeMesh != null) {
+            DestroyImmediate(planeMesh);
+        }
         Mesh mesh = new Mesh();
+        planeMesh = mesh;
         Vector3[] vs = new Vector3[4];
         vs[0] = new Vector3(0, 0, 0);
         vs[1] = new Vector3(worldWidth, 0, 0);

@@ -54,6 +54,11 @@ public class PromotionSwipeContainerItem : MonoBehaviour
 		
 	}
 	
+	private void OnDestroy()
+	{
+		UnityInputDetectorBehaviour.OnTouchReleaseAnywhere -= OnTouchReleaseAnywhere;
+	}
+	
 	private void OnTouch(UnityInputDetectorTouch touch)
 	{
         if (touch.fingerId > 0)
