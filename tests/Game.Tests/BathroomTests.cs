@@ -46,6 +46,17 @@ namespace Game.Tests
 			Assert.True(play.When("anim Pet Swim", 12.6f) > 0f);
 		}
 
+		// Water tapped just ahead of the pet (512 368, at (0, 0, 0.72)): it arrives already facing ahead, stops and later swims on.
+		[Fact]
+		public void PetSwimsToTheWaterJustAheadAndGoesOnSwimmingAround()
+		{
+			Play play = Play.Run("Bathroom", playing + "tap 512 368\nwait 4\nquit");
+
+			float idle = play.When("anim Pet Idle", 6.6f);
+			Assert.InRange(idle, 6.6f, 7.5f);
+			Assert.True(play.When("anim Pet Swim", idle) > 0f);
+		}
+
 		[Fact]
 		public void BubblesMakeThePetLaughAndFloatAndOffItSwimsBack()
 		{

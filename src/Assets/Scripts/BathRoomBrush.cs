@@ -193,13 +193,13 @@ public class BathRoomBrush : MonoBehaviour
             if (lastPoint.x < 10000)
             {
                 RaycastHit[] allHits = Physics.SphereCastAll(hit.point, cleanRadius, Vector3.up, 
-                                                             float.PositiveInfinity, castingMask);
+                                                             0f, castingMask);
                 if (allHits.Length > 0)
                 {
                     foreach (RaycastHit allHit in allHits)
                     {
                         PaintingObject allHitPo = allHit.collider.gameObject.GetComponent<PaintingObject>();
-                        if (allHitPo != null)
+                        if (allHitPo != null && allHitPo != po)
                         {
                             allHitPo.CleanTimes -= 1;
                             if (allHitPo.CleanTimes <= 0)

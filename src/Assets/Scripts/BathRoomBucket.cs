@@ -130,7 +130,7 @@ public class BathRoomBucket : MonoBehaviour
             accTimeAutomaticllyAnimating += Time.deltaTime;
             percentage += Time.deltaTime / fallbackTime;
 			
-            if (percentage >= finalpercentage)
+            if (percentage >= finalpercentage || accTimeAutomaticllyAnimating >= 0)
             {
                 percentage = finalpercentage;
                 accTimeAutomaticllyAnimating = 0;

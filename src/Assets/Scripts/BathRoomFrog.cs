@@ -121,7 +121,7 @@ public class BathRoomFrog : MonoBehaviour {
 	}
 
 	private void OnTouched(UnityInputDetectorTouch touch){
-		if (status == BathRoomFrogStatus.IdleInTree) {
+		if (status == BathRoomFrogStatus.IdleInTree && !LeanTween.isTweening(gameObject)) {
 			Vector3 totoPos = BathRoomMain.Instance().pet.transform.position;
 			curLandPoint = BathRoomMain.Instance().environmentData.GetRandomPosition(totoPos,1.0f, BathRoomPointsType.FrogLandsPoint);
 			jumpingAbility.StartJump(curLandPoint, new Vector3(0.0f, -9.8f, 0.0f));

@@ -16,6 +16,7 @@ public class BathRoomWave : MonoBehaviour
 	private float targetWaveScale;
 	private float changeStartWaveScale;
 	private float accTimeChangeToTargetWaveScale;
+	private float timeToTargetWaveScale;
 
 	public void Enable(bool enable)
 	{
@@ -38,6 +39,7 @@ public class BathRoomWave : MonoBehaviour
 		changeStartWaveScale = waveScale;
 		targetWaveScale = defaultDepth;
 		curAngle = Mathf.PI;
+		timeToTargetWaveScale = timeBackToDeafaultWaveScale;
 		accTimeChangeToTargetWaveScale = -timeBackToDeafaultWaveScale;
 	}
 
@@ -51,6 +53,7 @@ public class BathRoomWave : MonoBehaviour
 		defaultDepth = newWaveScale;
 		changeStartWaveScale = waveScale;
 		targetWaveScale = newWaveScale;
+		timeToTargetWaveScale = timeChangeToTargetWaveScale;
 		accTimeChangeToTargetWaveScale = -timeChangeToTargetWaveScale;
 	}
 
@@ -79,7 +82,7 @@ public class BathRoomWave : MonoBehaviour
 		if(accTimeChangeToTargetWaveScale < 0.0f)
 		{
 			accTimeChangeToTargetWaveScale += Time.deltaTime;
-			waveScale = Mathf.Lerp(changeStartWaveScale, targetWaveScale, 1+accTimeChangeToTargetWaveScale/timeChangeToTargetWaveScale);
+			waveScale = Mathf.Lerp(changeStartWaveScale, targetWaveScale, 1+accTimeChangeToTargetWaveScale/timeToTargetWaveScale);
 			if(accTimeChangeToTargetWaveScale >= 0.0f)
 			{
 				waveScale = targetWaveScale;

@@ -1,10 +1,12 @@
 using UnityEngine;
+using System.Collections.Generic;
 
 public class PetPlayingWithToysState : PetBaseState
 {
     private float                   accTimeToPushWater;
     private int                     numOfToysOnHead;
     private BathRoomToy             curToyOnHead;
+    private List<BathRoomToy>       toysOnHead = new List<BathRoomToy>();
     private float                   accTimeStaringAtToy;
     private float                   accTimePlayingTickleLaughAnimation;
     private bool                    inTapAnimation;
@@ -312,6 +314,7 @@ public class PetPlayingWithToysState : PetBaseState
             {
                 // Only toys that are not in water are able to stay on Toto's head
                 numOfToysOnHead++;
+                toysOnHead.Add(toy);
                 curToyOnHead                       = toy;
                 curToyOnHead.transform.parent      = pet.GetAttachPointTransform(PetAttachPointType.Head);
                 accTimeStaringAtToy                = -3;
@@ -323,7 +326,7 @@ public class PetPlayingWithToysState : PetBaseState
 
     private void OnCollisionExit(Collision col)
     {
-        if (IsToy(col.rigidbody.gameObject) && numOfToysOnHead > 0)
+        if (IsToy(col.rigidbody.gameObject) && numOfToysOnHead > 0 && toysOnHead.Remove(col.rigidbody.gameObject.GetComponent<BathRoomToy>()))
         {
             numOfToysOnHead--;
             col.rigidbody.gameObject.transform.parent = null;

@@ -73,12 +73,15 @@ public class PetStayingInWarmWaterState : PetBaseState
 
     private void OnWaterBacomesWarm()
     {
+        accTimeAfterWaterCoolDown      = 0;
         pet.animationManager.CrossFadeAnimation("EnjoyWarmWater", 0.1f);
+        pet.SoundManager.Stop("hot");
         pet.SoundManager.Play("enjoy");
     }
 
     private void OnWaterBacomesHot()
     {
+        accTimeAfterWaterCoolDown      = 0;
         pet.animationManager.CrossFadeAnimation("HotIn", 0.1f);
         StopSound();
         pet.SoundManager.Play("hot");

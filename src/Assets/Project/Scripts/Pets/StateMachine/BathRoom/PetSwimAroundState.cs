@@ -181,7 +181,7 @@ public class PetSwimAroundState : PetBaseState{
 	private void RotateByTime(){
 		float distance = Vector3.Distance(pet.transform.position, pet.GetNavMeshAgent().destination);
 		if((!startRotatingByTime) && (distance <= pet.GetNavMeshAgent().stoppingDistance)){
-			timeToRotate = Mathf.Acos(Vector3.Dot(pet.transform.forward, targetForward)) / rotateSpeed;
+			timeToRotate = Mathf.Max(Mathf.Acos(Mathf.Clamp(Vector3.Dot(pet.transform.forward, targetForward), -1f, 1f)) / rotateSpeed, Mathf.Epsilon);
 			startRotatingByTime = true;
 			accTimeToRotate = -timeToRotate;
 			rotatingStartForward = pet.transform.forward;
