@@ -113,6 +113,17 @@ namespace Game.Tests
 			Assert.Contains("position (997.5, -4.0, 12.0)", play.All("show FeatherItem")[0]);
 		}
 
+		// Let go while it rests in the weak point, the feather still rolls the pet over; the ended activity's pending cancel does not end it a second time (one reward).
+		[Fact]
+		public void FeatherLetGoInTheWeakPointEndsTheActivityOnce()
+		{
+			Play play = Play.Returning("Mainroom", "wait 4.5\ndrag FeatherItem 600 400\nwait 4\npress FeatherItem\nmove TickleBody 0.5\nmove WeakPoint 0.5\n" +
+				"move WeakPoint/WeakPointSparkle 0.5\nwait 1\nrelease\nwait 14\nquit");
+
+			Assert.True(play.When("anim Pet RollOverTickle") > 0f);
+			Assert.InRange(MoodTests.SavedMoods()["Happiness"], 7.5f, 8.5f);
+		}
+
 		// Cancelled before the tickling starts, the feather activity gives the head back its own turning range.
 		[Fact]
 		public void FeatherCancelledEarlyLeavesTheHeadFreeToTurn()

@@ -195,6 +195,7 @@ public class MainRoomFeatherActivity : RoomActivity
 	
 	protected override void OnComplete ()
 	{
+		base.CancelInvoke();
 		OnExit();
 		base.OnComplete();
 	}
