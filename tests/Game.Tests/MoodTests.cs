@@ -27,6 +27,26 @@ namespace Game.Tests
 			Assert.InRange(moods["Hygiene"], 6.6f, 6.63f);
 		}
 
+		// On a device whose locale writes a decimal comma, the saved moods read back as they were.
+		[Fact]
+		public void MoodsSavedUnderADecimalCommaLocaleCarryOver()
+		{
+			CultureInfo device = CultureInfo.CurrentCulture;
+			CultureInfo comma = (CultureInfo)CultureInfo.InvariantCulture.Clone();
+			comma.NumberFormat.NumberDecimalSeparator = ",";
+			CultureInfo.CurrentCulture = comma;
+			try
+			{
+				Play.Returning("Mainroom", "wait 30\nquit");
+				Play.Again("Mainroom", "quit");
+			}
+			finally
+			{
+				CultureInfo.CurrentCulture = device;
+			}
+			Assert.InRange(SavedMoods()["Happiness"], 6.08f, 6.11f);
+		}
+
 		[Fact]
 		public void PandaRewardsMakeThePetEnergetic()
 		{

@@ -1,6 +1,7 @@
 using System.Collections.Generic;
 using System;
 using System.Text;
+using System.Globalization;
 
 public class PetStateManager
 {
@@ -115,7 +116,7 @@ public class PetStateManager
 		StringBuilder sb = new StringBuilder ();
 		foreach (KeyValuePair<Moods,MoodDataObj> keyValue in moodDataLookup) {
 			MoodDataObj moodData = keyValue.Value;
-			string moodString = moodData.name.ToString () + moodDataSeperator + moodData.value;
+			string moodString = moodData.name.ToString () + moodDataSeperator + moodData.value.ToString(CultureInfo.InvariantCulture);
 			sb.Append (moodString);
 			sb.Append (moodDataObjSeperator);
 		}
@@ -150,7 +151,7 @@ public class PetStateManager
 		if(moodAndValueString.Length == 2)
 		{
 			Moods mood = (Moods) Enum.Parse(typeof(Moods), moodAndValueString[0]);
-			float value = float.Parse(moodAndValueString[1]);
+			float value = float.Parse(moodAndValueString[1], CultureInfo.InvariantCulture);
 			moodData = new MoodDataObj(mood, value);
 		}
 		return moodData;
