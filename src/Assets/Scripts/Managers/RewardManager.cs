@@ -41,7 +41,7 @@ public class RewardManager : MonoBehaviour {
 		
 		foreach(RewardData rData in taskList){
 			if(rData.isRuning){
-				moodManager.AddMoodValue(rData.data);
+				moodManager.AddMoodValue(new MoodDataObj(rData.data.name, rData.data.value * Time.deltaTime));
 			}
 		}
 	}
@@ -80,7 +80,7 @@ public class RewardManager : MonoBehaviour {
 		if (TaskAlreadyAdded(rewardPerMinute.name)) {
 			return;
 		}
-		var rewardPerSecond = (rewardPerMinute.value * Time.deltaTime)/60;
+		var rewardPerSecond = rewardPerMinute.value/60;
 		RewardData data = new RewardData(rewardPerMinute.name, rewardPerSecond);
 		taskList.Add(data);
 	}

@@ -18,7 +18,7 @@ public class PetMoodBaseState : MonoBehaviour
     private float timeFactor;
     void Start()
     {
-        timeFactor = Time.deltaTime / 60.0f;
+        timeFactor = 1.0f / 60.0f;
     }
 
 	public void SetupReference(Pet pet)
@@ -58,7 +58,7 @@ public class PetMoodBaseState : MonoBehaviour
         {
             foreach (MoodDataObj data in affectedMoods)
             {
-                float value = data.value * timeFactor;
+                float value = data.value * timeFactor * Time.deltaTime;
                 MoodDataObj moodData = new MoodDataObj(data.name, value);                
                 moodManager.AddMoodValue(moodData);
             }
