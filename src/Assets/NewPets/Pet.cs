@@ -84,8 +84,8 @@ public class Pet : MonoBehaviour {
   }
 
   public bool Attach(Transform obj, PetAttachPointType targetPoint,
-      Vector3 localOffset = new Vector3(), Quaternion localRotation = new Quaternion()) {
-    return attachPoints.Attach(obj, targetPoint, localOffset, localRotation);
+      Vector3 localOffset = new Vector3(), Quaternion? localRotation = null) {
+    return attachPoints.Attach(obj, targetPoint, localOffset, localRotation ?? Quaternion.identity);
   }
 
   public Vector3 GetAttachPointPosition(PetAttachPointType targetPoint,

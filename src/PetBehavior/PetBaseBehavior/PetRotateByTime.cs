@@ -25,7 +25,7 @@ public class PetRotateByTime : PetRotateBehavior
 			{
 				return;
 			}
-			timeToRotate = Mathf.Acos(Vector3.Dot(pet.transform.forward, targetForward)) / rotateSpeed;
+			timeToRotate = Mathf.Max(Mathf.Acos(Mathf.Clamp(Vector3.Dot(pet.transform.forward, targetForward), -1f, 1f)) / rotateSpeed, Mathf.Epsilon);
 			accTimeToRotate = -timeToRotate;
 			rotatingStartForwardRecorded = true;
 			rotatingStartForward = pet.transform.forward;

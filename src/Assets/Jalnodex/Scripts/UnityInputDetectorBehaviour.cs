@@ -211,7 +211,7 @@ public class UnityInputDetectorBehaviour : MonoBehaviour
 				mouseRay = camera.ScreenPointToRay(position);		
 				Debug.DrawLine(mouseRay.origin, mouseRay.origin + mouseRay.direction * maxRayCastDebugDistance);
 				
-				if (Physics.Raycast(mouseRay, out info2, maxRayCastDistance))
+				if (Physics.Raycast(mouseRay, out info2, maxRayCastDistance, mask))
 				{
 					info = info2;
 					hitCamera = camera;

@@ -4,6 +4,8 @@ public class TotoEyeCover : MonoBehaviour
 {
 	public void Appear ()
 	{
+		CancelInvoke("DisableRenderer");
+		LeanTween.cancel(gameObject);
 		renderer.enabled = true;
 		FadeTo(1, 0.2f);
 	}
