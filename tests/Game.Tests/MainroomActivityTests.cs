@@ -74,6 +74,16 @@ namespace Game.Tests
 			Assert.True(play.When("anim Pet BlendWalk", onBed) > 0f);
 		}
 
+		// The dock button just after the star goes in, and again as the pet wakes: it wakes once and the dock button turns back once.
+		[Fact]
+		public void DockButtonTappedTwiceAroundTheStarCancelsTheBedOnce()
+		{
+			Play play = Play.Returning("Mainroom", sleep + "drag StarToy/StarTouch PetOnBed 0.5\nwait 0.3\ntap DockButton\nwait 1.5\ntap DockButton\nwait 6\nshow DockButton\nquit");
+
+			Assert.Single(play.All("sound wakeup"));
+			Assert.Contains("rotation (0.0, 0.0, 0.0)", play.All("show DockButton")[0]);
+		}
+
 		// Started from the Intro, as on a device, so that the room's music is known (the radio hands back to it).
 		[Fact]
 		public void RadioMakesThePetDanceToAnotherSongOnEachTapUntilTheDockButtonBringsTheRoomMusicBack()

@@ -14,7 +14,7 @@ public class PetRotateByDistance : PetRotateBehavior
 		: base(pet)
 	{
 		distanceToStartRotating = distanceToStart;
-		remainingDistance = Vector3.Distance(pet.transform.position, destination) - pet.GetNavMeshAgent().stoppingDistance;
+		remainingDistance = Vector3.Distance(pet.transform.position, pet.GetNavMeshAgent().destination) - pet.GetNavMeshAgent().stoppingDistance;
 		if (remainingDistance < distanceToStartRotating)
 		{
 			petRotateByTime = new PetRotateByTime(pet);

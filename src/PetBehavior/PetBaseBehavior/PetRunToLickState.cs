@@ -77,7 +77,7 @@ public class PetRunToLickState : PetNavRunToState
 	private IEnumerator UpdateCameraPosition()
 	{
 		Camera curCamera = Camera.main;
-		Vector3 preLookAtPosition = curCamera.transform.forward;
+		Vector3 preLookAtPosition = curCamera.transform.position + curCamera.transform.forward;
 		while (true)
 		{
 			Vector3 newLookAtPosition = Vector3.Lerp(preLookAtPosition, petTougue.position, 0.3f);

@@ -10,6 +10,7 @@ public class PetWalkToState : PetBaseState
 	{
 		stateName = StateEnum.WalkToState;
 		OnStarted += OnStart;
+		OnExited += OnExit;
 	}
 
 	private void OnStart()

@@ -176,10 +176,10 @@ public class PetMoodManager : MonoBehaviour {
 		if (affectRenderers.Count > 0)
 		{
 			float illFactor = affectRenderers[0].sharedMaterial.GetFloat("_SickFactor");
-			float healthFactor = 0.5f * Time.deltaTime;
-			while (illFactor > 0f)
+			float healthFactor = 0.5f;
+			while (illFactor > 0f && petHealthState == MoodStateType.Healthy)
 			{
-				illFactor = Mathf.Clamp(illFactor - healthFactor,0f, 1f);
+				illFactor = Mathf.Clamp(illFactor - healthFactor * Time.deltaTime,0f, 1f);
 				foreach (Renderer r in affectRenderers)
 				{
 					r.sharedMaterial.SetFloat("_SickFactor", illFactor);
@@ -194,10 +194,10 @@ public class PetMoodManager : MonoBehaviour {
 		if (affectRenderers.Count > 0)
 		{
 			float illFactor = affectRenderers[0].sharedMaterial.GetFloat("_SickFactor");
-			float healthFactor = 1.0f * Time.deltaTime;
-			while (illFactor < 1f)
+			float healthFactor = 1.0f;
+			while (illFactor < 1f && petHealthState == MoodStateType.Sick)
 			{
-				illFactor = Mathf.Clamp(illFactor + healthFactor,0f, 1f);
+				illFactor = Mathf.Clamp(illFactor + healthFactor * Time.deltaTime,0f, 1f);
 				foreach (Renderer r in affectRenderers)
 				{
 					r.sharedMaterial.SetFloat("_SickFactor", illFactor);

@@ -266,6 +266,8 @@ public class MainRoomBed : MonoBehaviour {
 	{
 		UnityInputDetectorBehaviour.OnTouchAnywhere -= OnTouchAnyWhere;
 		inputDetector.OnTouchAndRelease -= OnPressed;
+		UnityInputDetectorBehaviour.OnTouchReleaseAnywhere -= OnTouchReleaseAnywhere;
+		StopCoroutine("CheckFingerMove");
 		shouldDecreaseSpeed = false;
 		StopBed();
 	}

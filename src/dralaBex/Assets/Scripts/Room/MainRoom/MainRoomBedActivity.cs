@@ -173,6 +173,7 @@ public class MainRoomBedActivity : RoomActivity
 		if (tryCancel)
 		{
 			GoOffBed();
+			enableCancel = false;
 		}
 	}
 

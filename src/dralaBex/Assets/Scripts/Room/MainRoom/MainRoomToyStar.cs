@@ -45,6 +45,11 @@ public class MainRoomToyStar : MonoBehaviour
 	{
 	}
 	
+	private void OnDestroy ()
+	{
+		UnityInputDetectorBehaviour.OnTouchReleaseAnywhere -= StopDrag;
+	}
+	
 	public void EnableDrag ()
 	{
 		ToggleDrag(true);

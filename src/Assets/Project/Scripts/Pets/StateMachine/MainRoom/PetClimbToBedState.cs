@@ -8,7 +8,7 @@ public class PetClimbToBedState : PetBaseState {
 
 	private float curTime ;
 	
-	private float transTime = 10 * Time.deltaTime;
+	private float transTime;
 	
 	public PetClimbToBedState () {
 		OnStarted += OnStart;
@@ -24,6 +24,7 @@ public class PetClimbToBedState : PetBaseState {
 		pet.SoundManager.PlayOneShot("climbtobed", 1);
 		
 		curTime = 0f;
+		transTime = 10 * Time.deltaTime;
 		
 		LeanTween.move(pet.gameObject, startPos.position ,transTime);
 		LeanTween.rotateY(pet.gameObject, startPos.rotation.eulerAngles.y, 0.3f);
