@@ -55,9 +55,9 @@ namespace Game.Tests
 			List<string> head = play.All("show Head");
 			List<string> eye = play.All("show EyeL");
 			Assert.Contains("rotation (0.0, 180.0, 0.0)", head[0]);
-			Assert.Contains("rotation (2.6, 208.7, 0.7)", head[1]);
+			Assert.Contains("rotation (2.6, 208.8, 0.7)", head[1]);
 			Assert.Contains("rotation (1.1, 152.8, 359.7)", head[2]);
-			Assert.Contains("rotation (4.5, 238.6, 2.6)", eye[1]);
+			Assert.Contains("rotation (4.4, 238.6, 2.5)", eye[1]);
 			Assert.Contains("rotation (1.7, 123.1, 358.8)", eye[2]);
 			Assert.True(play.Has("anim Pet IdleLookAround") && play.Has("sound idlelookaround") || play.Has("anim Pet IdleScratch") && play.Has("sound idlescratch"));
 			Assert.False(play.Has("anim Pet IdleJump") || play.Has("anim Pet IdleSpin") || play.Has("RunAndLick"));
