@@ -124,6 +124,18 @@ namespace Game.Tests
 			Assert.False(play.Has("birdflyshort"));
 		}
 
+		// From the far corner the pet is still running when the bird turns back: twice, so the second chase has an old one before it.
+		[Fact]
+		public void BirdBackBeforeThePetArrivesEndsTheChaseWithoutFault()
+		{
+			string far = "tap 950 500\nwait 25\ntap Bird1\nwait 12\n";
+			Play play = Play.Run("Foodroom", "wait 5\n" + far + far + "quit");
+
+			Assert.False(play.Has("error"));
+			float run = play.When("anim Pet BlendRun", 45f);
+			Assert.True(run > 0f && play.When("anim Pet Idle", run) > play.When("anim Pet ChaseBirdJump", run));
+		}
+
 		[Fact]
 		public void IceCreamIsMadeInTheChosenColoursSprinkledLickedAndEatenWithItsReward()
 		{

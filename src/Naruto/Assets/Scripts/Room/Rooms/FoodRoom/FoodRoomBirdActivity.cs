@@ -55,7 +55,10 @@ public class FoodRoomBirdActivity : RoomActivity {
 	void OnBirdStartReturn(FoodRoomBird bird)
 	{
 		GiveOneTimeReward();
-		chaseBirdState.EndJump();
+		if (chaseBirdState != null)
+		{
+			chaseBirdState.EndJump();
+		}
 	}
 	 
 	void OnBirdBack(FoodRoomBird bird)
@@ -77,6 +80,7 @@ public class FoodRoomBirdActivity : RoomActivity {
             curBird.OnBirdStartReturn -= OnBirdStartReturn;
 
             curBird = null;
+            chaseBirdState = null;
         }
     }
 
