@@ -69,6 +69,20 @@ namespace Game.Tests
 			Assert.True(MoodTests.SavedMoods()["Hunger"] > 7.5f);
 		}
 
+		// A second sandwich in one run, ended while the plate is still at the pet: the pet runs back without sitting.
+		[Fact]
+		public void SecondSandwichEndedWithThePlateAtThePetRunsBack()
+		{
+			string sandwich = "drag Clip{0}/Ingredient/IngredientTouch BottomBread\nwait 1\ndrag BasketBread BottomBread\nwait 2\n" +
+				"drag SandwichContainer/SandwichTouch PetHeadCollider\nwait 5\n";
+			Play play = Play.Run("Foodroom", "wait 5\ntap SandwichTable\nwait 6\n" + string.Format(sandwich, 1) + "drag BasketBread BottomBread\nwait 5\n" +
+				string.Format(sandwich, 3) + "press SandwichPlate\nmove PetHeadCollider 0.5\nwait 0.2\nrelease\ntap DockButton\nwait 3\nquit");
+
+			float lick = play.When("anim Pet Lick");
+			Assert.True(lick > 0f && play.When("anim Pet BlendRun", lick) > 0f);
+			Assert.Equal(-1f, play.When("anim Pet Sit", lick));
+		}
+
 		[Fact]
 		public void PetDrinksWhileTheBottleIsHeldAndTheDockButtonEndsItWithItsReward()
 		{

@@ -246,6 +246,12 @@ public class FoodRoomSandwichActivity : RoomActivity
 			return;
 		}
 
+		if (waitState != null)
+		{
+			plate.OnCloseToPet -= waitState.StartLickingPlate;
+			plate.OnFarFromPet -= waitState.StopLickingPlate;
+			plate.OnPlateTouch -= StartFollowPlate;
+		}
 		waitState = new PetExcitWaitSandwichState();
 		pet.stateMachine.StartState(waitState);
 		waitState.NormalWait();
