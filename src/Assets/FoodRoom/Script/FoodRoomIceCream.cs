@@ -269,10 +269,10 @@ public class FoodRoomIceCream : MonoBehaviour
 
 	private IEnumerator StartReduce(float targetPercentage)
 	{
-		float reduceSpeed = 1 * Time.deltaTime;
+		float reduceSpeed = 1;
 		while(uvPercentage > targetPercentage)
 		{
-			uvPercentage -= reduceSpeed;
+			uvPercentage -= reduceSpeed * Time.deltaTime;
 			PlayGrowAnimation();
 			yield return 1;
 		}

@@ -10,6 +10,7 @@ public class PetWaitForFoodState : PetBaseState
 	private float moveSpeed;
 	private NavMeshAgent agent;
 	private float originSpeed;
+	private float originAngularSpeed;
 	private float originHeadAngle;
 	private PetHeadCollider headCollider;
 	private PetRotateBehavior rotateBehavior;
@@ -49,7 +50,9 @@ public class PetWaitForFoodState : PetBaseState
 		agent.enabled = true;
 		originSpeed = agent.speed;
 		agent.speed = moveSpeed;
+		stopDistanceBackup = agent.stoppingDistance;
 		agent.stoppingDistance = 0.1f;
+		originAngularSpeed = agent.angularSpeed;
 		agent.angularSpeed = 720f;
 	}		
 
@@ -58,7 +61,8 @@ public class PetWaitForFoodState : PetBaseState
 		agent.enabled = false;
 		agent.speed = originSpeed;
 		agent.updateRotation = true;
-		agent.angularSpeed = 360f;
+		agent.stoppingDistance = stopDistanceBackup;
+		agent.angularSpeed = originAngularSpeed;
 	}
 		
 	public override void OnUpdate()

@@ -73,7 +73,7 @@ public class PetDrinkWaterState : PetBaseState
 
         LeanTween.cancel(pet.gameObject);
 
-        float angle = Vector3.Angle(pet.transform.forward, Vector3.back);
+        float angle = Quaternion.LookRotation(Vector3.back).eulerAngles.y;
         LeanTween.rotateY(pet.gameObject, angle, 0.5f);
         LeanTween.move(pet.gameObject, originPosition, 0.5f);
         endDrink = true;

@@ -486,7 +486,10 @@ public class FoodRoomIngredient : MonoBehaviour
 
         yield return 1;
 
-        renderer.enabled = true;
+        foreach(Renderer hiddenRenderer in GetComponentsInChildren<Renderer>())
+        {
+            hiddenRenderer.enabled = true;
+        }
 
         ToggleCollider(false);
 
