@@ -62,6 +62,17 @@ namespace Game.Tests
 			Assert.Single(play.All("anim RopeModel RopeSpin"));
 		}
 
+		// The dock button after a jump ends the rope with the pet standing; in the next game a missed turn is one fall, not one for each game.
+		[Fact]
+		public void RopeStoppedAfterAJumpLeavesOneFallForTheNextGame()
+		{
+			Play play = Play.Run("Playroom", inRoom + rope + "wait 0.65\ntap RopeTouch\nwait 0.5\ntap DockButton\nwait 6\ntap DockButton\nwait 0.5\n" + rope + "wait 3\nquit");
+
+			Assert.True(play.When("anim Pet RopeFallDown") > play.When("anim RopeModel RopeSpinFirst", 20f));
+			Assert.Single(play.All("anim Pet RopeFallDown"));
+			Assert.Single(play.All("sound totofallbyrope"));
+		}
+
 		[Fact]
 		public void MemoryCupsShuffleRevealAndEndAfterFiveChoices()
 		{

@@ -176,9 +176,9 @@ public class PlayRoomRope : RoomActivity {
     this.SetState(RopeState.Jumping);
     PetPlayRoomRopeJumpingState jumpingState = new PetPlayRoomRopeJumpingState();
     jumpingState.OnCompleted += this.ShowTotoFallDown;
-    this.OnRopeAreaEnter += new PlayRoomRopeHandler(jumpingState.RopeEnter);
-    this.OnRopeAreaExit += new PlayRoomRopeHandler(jumpingState.RopeExit);
-    this.OnRopeTouched += new PlayRoomRopeHandler(jumpingState.Jump);
+    this.OnRopeAreaEnter = new PlayRoomRopeHandler(jumpingState.RopeEnter);
+    this.OnRopeAreaExit = new PlayRoomRopeHandler(jumpingState.RopeExit);
+    this.OnRopeTouched = new PlayRoomRopeHandler(jumpingState.Jump);
     this.petStateMachine.StartState(jumpingState);
   }
 
