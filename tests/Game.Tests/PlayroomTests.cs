@@ -30,7 +30,7 @@ namespace Game.Tests
 			Assert.InRange(play.When("anim BridgeModel BridgeShakes"), 1f, 1.1f);
 			Assert.Equal(play.When("anim BridgeModel BridgeShakes"), play.When("anim Pet BlendRun"));
 			Assert.InRange(play.When("anim MapScroll Shake"), 3.9f, 4.1f);
-			Assert.Contains("position (-2.0, 0.0, 1.5)", play.All("show Pet")[1]);
+			Assert.Contains("position (-1.9, 0.0, 1.5)", play.All("show Pet")[1]);
 			Assert.True(play.Has("show MapScroll active True position (1000.0, 8.0, 10.0)"));
 			Assert.True(play.Has("show DockPanel active True position (1000.0, -4.0, 12.0)"));
 		}
@@ -38,15 +38,25 @@ namespace Game.Tests
 		[Fact]
 		public void PetWandersAndReactsToATap()
 		{
-			Play play = Play.Run("Playroom", "wait 8.5\ntap Pet\nwait 6\nquit");
+			Play play = Play.Run("Playroom", "wait 9\ntap Pet\nwait 6\nquit");
 
 			Assert.InRange(play.When("anim Pet BlendWalk"), 3.9f, 4.1f);
 			float idle = play.When("anim Pet Idle", 4f);
-			Assert.InRange(idle, 4.5f, 8.5f);
+			Assert.InRange(idle, 4.5f, 9f);
 			float tap = play.When("anim Pet Tap");
-			Assert.InRange(tap, 8.5f, 8.7f);
+			Assert.InRange(tap, 9f, 9.2f);
 			Assert.True(play.When("anim Pet Idle", tap) > 0f);
 			Assert.True(play.When("anim Pet IdleLookAround", tap) > 0f || play.When("anim Pet IdleScratch", tap) > 0f);
+		}
+
+		// The ball game's pet wanders at the game's walking speed: 2.5 units at 0.6 a second, then it stands.
+		[Fact]
+		public void PetWandersAtTheBallGamesWalkingSpeed()
+		{
+			Play play = Play.Run("Playroom", "wait 10\nquit");
+
+			float walk = play.When("anim Pet BlendWalk");
+			Assert.InRange(play.When("anim Pet Idle", walk), walk + 4.5f, walk + 5f);
 		}
 
 		[Fact]

@@ -69,6 +69,7 @@ public class PetPlayRoomWalkState : PetMoveState
         pet.HeadController.SetLockEyes(false);
         pet.HeadController.SetLockHead(false);
         InitWalkAnimation();
+        navMeshAgent.speed = walkingSpeed;
     }
 
     private void OnExit()
