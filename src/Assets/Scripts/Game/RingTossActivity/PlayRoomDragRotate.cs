@@ -77,6 +77,9 @@ public class PlayRoomDragRotate : MonoBehaviour {
 		
 	// Method called when drag
 	void OnDrag(UnityInputDetectorTouch touch) {
+		if (!startRotating) {
+			return;
+		}
 		// Get position of touch in forward axis space
 		Vector3 dragEndPosInLocal = gameObjectToCaculateRotate.transform.InverseTransformPoint(touch.worldPosition);
 
