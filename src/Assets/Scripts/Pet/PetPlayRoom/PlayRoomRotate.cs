@@ -16,8 +16,9 @@ public class PlayRoomRotate
         rotateSpeed = speed;
 
         rotateStartFroward = target.forward;
-        timeToRotate = Mathf.Acos(Vector3.Dot(rotateTarget.forward, targetDirection)) / rotateSpeed;
-        accTimeToRotate = -timeToRotate;
+        timeToRotate = Mathf.Acos(Mathf.Clamp(Vector3.Dot(rotateTarget.forward, targetDirection), -1f, 1f)) / rotateSpeed;
+        // just below zero when already facing it, so the first update completes the rotation
+        accTimeToRotate = -Mathf.Max(timeToRotate, Mathf.Epsilon);
     }
 
     public delegate void PlayRoomRotateHandler();
