@@ -111,6 +111,7 @@ public class PlayingBallActivity : RoomActivity{
       ball.Disappear();
     }
     petCollider.DisableColliders();
+    petCollider.OnPetTouch -= OnPetTouch;
     SetIsRunning(false);
   }
 
@@ -257,6 +258,7 @@ public class PlayingBallActivity : RoomActivity{
       basketChecker.InitializeChecker();
       Invoke("BallNotPassBasket", 3f);
     } else {
+      CancelInvoke("BallNotPassBasket");
       BallNotPassBasket();
     }
   }
