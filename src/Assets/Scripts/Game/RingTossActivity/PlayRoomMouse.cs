@@ -117,7 +117,7 @@ public class PlayRoomMouse : MonoBehaviour {
         // Scale mouse down to nothing
         LeanTweenParams p = new LeanTweenParams();
         p.easeType = LeanTweenType.easeInOutCubic;
-        LeanTween.scale(gameObject, Vector3.zero, 0.2f);
+        LeanTween.scale(gameObject, Vector3.zero, 0.2f, p.ToHash());
     }
 
     // Use this for initialization

@@ -90,7 +90,7 @@ public class PlayRoomSquirrel : MonoBehaviour {
 	
 	void OnSquirrelTouched (UnityInputDetectorTouch touch) {
 		string[] animations = new string[] {"BeingTapped01", "BeingTapped02", "BeingTapped01", "BeingTapped02"};
-		int animationIndex = Random.Range(0, animations.Length - 1);
+		int animationIndex = Random.Range(0, animations.Length);
 		this.PlayAnimationWhenIdle(animations[animationIndex], 0.1f);
 	}
 	

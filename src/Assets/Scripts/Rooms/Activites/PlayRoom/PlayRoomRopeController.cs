@@ -160,6 +160,7 @@ public class PlayRoomRopeController : MonoBehaviour {
 			case RopeControllerState.Stopped:
 				SetState(RopeControllerState.Spinning);
 				ropeAnimator.Play("RopeSpin", 0, 0.0f);
+				enableSound = true;
 
 				break;
 		}

@@ -46,7 +46,8 @@ public class PlayRoomBubble : MonoBehaviour
 	enum BubbleState
 	{
 		Production,
-		Flying
+		Flying,
+		Burst
 	}
 	BubbleState bubbleState;
 	void SetState(BubbleState bubbleState)
@@ -98,6 +99,7 @@ public class PlayRoomBubble : MonoBehaviour
 
 	void DoBurst()
 	{
+		SetState(BubbleState.Burst);
 		if (OnBubbleBurst != null)
 		{
 			OnBubbleBurst(this);

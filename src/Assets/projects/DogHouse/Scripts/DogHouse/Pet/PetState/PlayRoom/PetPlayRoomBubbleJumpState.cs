@@ -155,7 +155,7 @@ public class PetPlayRoomBubbleJumpState : PetBaseState
     {
         SetStatePhase(JumpStatePhase.GoingToBubble);
         this.pet.animationManager.CrossFadeAnimation(PetAnimationNames.run, 0.1f);
-        this.navMeshAgent.SetDestination(this.bubbleToBurst.transform.position);
+        this.navMeshAgent.SetDestination(this.bubbleToBurst.GetBubbleFlyDestination());
     }
 
     private void StartJumpingAtBubble()

@@ -51,7 +51,7 @@ public class PetPlayRoomChasingMouse : PetMoveState
     void OnExit()
     {
         pet.DisableNavMeshAgent();
-
+        StopLookingAtTarget();
     }
 
     public override void OnUpdate()
