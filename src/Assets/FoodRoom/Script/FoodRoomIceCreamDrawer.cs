@@ -98,12 +98,16 @@ public class FoodRoomIceCreamDrawer : MonoBehaviour
 
 	private void OnBottleReturned(FoodRoomSprinkleBottle bottle)
 	{
+		bool wasOpen = isOpen;
 		isOpen = false;
 		bottle.OnBottleReturnToDrawer -= OnBottleReturned;
 		bottle.OnBottleMoveToPosition -= OnBottleReady;
 		bottle.OnBottleShake -= OnBottleShaked;
-		Close();
-		RoomActivityController.GetController().GetSoundManager().Play("drawerclose", 0.4f, false);
+		if(wasOpen)
+		{
+			Close();
+			RoomActivityController.GetController().GetSoundManager().Play("drawerclose", 0.4f, false);
+		}
 	}
 
 	private void Open()
