@@ -17,7 +17,7 @@ namespace Player
 		{
 			RoomCore core = RoomCore.Build(RoomType.Foodroom, new Vector3(0f, 3f, -7f), new Vector3(15f, 0f, 0f), roomSounds, petSounds,
 				Kit.Clip(PetAnimationNames.slideIdle, 1f, true),
-				Kit.Clip(PetAnimationNames.rorateToLand, 1.5f, false, "0.3 OnAnimationEvent PlayOutOfShellSound",
+				Kit.Clip(PetAnimationNames.rotateToLand, 1.5f, false, "0.3 OnAnimationEvent PlayOutOfShellSound",
 					"0.9 OnAnimationEvent OnRotateToLandEnd", "end OnAnimationEvent OnComeInRotateEnd"),
 				Kit.Clip(PetAnimationNames.chewing, 2f, false, "0.5 OnAnimationEvent OnChewing", "1 OnAnimationEvent OnChewing",
 					"1.4 OnAnimationEvent OnSwallowStart", "end OnAnimationEvent OnSwallowEnd"),

@@ -17,10 +17,10 @@ namespace Player
 		{
 			RoomCore core = RoomCore.Build(RoomType.Mainroom, new Vector3(0f, 3f, -7f), new Vector3(15f, 0f, 0f), roomSounds, petSounds,
 				Kit.Clip(PetAnimationNames.slideIdle, 1f, true),
-				Kit.Clip(PetAnimationNames.rorateToLand, 1.5f, false, "0.5 OnAnimationEvent PlayOutOfShellSound", "end OnAnimationEvent OnComeInRotateEnd"),
+				Kit.Clip(PetAnimationNames.rotateToLand, 1.5f, false, "0.5 OnAnimationEvent PlayOutOfShellSound", "end OnAnimationEvent OnComeInRotateEnd"),
 				Kit.Clip("SitInEgg", 1f, true),
 				Kit.Clip("BreakEggOut", 2f, false, "end OnAnimationEvent OnBreakEggOutFinish"),
-				Kit.Clip(PetAnimationNames.hestitateWalk, 1f, true),
+				Kit.Clip(PetAnimationNames.hesitateWalk, 1f, true),
 				Kit.Clip("RubPanda", 3f, false, "end OnAnimationEvent OnRubPandaEnd"),
 				Kit.Clip("ClimbToBed", 1.5f, false, "0.2 OnAnimationEvent DisableShadow", "end OnAnimationEvent OnClimbToBedEnd"),
 				Kit.Clip("ToBed", 2f, false, "0.5 OnAnimationEvent OnShowCover", "1 OnAnimationEvent PlayYawnSound", "end OnAnimationEvent OnBed"),

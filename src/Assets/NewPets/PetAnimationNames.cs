@@ -10,8 +10,8 @@ public static class PetAnimationNames {
   public const string chewing = "Chewing";
   public const string slideIdle = "SlideIdle";
   public const string climbToBed = "ClimbToBed";
-  public const string hestitateClimbToBed = "HestitateClimbToBed";
-  public const string hestitateWalk = "HestitateWalk";
+  public const string hesitateClimbToBed = "HestitateClimbToBed";
+  public const string hesitateWalk = "HestitateWalk";
   public const string drinkMedicine = "DrinkMedicine";
   public const string drinkWater = "DrinkWater";
   public const string waitToDrink = "WaitToDrink";
@@ -23,7 +23,7 @@ public static class PetAnimationNames {
   public const string pettingEnd = "PettingEnd";
   public const string toTickle = "ToTickle";
   public const string rollOverTickle = "RollOverTickle";
-  public const string rorateToLand = "RotateToLand";
+  public const string rotateToLand = "RotateToLand";
   public const string startDance = "StartDance";
   public const string endDance = "EndDance";
   public const string wakeUp = "WakeUp";

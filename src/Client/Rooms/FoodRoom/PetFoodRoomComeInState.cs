@@ -32,7 +32,7 @@ public class PetFoodRoomComeInState : PetBaseState
 
 	public void RotateToLand(Transform petOriginalPos)
 	{
-		pet.animationManager.CrossFadeAnimation(PetAnimationNames.rorateToLand, 0.3f);
+		pet.animationManager.CrossFadeAnimation(PetAnimationNames.rotateToLand, 0.3f);
 		RoomActivityController.GetController ().GetSoundManager ().PlayOneShot ("petrollout", 0.6f);
 
 		LeanTweenParams tp = new LeanTweenParams ();

@@ -16,7 +16,7 @@ public class PetClimbToBedState : PetBaseState {
 	
 	private void OnStart(){
 		if(pet.MoodManager.IsInState (MoodStateType.Happiness_Energetic)){
-			pet.animationManager.CrossFadeAnimation(PetAnimationNames.hestitateClimbToBed, 0.3f);
+			pet.animationManager.CrossFadeAnimation(PetAnimationNames.hesitateClimbToBed, 0.3f);
 		}else{
 			pet.animationManager.CrossFadeAnimation(PetAnimationNames.climbToBed, 0.3f);
 		}

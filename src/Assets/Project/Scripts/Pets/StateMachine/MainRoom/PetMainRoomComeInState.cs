@@ -29,7 +29,7 @@ public class PetMainRoomComeInState : PetBaseState {
 	}
 	
 	public void RotateToLand(){
-		pet.animationManager.CrossFadeAnimation(PetAnimationNames.rorateToLand, Time.deltaTime);
+		pet.animationManager.CrossFadeAnimation(PetAnimationNames.rotateToLand, Time.deltaTime);
 		RoomActivityController.GetController().GetSoundManager().PlayOneShot("petrollout", 0.6f);
 		float animationTime = pet.animationManager.GetCurrentAnimationLength(PetAnimationNames.baseLayer) * 0.7f;
 		Vector3 angle = pet.transform.rotation.eulerAngles;

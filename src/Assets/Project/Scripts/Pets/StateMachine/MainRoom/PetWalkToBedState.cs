@@ -15,7 +15,7 @@ public class PetWalkToBedState : PetNavWalkToState {
 		navAgent.autoBraking = true;
 		rotateByDistance.SetForwardDirection(forwardDirection.forward);
 		if(pet.MoodManager.IsInState (MoodStateType.Happiness_Energetic)){
-			pet.animationManager.CrossFadeAnimation(PetAnimationNames.hestitateWalk, 0.3f);
+			pet.animationManager.CrossFadeAnimation(PetAnimationNames.hesitateWalk, 0.3f);
 			pet.SoundManager.PlayOneShot("hesitatewalk", 1f);
 		}else{
 			pet.animationManager.CrossFadeAnimation(PetAnimationNames.walk, 0.3f);
