@@ -28,7 +28,7 @@ namespace Player
 				Kit.Clip("DrinkWaterEnd", 1f, false, "0.5 OnAnimationEvent OnDrinkWaterEnd", "end OnAnimationEvent OnDrinkWaterEndToGround"),
 				Kit.Clip("RunToSit", 1f, false, "0.3 OnAnimationEvent OnStartTurnToSit", "end OnAnimationEvent OnRunToSit001End"),
 				Kit.Clip(PetAnimationNames.sit, 1f, true),
-				Kit.Clip(PetAnimationNames.excitBeforeEat, 1f, false, "0.1 OnAnimationEvent OnExpectBeforeEatStart", "end OnAnimationEvent OnExpectBeforeEatEnd"),
+				Kit.Clip(PetAnimationNames.expectBeforeEat, 1f, false, "0.1 OnAnimationEvent OnExpectBeforeEatStart", "end OnAnimationEvent OnExpectBeforeEatEnd"),
 				Kit.Clip("Lick", 1f, true, "0.5 OnAnimationEvent OnLicking"),
 				Kit.Clip(PetAnimationNames.sitChewing, 2f, false, "0.1 OnAnimationEvent OnChewingStart", "0.1 OnAnimationEvent OnSitChewing",
 					"0.6 OnAnimationEvent OnChewing", "1.1 OnAnimationEvent OnChewing", "1.5 OnAnimationEvent OnSwallowStart", "end OnAnimationEvent OnSwallowEnd"),

@@ -16,7 +16,7 @@ public static class PetAnimationNames {
   public const string drinkWater = "DrinkWater";
   public const string waitToDrink = "WaitToDrink";
   public const string waitForFood = "WaitForFood";
-  public const string excitBeforeEat = "ExpectBeforeEat";
+  public const string expectBeforeEat = "ExpectBeforeEat";
   public const string refuseToEat = "RefuseToEat";
   public const string teasing = "Teasing";
   public const string pettingStart = "PettingStart";

@@ -80,10 +80,10 @@ public class PetExcitWaitIceCreamState : PetBaseState
 
 	public void OnPuttingSprinkles()
 	{	
-		if (!isExciting && !pet.animationManager.IsAnimationPlaying(PetAnimationNames.excitBeforeEat))
+		if (!isExciting && !pet.animationManager.IsAnimationPlaying(PetAnimationNames.expectBeforeEat))
 		{
 			isExciting = true;
-			pet.animationManager.CrossFadeAnimation(PetAnimationNames.excitBeforeEat, 0.3f);		
+			pet.animationManager.CrossFadeAnimation(PetAnimationNames.expectBeforeEat, 0.3f);		
 		}
 	}
 	public void OnExpectBeforeEatStart()
