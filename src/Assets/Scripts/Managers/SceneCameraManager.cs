@@ -9,7 +9,7 @@ public class SceneCameraManager : MonoBehaviour {
 	Vector3 originPosition;
 	Vector3 originRotation;
 	float originFOV;
-	float defaultTansferTime = 1;
+	float defaultTransferTime = 1;
 	
 	public delegate void SceneCameraEventHandler();
 	
@@ -17,7 +17,7 @@ public class SceneCameraManager : MonoBehaviour {
 	
 	void Awake () {
 		camera = gameObject.GetComponent<Camera>();
-		DesactivateAllCameras();
+		DeactivateAllCameras();
 		if(originCamera != null)
 		{
 			originPosition = originCamera.transform.position;
@@ -70,7 +70,7 @@ public class SceneCameraManager : MonoBehaviour {
 	
 	public void MoveTo(Camera newCamera)
 	{
-		MoveTo(newCamera, defaultTansferTime);
+		MoveTo(newCamera, defaultTransferTime);
 	}
 	
 	public void MoveTo(Camera newCamera, float transferTime)
@@ -84,7 +84,7 @@ public class SceneCameraManager : MonoBehaviour {
 	{
 		if(LeanTween.isTweening(gameObject))
 			LeanTween.cancel(gameObject);
-		Reset (defaultTansferTime);
+		Reset (defaultTransferTime);
 	}
 	
 	public void Reset(float transferTime)
@@ -122,7 +122,7 @@ public class SceneCameraManager : MonoBehaviour {
 		camera.fieldOfView = fieldOfView;
 	}
 	
-	void DesactivateAllCameras()
+	void DeactivateAllCameras()
 	{
 		List<RoomCamera> cameras = UnityObjectHelper.FindObjectsByTypeAsList<RoomCamera> ();
 		Camera sceneCamera = GetComponent<Camera>();
