@@ -25,16 +25,16 @@ public class RewardManager : MonoBehaviour {
 	}
 	
 	private PetMoodManager moodManager;
-	private bool isGiveingContinuesReward;
+	private bool isGivingContinuousReward;
 	private List<RewardData> taskList = new List<RewardData>();	
 	
 	protected virtual void Awake()
 	{
-		PreapreManager ();
+		PrepareManager ();
 		
 		moodManager = GetComponent<PetMoodManager>();
 		
-		isGiveingContinuesReward = false;
+		isGivingContinuousReward = false;
 	}	
 	
 	void Update(){
@@ -46,7 +46,7 @@ public class RewardManager : MonoBehaviour {
 		}
 	}
 	
-	protected virtual void PreapreManager()
+	protected virtual void PrepareManager()
 	{
 		if (rewardManager != null) {
 			Destroy (this);
@@ -132,7 +132,7 @@ public class RewardManager : MonoBehaviour {
 		}
 	}
 	
-	public void ResumeAllReawards(){
+	public void ResumeAllRewards(){
 		foreach(RewardData rData in taskList){
 			rData.isRuning = true;
 		}
