@@ -178,6 +178,6 @@ public class MainRoomMedicineActivity : RoomActivity
 				obj.value = Mathf.Clamp( obj.value - stateMachine.moodData.value, 0, 5 );
 			}
 		}
-		RewardManager.GetRewardManger().GiveReward( list );
+		RewardManager.GetRewardManager().GiveReward( list );
 	}
 }

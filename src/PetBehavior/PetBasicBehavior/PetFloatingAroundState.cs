@@ -12,10 +12,10 @@ public class PetFloatingAroundState : PetSwimAroundState
 
 	protected override void OnStart()
 	{
-		RewardManager.GetRewardManger().StopReward(BathRoomMain.Instance().rewards.bathBubblesReward.name);
-		RewardManager.GetRewardManger().StartGiveConstantReward(BathRoomMain.Instance().rewards.bathBubblesReward);
-		RewardManager.GetRewardManger().StopReward(BathRoomMain.Instance().rewards.bathReward.name);
-		RewardManager.GetRewardManger().StartGiveConstantReward(BathRoomMain.Instance().rewards.bathReward);
+		RewardManager.GetRewardManager().StopReward(BathRoomMain.Instance().rewards.bathBubblesReward.name);
+		RewardManager.GetRewardManager().StartGiveConstantReward(BathRoomMain.Instance().rewards.bathBubblesReward);
+		RewardManager.GetRewardManager().StopReward(BathRoomMain.Instance().rewards.bathReward.name);
+		RewardManager.GetRewardManager().StartGiveConstantReward(BathRoomMain.Instance().rewards.bathReward);
 		accDelayTime = 0f - startDelay;
 		pet.EffectManager.PlayRippleEffect();
 	}
@@ -27,8 +27,8 @@ public class PetFloatingAroundState : PetSwimAroundState
 
 	protected override void OnExit()
 	{
-		RewardManager.GetRewardManger().StopReward(BathRoomMain.Instance().rewards.bathBubblesReward.name);
-		RewardManager.GetRewardManger().StopReward(BathRoomMain.Instance().rewards.bathReward.name);
+		RewardManager.GetRewardManager().StopReward(BathRoomMain.Instance().rewards.bathBubblesReward.name);
+		RewardManager.GetRewardManager().StopReward(BathRoomMain.Instance().rewards.bathReward.name);
 		pet.DisableNavMeshAgent();
 		pet.EffectManager.StopRippleEffect();
 	}

@@ -205,7 +205,7 @@ public class PetJumpingIntoWaterState : PetBaseState
 		BathRoomMain.Instance().effectsManager.PlaySingleEfefect(BathRoomEffectsType.TotoJumpingSlpash, position);
 		BathRoomMain.Instance().soundManager.PlayOneShot("petoutofwater", 0.7f);
 		ShowShakeWaterEffiect();
-		RewardManager.GetRewardManger().GiveReward(BathRoomMain.Instance().rewards.divingBoardReward);
+		RewardManager.GetRewardManager().GiveReward(BathRoomMain.Instance().rewards.divingBoardReward);
 	}
 
 	private void ShowShakeWaterEffiect()

@@ -19,7 +19,7 @@ public class RewardManager : MonoBehaviour {
 
 	protected static RewardManager rewardManager=null;		
 
-	public static RewardManager GetRewardManger()
+	public static RewardManager GetRewardManager()
 	{		
 		return rewardManager;
 	}

@@ -62,7 +62,7 @@ public class BathRoomWaterLogic : MonoBehaviour
             if(!hasGivenReward && accTimeHotWaterLast > -5.0f)
             {
                 hasGivenReward = true;
-                RewardManager.GetRewardManger().GiveReward(BathRoomMain.Instance().rewards.bathHeatReaward);
+                RewardManager.GetRewardManager().GiveReward(BathRoomMain.Instance().rewards.bathHeatReaward);
             }
         }
 	}

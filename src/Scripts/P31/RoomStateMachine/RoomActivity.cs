@@ -95,16 +95,16 @@ public class RoomActivity : MonoBehaviour {
 
 
 	protected virtual void GiveOneTimeReward() { 
-		RewardManager.GetRewardManger().GiveReward(GetActivityData().GetRewards()); 
+		RewardManager.GetRewardManager().GiveReward(GetActivityData().GetRewards()); 
 	}
 
 	protected virtual void StartGiveConstantReward() { 
-		RewardManager.GetRewardManger().StartGiveConstantReward(GetActivityData().GetRewards()); 
+		RewardManager.GetRewardManager().StartGiveConstantReward(GetActivityData().GetRewards()); 
 
 	}
 
 	protected virtual void StopConstantReward() {
-		RewardManager.GetRewardManger().StopAllRewards();
+		RewardManager.GetRewardManager().StopAllRewards();
 	}
 
 

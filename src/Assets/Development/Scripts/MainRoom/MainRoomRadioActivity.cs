@@ -220,12 +220,12 @@ public class MainRoomRadioActivity : RoomActivity
 
 	protected override void StartGiveConstantReward()
 	{
-		RewardManager.GetRewardManger().StartGiveConstantReward(GetActivityData().GetRewards());
+		RewardManager.GetRewardManager().StartGiveConstantReward(GetActivityData().GetRewards());
 	}
 
 	protected override void StopConstantReward()
 	{
-		RewardManager.GetRewardManger().StopAllRewards();
+		RewardManager.GetRewardManager().StopAllRewards();
 	}
 
 }

@@ -35,16 +35,16 @@ public class PlayRoomBallRewardManager {
 
 	// When ball is push.
 	public void OnBallPush() {
-		RewardManager.GetRewardManger().GiveReward(ballPushReward);
+		RewardManager.GetRewardManager().GiveReward(ballPushReward);
 	}
 
 	// When ball reached goal.
 	public void OnBallGoal() {
-		RewardManager.GetRewardManger().GiveReward(ballGoalReward);
+		RewardManager.GetRewardManager().GiveReward(ballGoalReward);
 	}
 
 	// When squirrel hit by ball.
 	public void OnSquirrelHit() {
-		RewardManager.GetRewardManger().GiveReward(squirrelHitReward);
+		RewardManager.GetRewardManager().GiveReward(squirrelHitReward);
 	}
 }

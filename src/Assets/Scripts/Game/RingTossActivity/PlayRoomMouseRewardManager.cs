@@ -30,6 +30,6 @@ public class PlayRoomMouseRewardManager {
 
 	// When mouse is catch.
 	public void OnMouseCatch() {
-		RewardManager.GetRewardManger().GiveReward(mouseCatchReward);
+		RewardManager.GetRewardManager().GiveReward(mouseCatchReward);
 	}
 }

@@ -44,7 +44,7 @@ public class BathRoomPlaying : BathRoomMiniGame {
 		if(!isFound) {
 			toysInPool.Add(toy);
 			
-			RewardManager.GetRewardManger().GiveReward(BathRoomMain.Instance().rewards.floatingToysReward);
+			RewardManager.GetRewardManager().GiveReward(BathRoomMain.Instance().rewards.floatingToysReward);
 		}
 	}
 	

@@ -25,11 +25,11 @@ public class PlayRoomSwingRewardManager {
 
 
 	public void OnPush(){
-		RewardManager.GetRewardManger().GiveReward(pushReward);
+		RewardManager.GetRewardManager().GiveReward(pushReward);
 	}
 
 	public void OnHightSpeed(){
-		RewardManager.GetRewardManger().GiveReward(maxHeightReward);
+		RewardManager.GetRewardManager().GiveReward(maxHeightReward);
 	}
 
 }

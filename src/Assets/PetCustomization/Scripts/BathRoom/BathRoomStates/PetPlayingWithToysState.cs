@@ -84,12 +84,12 @@ public class PetPlayingWithToysState : PetBaseState
 
         foreach (MoodDataObj obj in BathRoomMain.Instance().rewards.idleReward)
         {
-            RewardManager.GetRewardManger().StopReward(obj.name);
+            RewardManager.GetRewardManager().StopReward(obj.name);
         }
 
-        RewardManager.GetRewardManger().StartGiveConstantReward(BathRoomMain.Instance().rewards.idleReward);
-        RewardManager.GetRewardManger().StopReward(BathRoomMain.Instance().rewards.bathReward.name);
-        RewardManager.GetRewardManger().StartGiveConstantReward(BathRoomMain.Instance().rewards.bathReward);
+        RewardManager.GetRewardManager().StartGiveConstantReward(BathRoomMain.Instance().rewards.idleReward);
+        RewardManager.GetRewardManager().StopReward(BathRoomMain.Instance().rewards.bathReward.name);
+        RewardManager.GetRewardManager().StartGiveConstantReward(BathRoomMain.Instance().rewards.bathReward);
 
         float blendTime = 0.2f;
         if (pet.animationManager.IsAnimationPlaying("Floating")){
@@ -116,9 +116,9 @@ public class PetPlayingWithToysState : PetBaseState
         pet.ThinkingController.HideThinkingBubble();
         foreach (MoodDataObj obj in BathRoomMain.Instance().rewards.idleReward)
         {
-            RewardManager.GetRewardManger().StopReward(obj.name);
+            RewardManager.GetRewardManager().StopReward(obj.name);
         }
-        RewardManager.GetRewardManger().StopReward(BathRoomMain.Instance().rewards.bathReward.name);
+        RewardManager.GetRewardManager().StopReward(BathRoomMain.Instance().rewards.bathReward.name);
         BathRoomMain.Instance().totoCollider.Enable    = true;
         pet.EffectManager.StopRippleEffect();
         StopLookingAtTarget();

@@ -17,8 +17,8 @@ public class PetShowerState : PetBaseState
     private void OnStart()
     {
         pet.MoodManager.StopAllMoods();
-        RewardManager.GetRewardManger().StopReward(BathRoomMain.Instance().rewards.bathReward.name);
-        RewardManager.GetRewardManger().StartGiveConstantReward(BathRoomMain.Instance().rewards.bathReward);
+        RewardManager.GetRewardManager().StopReward(BathRoomMain.Instance().rewards.bathReward.name);
+        RewardManager.GetRewardManager().StartGiveConstantReward(BathRoomMain.Instance().rewards.bathReward);
         pet.animationManager.CrossFadeAnimation("Idle", 0.5f);
         isRubbed                       = false;
         accTimeAfterReleasingBrush     = 0;
@@ -35,7 +35,7 @@ public class PetShowerState : PetBaseState
     private void OnExit()
     {
         pet.MoodManager.StartAllMoods();
-        RewardManager.GetRewardManger().StopReward(BathRoomMain.Instance().rewards.bathReward.name);
+        RewardManager.GetRewardManager().StopReward(BathRoomMain.Instance().rewards.bathReward.name);
         BathRoomMain.Instance().bathRoomWashing.onShampooTouchedHandler     -= OnShampooTouched;
         BathRoomMain.Instance().bathRoomWashing.onBrushDragStartHandler     -= OnBrushDragged;
         BathRoomMain.Instance().bathRoomWashing.onBrushingStartHandler      -= OnBrushed;
@@ -66,7 +66,7 @@ public class PetShowerState : PetBaseState
             isRubbed = true;
         }
         
-        RewardManager.GetRewardManger().GiveReward(BathRoomMain.Instance().rewards.shampooReward);
+        RewardManager.GetRewardManager().GiveReward(BathRoomMain.Instance().rewards.shampooReward);
 
         if (!pet.animationManager.IsAnimationPlaying("BrushGood", PetAnimationNames.baseLayer) && accTimeSinceLastAnimationCrossfading <= 0)
         {

@@ -14,8 +14,8 @@ public class PetStayingInWarmWaterState : PetBaseState
     private void OnStart()
     {
         pet.MoodManager.StopAllMoods();
-        RewardManager.GetRewardManger().StopReward(BathRoomMain.Instance().rewards.bathReward.name);
-        RewardManager.GetRewardManger().StartGiveConstantReward(BathRoomMain.Instance().rewards.bathReward);
+        RewardManager.GetRewardManager().StopReward(BathRoomMain.Instance().rewards.bathReward.name);
+        RewardManager.GetRewardManager().StartGiveConstantReward(BathRoomMain.Instance().rewards.bathReward);
 
         switch(BathRoomMain.Instance().bathControl.GetCurrentWaterState())
         {
@@ -40,7 +40,7 @@ public class PetStayingInWarmWaterState : PetBaseState
     {
         pet.MoodManager.StartAllMoods();
         StopSound();
-        RewardManager.GetRewardManger().StopReward(BathRoomMain.Instance().rewards.bathReward.name);
+        RewardManager.GetRewardManager().StopReward(BathRoomMain.Instance().rewards.bathReward.name);
         BathRoomMain.Instance().bathControl.petFaceController.BecomesNormal();
         BathRoomMain.Instance().bathControl.OnWaterBecomesNormalEvent -= OnWaterBecomesNormal;
         BathRoomMain.Instance().bathControl.OnWaterBecomesWarmEvent   -= OnWaterBacomesWarm;

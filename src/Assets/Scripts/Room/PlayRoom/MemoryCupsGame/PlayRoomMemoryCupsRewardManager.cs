@@ -34,10 +34,10 @@ public class PlayRoomMemoryCupsRewardManager {
   }
 
   public void OnCorrectCupChosen() {
-    RewardManager.GetRewardManger().GiveReward(correctCupChosenReward);
+    RewardManager.GetRewardManager().GiveReward(correctCupChosenReward);
   }
 
   public void OnWrongCupChosen() {
-    RewardManager.GetRewardManger().GiveReward(wrongCupChosenReward);
+    RewardManager.GetRewardManager().GiveReward(wrongCupChosenReward);
   }
 }

@@ -37,13 +37,13 @@ public class PlayRoomRopeRewardManager {
 
 	public void OnJumpComplete() {
 
-		RewardManager.GetRewardManger().GiveReward(jumpReward);
+		RewardManager.GetRewardManager().GiveReward(jumpReward);
 
 	}
 
 	public void OnJumpFailComplete() {
 
-		RewardManager.GetRewardManger().GiveReward(jumpFailReward);
+		RewardManager.GetRewardManager().GiveReward(jumpFailReward);
 
 	}
 

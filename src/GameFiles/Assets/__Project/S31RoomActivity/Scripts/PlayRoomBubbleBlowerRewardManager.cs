@@ -34,16 +34,16 @@ public class PlayRoomBubbleBlowerRewardManager
 
 	public void OnBubbleMade()
 	{
-		RewardManager.GetRewardManger().GiveReward(bubbleMadeReward);
+		RewardManager.GetRewardManager().GiveReward(bubbleMadeReward);
 	}
 
 	public void OnBubbleBurstByToto()
 	{
-		RewardManager.GetRewardManger().GiveReward(bubbleBurstByTotoReward);
+		RewardManager.GetRewardManager().GiveReward(bubbleBurstByTotoReward);
 	}
 
 	public void OnBubbleBurstByUser()
 	{
-		RewardManager.GetRewardManger().GiveReward(bubbleBurstByUserReward);
+		RewardManager.GetRewardManager().GiveReward(bubbleBurstByUserReward);
 	}
 }

@@ -188,7 +188,7 @@ public class MainRoomBedActivity : RoomActivity
 		
 		if (moodManager.IsInState(MoodStateType.Happiness_Sick) || moodManager.IsInState(MoodStateType.Happiness_Tired))
 		{
-			RewardManager.GetRewardManger().GiveReward(oneTimeReward);
+			RewardManager.GetRewardManager().GiveReward(oneTimeReward);
 		}
 	}
 	

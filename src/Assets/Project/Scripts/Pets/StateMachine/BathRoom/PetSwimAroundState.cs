@@ -64,12 +64,12 @@ public class PetSwimAroundState : PetBaseState{
 	protected virtual void OnStart (){
 		pet.ThinkingController.ShowThinkingBubble();
 		foreach(MoodDataObj o in BathRoomMain.Instance().rewards.idleReward ){
-			RewardManager.GetRewardManger().StopReward(o.name);
+			RewardManager.GetRewardManager().StopReward(o.name);
 		}
-		RewardManager.GetRewardManger().StartGiveConstantReward(BathRoomMain.Instance().rewards.idleReward);
+		RewardManager.GetRewardManager().StartGiveConstantReward(BathRoomMain.Instance().rewards.idleReward);
 		
-		RewardManager.GetRewardManger().StopReward(BathRoomMain.Instance().rewards.bathReward.name);
-		RewardManager.GetRewardManger().StartGiveConstantReward(BathRoomMain.Instance().rewards.bathReward);
+		RewardManager.GetRewardManager().StopReward(BathRoomMain.Instance().rewards.bathReward.name);
+		RewardManager.GetRewardManager().StartGiveConstantReward(BathRoomMain.Instance().rewards.bathReward);
 		
 		accDelayTime = -startDelay;
 		accIdleTime = 1f;
@@ -133,10 +133,10 @@ public class PetSwimAroundState : PetBaseState{
 		pet.SoundManager.Stop("swim", 0f);
 		
 		foreach(MoodDataObj o in BathRoomMain.Instance().rewards.idleReward ){
-			RewardManager.GetRewardManger().StopReward(o.name);
+			RewardManager.GetRewardManager().StopReward(o.name);
 		}
 		
-		RewardManager.GetRewardManger().StopReward(BathRoomMain.Instance().rewards.bathReward.name);
+		RewardManager.GetRewardManager().StopReward(BathRoomMain.Instance().rewards.bathReward.name);
 		
 		pet.DisableNavMeshAgent();
 		pet.EffectManager.StopRippleEffect();

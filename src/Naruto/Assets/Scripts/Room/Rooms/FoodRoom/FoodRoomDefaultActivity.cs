@@ -143,7 +143,7 @@ public class FoodRoomDefaultActivity : RoomDefaultActivity {
     }
     
     void GiveFoodReward() {
-        RewardManager.GetRewardManger().GiveReward(eatFoodOnGroundData.GetRewards());
+        RewardManager.GetRewardManager().GiveReward(eatFoodOnGroundData.GetRewards());
     }
 
     bool AssertMeetsFoodRequirments() {
