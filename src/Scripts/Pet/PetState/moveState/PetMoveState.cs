@@ -3,12 +3,12 @@ using UnityEngine;
 public class PetMoveState : PetBaseState
 {
 	// best walking/running speed for animation
-	const float bestWalkinhSpeed = .8f;
+	const float bestWalkingSpeed = .8f;
 	const float bestRunningSpeed = 2f;
 	const float lerpSpeed = 3f;
 
 	public float BestWalkingSpeed{
-		get{ return bestWalkinhSpeed; }
+		get{ return bestWalkingSpeed; }
 	}
 	public float BestRunningSpeed{
 		get{ return bestRunningSpeed; }
@@ -19,7 +19,7 @@ public class PetMoveState : PetBaseState
 	// the fastest aimation its Speed and corresponding rotation
 	protected float fastestMoveAnimationSpeed;
 	protected float maxRotateAnimationSpeed = 2.5f;
-	protected float minTurningAnimtionSpeed;
+	protected float minTurningAnimationSpeed;
 	protected float maxTurningAnimationSpeed;
 
 	// taget animation blend factor
@@ -39,9 +39,9 @@ public class PetMoveState : PetBaseState
 
 		pet.animationManager.CrossFadeAnimation("BlendWalk");
 		fastestMoveAnimationSpeed = 30f / 56f;
-		minTurningAnimtionSpeed = 900 / 16f;
+		minTurningAnimationSpeed = 900 / 16f;
 		maxTurningAnimationSpeed = 675f / 14f;
-		pet.GetNavMeshAgent().speed = bestWalkinhSpeed;
+		pet.GetNavMeshAgent().speed = bestWalkingSpeed;
 		pet.GetNavMeshAgent().autoBraking = true;
 		pet.GetNavMeshAgent().acceleration = 4;
 	}
@@ -54,7 +54,7 @@ public class PetMoveState : PetBaseState
 
 		pet.animationManager.CrossFadeAnimation("BlendRun");
 		fastestMoveAnimationSpeed = 0.9f / 0.6f;
-		minTurningAnimtionSpeed = 900 / 16f;
+		minTurningAnimationSpeed = 900 / 16f;
 		maxTurningAnimationSpeed = 4050/60f;
 		pet.GetNavMeshAgent().speed = bestRunningSpeed;
 		pet.GetNavMeshAgent().autoBraking = true;
@@ -75,18 +75,18 @@ public class PetMoveState : PetBaseState
 
 		// 2.adjust direction
 		float petTurningSpeed = GetTurningSpeed(); // right positive, left negative
-		float curTurningAnimationSpeed = Mathf.Lerp(minTurningAnimtionSpeed, maxTurningAnimationSpeed, targetMoveBlendSpeedFactor);
+		float curTurningAnimationSpeed = Mathf.Lerp(minTurningAnimationSpeed, maxTurningAnimationSpeed, targetMoveBlendSpeedFactor);
 		targetMoveBlendDirectionFactor = petTurningSpeed / curTurningAnimationSpeed;
 		targetMoveBlendDirectionFactor = Mathf.Clamp(targetMoveBlendDirectionFactor, -1, 1);
 		float curMoveBlendingDirectionFactor = pet.animationManager.GetFloat("BlendRunDirection");
 		curMoveBlendingDirectionFactor = Mathf.MoveTowards(curMoveBlendingDirectionFactor, targetMoveBlendDirectionFactor, lerpSpeed * Time.deltaTime);
 		pet.animationManager.SetFloat("BlendRunDirection", curMoveBlendingDirectionFactor);
-		AjustAnimatorSpeed(fastestMoveAnimationSpeed, curTurningAnimationSpeed, petTurningSpeed);
+		AdjustAnimatorSpeed(fastestMoveAnimationSpeed, curTurningAnimationSpeed, petTurningSpeed);
 		petLastForward = pet.transform.forward;
 	}
 
 	// In all set adapt animation speed base on max move speed, current moving(velocity.magnitude), current turing speed to get better balancing animation.
-	private void AjustAnimatorSpeed(float maxAnimationMoveSpeed, float curTurningAnimationSpeed, float turningSpeed){
+	private void AdjustAnimatorSpeed(float maxAnimationMoveSpeed, float curTurningAnimationSpeed, float turningSpeed){
 		float moveSpeed = pet.GetNavMeshAgent().velocity.magnitude;
 		float animationSpeed = 0f;
 
