@@ -22,7 +22,7 @@ public class PetMoodManager : MonoBehaviour {
     {        
         stateManager = PetStateManager.GetManager();
         InitializeHealthState();
-        IntialMoodStateMachines();
+        InitializeMoodStateMachines();
     }
 
     void OnDestroy()
@@ -32,7 +32,7 @@ public class PetMoodManager : MonoBehaviour {
 
     
 
-    private void IntialMoodStateMachines()
+    private void InitializeMoodStateMachines()
     {
         stateMachineLookup = new Dictionary<Moods, PetMoodStateMachine>();
         foreach (PetMoodStateMachine stateMachine in stateMachines)
@@ -70,7 +70,7 @@ public class PetMoodManager : MonoBehaviour {
     }
    
 
-    private void StoreHealtState()
+    private void StoreHealthState()
     {        
         stateManager.StoreHealthState(petHealthState);
     }
@@ -80,7 +80,7 @@ public class PetMoodManager : MonoBehaviour {
 		
 
 		StoreMoodValues ();
-		StoreHealtState ();
+		StoreHealthState ();
         stateManager.Commit();
     }
 
