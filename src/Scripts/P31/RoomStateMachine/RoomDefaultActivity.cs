@@ -33,7 +33,7 @@ public class RoomDefaultActivity : RoomActivity {
 	
 	private PetIdleState idleState;
 
-	protected float curToucnTime = 0;
+	protected float curTouchTime = 0;
 	protected float maxTouchTime = 0.2f;
 	protected bool isTouchScreen = false;
 	protected bool isFollowingFinger = false;
@@ -72,9 +72,9 @@ public class RoomDefaultActivity : RoomActivity {
 			
 			bool touchScreen = Input.touchCount > 0 && Input.GetTouch(0).phase == TouchPhase.Ended;
 			if(touchScreen && !IsPetInAnimation()){
-				Vector3 touchGoundPoint;
-				if(OnGroundTouched(out touchGoundPoint)){
-					StartWalkingToTouchState(touchGoundPoint);
+				Vector3 touchGroundPoint;
+				if(OnGroundTouched(out touchGroundPoint)){
+					StartWalkingToTouchState(touchGroundPoint);
 				}
 				
 			}
@@ -115,7 +115,7 @@ public class RoomDefaultActivity : RoomActivity {
 		PetRunToLickState state = new PetRunToLickState();
 		state.SetLookAtTarget(petLickingTransform);
 		state.SetRunToPosition(lickingPosition.transform);
-		state.OnLickEnd += ResetCameara;
+		state.OnLickEnd += ResetCamera;
 		state.OnCompleted += OnRunAndLickingComplete;
 		
 		if (lickingParticle != null){
@@ -128,7 +128,7 @@ public class RoomDefaultActivity : RoomActivity {
 		cameraManager.MoveTo(lickingCamera);
 	}
 	
-	private void ResetCameara(){
+	private void ResetCamera(){
 		cameraManager.Reset();
 	}
 	
@@ -154,7 +154,7 @@ public class RoomDefaultActivity : RoomActivity {
 			if(checkTouch != null && checkTouch.Running){
 				checkTouch.Stop();
 			}
-			curToucnTime = 0f;
+			curTouchTime = 0f;
 			checkTouch = new Task(CheckTouch(), true);
 			
 		}else if (isTouchScreen == true && endTouch){
@@ -164,15 +164,15 @@ public class RoomDefaultActivity : RoomActivity {
 	}
 	
 	private IEnumerator CheckTouch () {
-		curToucnTime = 0f;
+		curTouchTime = 0f;
 		while(isTouchScreen){
-			if (curToucnTime > maxTouchTime){
+			if (curTouchTime > maxTouchTime){
 				pet.HeadController.SetLockHead(false);
 				pet.HeadController.SetLockEyes(false);
 				isFollowingFinger = true;
 				break;
 			}
-			curToucnTime += Time.deltaTime;
+			curTouchTime += Time.deltaTime;
 			yield return null;
 		}
 	}
@@ -183,16 +183,16 @@ public class RoomDefaultActivity : RoomActivity {
 		
 		if (NavMesh.SamplePosition(touchWorldPosition, out navMeshHit, 999f, 1)){
 			
-			Vector3 desination = navMeshHit.position;
-			PetNavWalkToState state = CreateWalkingState(desination);
+			Vector3 destination = navMeshHit.position;
+			PetNavWalkToState state = CreateWalkingState(destination);
 			pet.stateMachine.StartState(state);
 		}
 	}
 	
-	private bool OnGroundTouched(out Vector3 touchGoundPoint){
+	private bool OnGroundTouched(out Vector3 touchGroundPoint){
 		bool result = false;
 		
-		touchGoundPoint = Vector3.zero;
+		touchGroundPoint = Vector3.zero;
 		
 		if (!ShouldIgnoreTouch()){
 			Camera camera = cameraManager.GetCamera();
@@ -205,9 +205,9 @@ public class RoomDefaultActivity : RoomActivity {
 				
 				if (hit.collider != petCollider){
 					result = true;
-					touchGoundPoint = hit.point;
+					touchGroundPoint = hit.point;
 					
-					PlayTapParticle(touchGoundPoint);
+					PlayTapParticle(touchGroundPoint);
 				}else{
 					OnPetTapped();
 				}
@@ -221,11 +221,11 @@ public class RoomDefaultActivity : RoomActivity {
 		pet.SendMessage("OnAnimationEvent", "OnPetTap");
 	}
 	
-	private void PlayTapParticle (Vector3 touchGoundPoint) {
+	private void PlayTapParticle (Vector3 touchGroundPoint) {
 		if (tapEffect != null){
 			
-			touchGoundPoint = Vector3Helper.ModifyY(touchGoundPoint, tapEffect.transform.position.y);
-			tapEffect.PlayEffect(touchGoundPoint, 0f);
+			touchGroundPoint = Vector3Helper.ModifyY(touchGroundPoint, tapEffect.transform.position.y);
+			tapEffect.PlayEffect(touchGroundPoint, 0f);
 			RoomActivityController.GetController().GetSoundManager().PlayOneShot("tapground", 0.1f);
 		}
 	}
@@ -326,7 +326,7 @@ public class RoomDefaultActivity : RoomActivity {
 
 	public override void TryCancel()
 	{
-		ResetCameara();
+		ResetCamera();
 		StopConstantReward();
 		if (checkTouch != null){
 			checkTouch.Stop();
