@@ -32,7 +32,7 @@ public class RoomActivityController : MonoBehaviour {
 	}
 	
 	protected virtual void Awake(){
-		PreapreController();
+		PrepareController();
 
 		pet.SoundManager.AddToSoundsDictionary(petSoundsContainer.GetSoundsDictionary());
 		pet.Initialize();
@@ -46,7 +46,7 @@ public class RoomActivityController : MonoBehaviour {
 
 	}
 	
-	protected virtual void PreapreController(){
+	protected virtual void PrepareController(){
 		if (controller != null){
 			Destroy(this);
 		}else{
