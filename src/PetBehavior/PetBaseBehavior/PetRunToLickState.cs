@@ -13,7 +13,7 @@ public class PetRunToLickState : PetNavRunToState
 
 	private Vector3 curTargetPosition;
 
-	private Transform petTougue;
+	private Transform petTongue;
 
 	private Task lookAtTask;
 
@@ -80,7 +80,7 @@ public class PetRunToLickState : PetNavRunToState
 		Vector3 preLookAtPosition = curCamera.transform.position + curCamera.transform.forward;
 		while (true)
 		{
-			Vector3 newLookAtPosition = Vector3.Lerp(preLookAtPosition, petTougue.position, 0.3f);
+			Vector3 newLookAtPosition = Vector3.Lerp(preLookAtPosition, petTongue.position, 0.3f);
 			Camera.main.transform.LookAt(newLookAtPosition);
 			preLookAtPosition = newLookAtPosition;
 			yield return 1;
@@ -94,7 +94,7 @@ public class PetRunToLickState : PetNavRunToState
 
 	public void SetLookAtTarget(Transform target)
 	{
-		petTougue = target;
+		petTongue = target;
 	}
 
 	public void SetLickingParticle(PetLickingParticle lickingParticle)
