@@ -41,7 +41,7 @@ public class MainRoomMedicineActivity : RoomActivity
 
 
 
-	public override bool AssertMeetsRequirments() {
+	public override bool AssertMeetsRequirements() {
 		bool meetRequirment = false;
 		if( pet.MoodManager.IsInState( MoodStateType.Sick ) ) {
 			meetRequirment = true;

@@ -302,7 +302,7 @@ public class FoodRoomSandwichActivity : RoomActivity
 		pet.ThinkingController.HandleOnActivityCompleted(RoomActivityType.Sandwich);
 		breadInBasket.SetUsedBreadNum(0);
 
-		if (AssertMeetsRequirments() == true)
+		if (AssertMeetsRequirements() == true)
 		{
 			sandwich.Reset();
 			breadInBasket.EnableCollider();

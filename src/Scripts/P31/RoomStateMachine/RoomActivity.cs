@@ -74,7 +74,7 @@ public class RoomActivity : MonoBehaviour {
 
 
 
-	public virtual bool AssertMeetsRequirments(){
+	public virtual bool AssertMeetsRequirements(){
 		bool result = true;
 
 

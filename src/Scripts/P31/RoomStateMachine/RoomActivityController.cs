@@ -74,7 +74,7 @@ public class RoomActivityController : MonoBehaviour {
 	public virtual void StartActivity(RoomActivity activity){
 
 		bool isGlobalActivity = AssertIsGlobalActivity(activity);
-		if (activity.AssertMeetsRequirments()){
+		if (activity.AssertMeetsRequirements()){
 	
 			if (AssertIsDefault(currentActivity) && currentActivity.IsRunning()){
 	

@@ -29,7 +29,7 @@ public class FoodRoomDockFoodActivity : RoomActivity {
     }
 
     // The pet shows a refusal itself (it shakes its head at the food), so the controller always starts this activity.
-    public override bool AssertMeetsRequirments() {
+    public override bool AssertMeetsRequirements() {
         return true;
     }
 
@@ -41,7 +41,7 @@ public class FoodRoomDockFoodActivity : RoomActivity {
     public override void OnStart() {
         base.OnStart();
 
-        if (base.AssertMeetsRequirments()) {
+        if (base.AssertMeetsRequirements()) {
             waitState = new PetWaitForFoodState();
             waitState.SetMoveData(foodItem.transform, petSpeed);
             waitState.OnCompleted += this.EatFood;
