@@ -71,10 +71,10 @@ public class PetRotateBehavior
 	protected bool ReachDestination()
 	{
 		bool result = false;
-		Vector3 vector = destination - pet.transform.position;
-		Vector3 b = vector - pet.GetNavMeshAgent().velocity * Time.deltaTime;
-		float num2 = Vector3.Angle(vector, b);
-		if (remainingDistance < 0.1f || num2 > 90f)
+		Vector3 toDestination = destination - pet.transform.position;
+		Vector3 toDestinationNextFrame = toDestination - pet.GetNavMeshAgent().velocity * Time.deltaTime;
+		float angle = Vector3.Angle(toDestination, toDestinationNextFrame);
+		if (remainingDistance < 0.1f || angle > 90f)
 		{
 			moveSpeed = pet.GetNavMeshAgent().velocity.magnitude;
 			result = true;
