@@ -39,10 +39,10 @@ public class QuadPixelPerfectHelper : MonoBehaviour
 		Vector3 viewportLeftBottom = cameraToUse.ViewportToWorldPoint(Vector3.zero);
 		Vector3 viewportRightTop = cameraToUse.ViewportToWorldPoint(Vector3.one);
 		float worldWidth = Mathf.Abs(viewportLeftBottom.x - viewportRightTop.x);
-		float getWorldHeight = Mathf.Abs(viewportLeftBottom.y - viewportRightTop.y);
+		float worldHeight = Mathf.Abs(viewportLeftBottom.y - viewportRightTop.y);
 		
 		float pixelWorldWidth = worldWidth / cameraToUse.pixelWidth;
-		float pixelWorldHeight = getWorldHeight / cameraToUse.pixelHeight;
+		float pixelWorldHeight = worldHeight / cameraToUse.pixelHeight;
 
 		return new Vector2(pixelWorldWidth, pixelWorldHeight);
 	}
