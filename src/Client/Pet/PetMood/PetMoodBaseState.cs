@@ -25,10 +25,10 @@ public class PetMoodBaseState : MonoBehaviour
     {
         this.pet = pet;
         moodManager = pet.MoodManager;
-        PetMoodStateMachine manager;
-		if (moodManager.GetStateMachine (moodType, out manager))
+        PetMoodStateMachine stateMachine;
+		if (moodManager.GetStateMachine (moodType, out stateMachine))
 		{
-			ownerStateMachine = manager;
+			ownerStateMachine = stateMachine;
 		}
     }
 
