@@ -6,7 +6,7 @@ public class HygieneState : PetMoodBaseState {
 	[SerializeField]
 	private bool hasFlies;
 
-    private List<Renderer> affectedShaders;
+    private List<Renderer> affectedRenderers;
 
     public HygieneState()
     {
@@ -15,7 +15,7 @@ public class HygieneState : PetMoodBaseState {
 
     protected override void OnStartActions()
     {
-        affectedShaders = pet.MoodManager.affectRenderers;
+        affectedRenderers = pet.MoodManager.affectRenderers;
 
         if (hasFlies)
         {
@@ -36,7 +36,7 @@ public class HygieneState : PetMoodBaseState {
     {
         base.OnUpdate();
         float mudValue = 1f- ownerStateMachine.moodData.value / (ownerStateMachine.totalMoodRange.Max - ownerStateMachine.totalMoodRange.Min);
-        foreach (Renderer r in affectedShaders)
+        foreach (Renderer r in affectedRenderers)
         {
             r.sharedMaterial.SetFloat("_DirtyFadeFactor", mudValue);
         }
