@@ -94,10 +94,10 @@ public class PetMoveState : PetBaseState
 		animationSpeed = moveSpeed / maxAnimationMoveSpeed;
 
 		// 1.2转身
-		float temp = Mathf.Abs(turningSpeed) / curTurningAnimationSpeed;
-		temp = Mathf.Clamp(temp, 0, maxRotateAnimationSpeed);
-		if(animationSpeed < temp)
-			animationSpeed = temp;
+		float turningAnimationSpeed = Mathf.Abs(turningSpeed) / curTurningAnimationSpeed;
+		turningAnimationSpeed = Mathf.Clamp(turningAnimationSpeed, 0, maxRotateAnimationSpeed);
+		if(animationSpeed < turningAnimationSpeed)
+			animationSpeed = turningAnimationSpeed;
 		animationSpeed = Mathf.Clamp(animationSpeed, 1, float.PositiveInfinity);
 		// 2.apply
 		pet.animationManager.GetAnimator().speed = animationSpeed;
