@@ -4,7 +4,7 @@ using PathologicalGames;
 
 public class RoomActivity : MonoBehaviour {
 	
-	public delegate void RoomActivityHandler(RoomActivity RoomActivity);
+	public delegate void RoomActivityHandler(RoomActivity activity);
 	
 	public event RoomActivityHandler OnActivityStarted;
 	public event RoomActivityHandler OnActivityRefused;
