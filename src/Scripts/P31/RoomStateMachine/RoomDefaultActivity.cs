@@ -114,7 +114,7 @@ public class RoomDefaultActivity : RoomActivity {
 		
 		PetRunToLickState state = new PetRunToLickState();
 		state.SetLookAtTarget(petLickingTransform);
-		state.SetRunToPosition(lickingPosition.transform);
+		state.SetRunToPosition(lickingPosition);
 		state.OnLickEnd += ResetCamera;
 		state.OnCompleted += OnRunAndLickingComplete;
 		
