@@ -232,7 +232,7 @@ public class MainRoomFeather : MonoBehaviour
 		}
 	}
 	
-	public void SetTickeArea (MainRoomFeatherTickleArea tickleArea)
+	public void SetTickleArea (MainRoomFeatherTickleArea tickleArea)
 	{
 		this.tickleArea = tickleArea;
 	}
@@ -345,7 +345,7 @@ public class MainRoomFeather : MonoBehaviour
 		tickleArea.OnHitTickleArea 	-= OnTickleAreaEvent;
 	}
 	
-	public void FlayBackToDock ()
+	public void FlyBackToDock ()
 	{
 		dockItem.FlyBackToDock();
 		dockItem.OnItemBack 		+= Reset;

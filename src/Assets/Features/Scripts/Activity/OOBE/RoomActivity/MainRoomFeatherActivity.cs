@@ -35,9 +35,9 @@ public class MainRoomFeatherActivity : RoomActivity
 	{
 		feather.OnFeatherReleased 		+= TryStart;
 		
-		feather.OnFeatherReady 			+= MoveCameara;
+		feather.OnFeatherReady 			+= MoveCamera;
 		
-		feather.SetTickeArea(tickleArea);
+		feather.SetTickleArea(tickleArea);
 		
 		feather.LookAtFeather 			+= OnFeatherTouch;
 		feather.StopDragFeather 		+= OnFeatherRelease;
@@ -84,7 +84,7 @@ public class MainRoomFeatherActivity : RoomActivity
 	public override void OnRefuse ()
 	{
 		base.OnRefuse();
-		feather.FlayBackToDock();
+		feather.FlyBackToDock();
 		
 		feather.OnFeatherReleased += TryStart;
 	}
@@ -109,7 +109,7 @@ public class MainRoomFeatherActivity : RoomActivity
 		
 		curTickleState.OnPetReady 	+= tickleArea.OnPetReady;
 		curTickleState.OnPetRollOver 	+= feather.GoBack;
-		curTickleState.OnPetRollOver 	+= tickleArea.PlayBomeParticle;
+		curTickleState.OnPetRollOver 	+= tickleArea.PlayExplodeParticle;
 		curTickleState.OnCompleted 	+= OnComplete;
 		
 		feather.LookAtFeather 			+= LookAtFeather;
@@ -188,7 +188,7 @@ public class MainRoomFeatherActivity : RoomActivity
 		curTickleState.OnTickleArea(tickleArea);
 	}
 	
-	void MoveCameara ()
+	void MoveCamera ()
 	{
 		cameraManager.MoveTo(activityCamera);
 	}

@@ -180,17 +180,17 @@ public class MainRoomFeatherTickleArea : MonoBehaviour
 	public void OnEnterWeakPoint ()
 	{
 		weakPointArea.parent = null;
-		ToggleParitcle(true);
+		ToggleParticle(true);
 	}
 	
 	public void OnExitWeakPoint ()
 	{
 		weakPointArea.parent = selectedCollider.transform;
 		weakPointArea.localPosition = weakPointLocalPosition;
-		ToggleParitcle(false);
+		ToggleParticle(false);
 	}
 	
-	public void PlayBomeParticle ()
+	public void PlayExplodeParticle ()
 	{
 		OnExitWeakPoint();
 		
@@ -202,7 +202,7 @@ public class MainRoomFeatherTickleArea : MonoBehaviour
 		}
 	}
 	
-	void ToggleParitcle (bool enabled)
+	void ToggleParticle (bool enabled)
 	{
 		normalparticle.renderer.enabled = enabled;
 		
