@@ -52,7 +52,7 @@ public class FirstTimeStartActivity : RoomActivity
 		dock = controller.GetDock();
 		map = controller.GetMap();
 
-		panda.OnPanPutEgg += OnPandaPutEgg;			
+		panda.OnPandaPutEgg += OnPandaPutEgg;			
 
 		egg.GetComponent<UnityInputDetectorBehaviour>().OnTouch += OnEggTouched ;
 		egg.OnEggBreakStart += PetComeOut;

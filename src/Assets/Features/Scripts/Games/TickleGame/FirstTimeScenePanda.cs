@@ -7,7 +7,7 @@ public class FirstTimeScenePanda : MonoBehaviour
 	[SerializeField]
 	private SoundManager soundManager;
 	
-	public event PandaHandler OnPanPutEgg;
+	public event PandaHandler OnPandaPutEgg;
 	
 	public void PlayPandaComeInAnimation ()
 	{
@@ -16,9 +16,9 @@ public class FirstTimeScenePanda : MonoBehaviour
 	
 	void PandaPutEgg ()
 	{
-		if (OnPanPutEgg != null)
+		if (OnPandaPutEgg != null)
 		{
-			OnPanPutEgg();
+			OnPandaPutEgg();
 		}
 	}
 	
