@@ -42,11 +42,11 @@ public class MainRoomMedicineActivity : RoomActivity
 
 
 	public override bool AssertMeetsRequirments() {
-		bool meetRequirment = false;
+		bool meetsRequirements = false;
 		if( pet.MoodManager.IsInState( MoodStateType.Sick ) ) {
-			meetRequirment = true;
+			meetsRequirements = true;
 		}
-		return meetRequirment;
+		return meetsRequirements;
 	}
 
 

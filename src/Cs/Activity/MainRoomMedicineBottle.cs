@@ -69,7 +69,7 @@ public class MainRoomMedicineBottle : MonoBehaviour
 			RoomActivityController.GetController().GetSoundManager().Play( "medicine" );
 
 			if( !isPourMedicineEnd && curAnimationPercentage > 0.99 ) {
-				OnMedicinBottleEvent( OnPourMedicineFinished );
+				OnMedicineBottleEvent( OnPourMedicineFinished );
 				isPourMedicineEnd = true;
 				state = MedicineBottleState.PouringFinihed;
 				MoveOut();
@@ -82,7 +82,7 @@ public class MainRoomMedicineBottle : MonoBehaviour
 	private void OnStartDrag() {
 		dockItem.OnItemStartDrag -= OnStartDrag;
 		dockItem.ToggleCollider( false );
-		OnMedicinBottleEvent( OnBottleDragged );
+		OnMedicineBottleEvent( OnBottleDragged );
 		if( keepManager != null ) {
 			keepManager.enabled = true;
 		}
@@ -95,7 +95,7 @@ public class MainRoomMedicineBottle : MonoBehaviour
 			keepManager.enabled = false;
 		}
 		drag.enabled = false;
-		OnMedicinBottleEvent( OnBottleReleased );
+		OnMedicineBottleEvent( OnBottleReleased );
 		dockItem.OnItemReleased -= OnReleased;
 		inputDetector.OnTouch += StartRotateDrag;
 	}
@@ -230,7 +230,7 @@ public class MainRoomMedicineBottle : MonoBehaviour
 
 
 
-	private void OnMedicinBottleEvent( MedicineBottleEventHandler onEvent ) {
+	private void OnMedicineBottleEvent( MedicineBottleEventHandler onEvent ) {
 		if( onEvent != null ) {
 			onEvent();
 		}

@@ -120,8 +120,8 @@ public class MainRoomMedicineSpoon : MonoBehaviour
 
 
 	private void ToggleRender( bool isEnabled ) {
-		Renderer[] rederer = GetComponentsInChildren<Renderer>();
-		foreach( Renderer renderer in rederer ) { 
+		Renderer[] renderers = GetComponentsInChildren<Renderer>();
+		foreach( Renderer renderer in renderers ) { 
 			renderer.enabled = isEnabled;
 		}
 	}
