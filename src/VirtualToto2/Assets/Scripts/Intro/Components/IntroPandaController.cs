@@ -54,8 +54,8 @@ public class IntroPandaController : MonoBehaviour
         ToggleCamera(false);
     }
 
-    private void ToggleCamera(bool isEnbaled)
+    private void ToggleCamera(bool isEnabled)
     {
-        pandaCamera.enabled = isEnbaled;
+        pandaCamera.enabled = isEnabled;
     }
 }

@@ -9,7 +9,7 @@ public class IntroTitleController : MonoBehaviour
 
     public void Initialize()
     {
-        HideTotoImmediately();
+        HideTitleImmediately();
     }
 
     public void ShowTitle()
@@ -18,7 +18,7 @@ public class IntroTitleController : MonoBehaviour
         title.StartFalling();
     }
 
-    private void HideTotoImmediately()
+    private void HideTitleImmediately()
     {
         DisableCamera();
         title.PrepareForFalling();
@@ -34,8 +34,8 @@ public class IntroTitleController : MonoBehaviour
         ToggleCamera(false);
     }
 
-    private void ToggleCamera(bool isEnbaled)
+    private void ToggleCamera(bool isEnabled)
     {
-        titleCamera.enabled = isEnbaled;
+        titleCamera.enabled = isEnabled;
     }
 }

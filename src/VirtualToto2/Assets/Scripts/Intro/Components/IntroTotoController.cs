@@ -49,8 +49,8 @@ public class IntroTotoController : MonoBehaviour
         ToggleCamera(false);
     }
 
-    private void ToggleCamera(bool isEnbaled)
+    private void ToggleCamera(bool isEnabled)
     {
-        totoCamera.enabled = isEnbaled;
+        totoCamera.enabled = isEnabled;
     }
 }
