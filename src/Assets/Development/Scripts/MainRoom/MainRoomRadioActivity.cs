@@ -27,7 +27,7 @@ public class MainRoomRadioActivity : RoomActivity
 
 	
 	RandomList<SongInfoData> songInfoList;
-	SceneCameraManager cameraManger;
+	SceneCameraManager cameraManager;
 	Pet pet;	
 	Dock dock;
 	
@@ -48,7 +48,7 @@ public class MainRoomRadioActivity : RoomActivity
 		songInfoList = new RandomList<SongInfoData>(songList);
 		pet = RoomActivityController.GetController().GetPet();
 		dock = RoomActivityController.GetController().GetDock();
-		cameraManger = RoomActivityController.GetController().GetCameraManager();
+		cameraManager = RoomActivityController.GetController().GetCameraManager();
 
 		radio.OnRadioReleased += TryStart;
 
@@ -201,7 +201,7 @@ public class MainRoomRadioActivity : RoomActivity
 	IEnumerator UpdateCameraPosition()
 	{
 		
-		Camera curCamera = cameraManger.GetCamera();
+		Camera curCamera = cameraManager.GetCamera();
 		
 		 
 		float offsetY=curCamera.transform.position.y - pet.GetAttachPointPosition(PetAttachPointType.Head).y;
