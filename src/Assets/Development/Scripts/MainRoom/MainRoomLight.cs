@@ -55,8 +55,8 @@ public class MainRoomLight : MonoBehaviour
 	void RotateTowardsCamera ()
 	{
 		Vector3 cameraPosition = cameraTransform.position;
-		Vector3 dayPosition = VectorHelper.ModifyY(cameraPosition, yPosition);
-		transform.LookAt(dayPosition);
+		Vector3 lookAtPosition = VectorHelper.ModifyY(cameraPosition, yPosition);
+		transform.LookAt(lookAtPosition);
 	}
 
 

@@ -76,11 +76,11 @@ public class MainRoomSnail : MonoBehaviour
 		SnailMoveData moveData = moveDataList[selectedIndex];
 
 		float randomValue = Random.Range(0.0f, 1.0f);
-		bool randomBool = randomValue > 0.5f;
+		bool isReverted = randomValue > 0.5f;
 
 		LTBezierPath ltPath = new LTBezierPath(moveData.path.vec3);
 
-		if (randomBool)
+		if (isReverted)
 		{
 			ltPath = RevertPath(moveData.path);
 			UpdateRotation(moveData.revertlocalRotation);

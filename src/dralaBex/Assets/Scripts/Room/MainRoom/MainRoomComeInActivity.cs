@@ -57,10 +57,10 @@ public class MainRoomComeInActivity : RoomActivity
 		string path = "prefab/FirstTimeStartActivity";
         GameObject res = Resources.Load(path) as GameObject;
         GameObject loaded = Instantiate(res) as GameObject;
-        RoomActivity effect = loaded.GetComponent<RoomActivity>();
-        effect.transform.parent = activityController.transform;
+        RoomActivity firstTimeActivity = loaded.GetComponent<RoomActivity>();
+        firstTimeActivity.transform.parent = activityController.transform;
         
-        activityController.StartActivity(effect);
+        activityController.StartActivity(firstTimeActivity);
 	}
 	
 	private void OnLoadEnd (PetLoader petLoader)
