@@ -205,7 +205,7 @@ public class MainRoomBed : MonoBehaviour {
 	
 	public void OnPetStartToClimb ()
 	{
-		animator.CrossFade("ClimbToBed", tapIncreaseSpeed);
+		animator.CrossFade("ClimbToBed", 0.3f);
 	}
 	
 	public void OnPetGoOffBed ()
@@ -218,11 +218,11 @@ public class MainRoomBed : MonoBehaviour {
 	{
         if (pet.MoodManager.IsInState(MoodStateType.Happiness_Energetic))
         {
-            animator.CrossFade("HesitateToSleep", tapIncreaseSpeed);
+            animator.CrossFade("HesitateToSleep", 0.3f);
         }
         else
         {
-            animator.CrossFade("ToSleep", tapIncreaseSpeed);
+            animator.CrossFade("ToSleep", 0.3f);
         }
 	}
 	
@@ -274,7 +274,7 @@ public class MainRoomBed : MonoBehaviour {
 	
 	private void OnPressed (UnityInputDetectorTouch touch)
 	{
-		dampTime = tapIncreaseSpeed;
+		dampTime = 0.3f;
 		IncreaseSpeedGradually(tapIncreaseSpeed);
 		shouldDecreaseSpeed = true;
 	}
@@ -415,7 +415,7 @@ public class MainRoomBed : MonoBehaviour {
 
     private void OnBedUp()
     {
-        if (targetSpeed > dragDeltaSpeed)
+        if (targetSpeed > 0.1f)
         {
 			RoomActivityController.GetController().GetSoundManager().PlayOneShot("swingbedup", targetSpeed);
         }
@@ -423,7 +423,7 @@ public class MainRoomBed : MonoBehaviour {
 
     private void OnBedDown()
     {
-        if (targetSpeed > dragDeltaSpeed)
+        if (targetSpeed > 0.1f)
         {
 			RoomActivityController.GetController().GetSoundManager().PlayOneShot("swingbeddown", targetSpeed);
         }
