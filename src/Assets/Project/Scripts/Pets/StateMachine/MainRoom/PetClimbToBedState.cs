@@ -43,7 +43,6 @@ public class PetClimbToBedState : PetBaseState {
 	}
 	
 	private void TransferToBed(){
-		LeanTweenParams param = new LeanTweenParams();
 		LeanTween.move(pet.gameObject, targetPos.position, 0.5f);
 	}
 	
