@@ -47,7 +47,7 @@ public class BathRoomEffectsManager : MonoBehaviour
 		}
 	}
 
-	public void PlaySingleEfefect(BathRoomEffectsType type, Vector3 position, float delay = 0, Transform attachPoint = null)
+	public void PlaySingleEffect(BathRoomEffectsType type, Vector3 position, float delay = 0, Transform attachPoint = null)
 	{
 		if (singleEffects.ContainsKey(type))
 		{
@@ -59,7 +59,7 @@ public class BathRoomEffectsManager : MonoBehaviour
 			this.singleEffects[type].Play(position, delay);
 		}
 	}
-	public void PlaySingleEfefect(BathRoomEffectsType type, Vector3 position, Vector3 forward, float delay = 0, Transform attachPoint = null)
+	public void PlaySingleEffect(BathRoomEffectsType type, Vector3 position, Vector3 forward, float delay = 0, Transform attachPoint = null)
 	{
 		if (singleEffects.ContainsKey(type))
 		{
@@ -72,7 +72,7 @@ public class BathRoomEffectsManager : MonoBehaviour
 			this.singleEffects[type].Play(position, delay);
 		}
 	}
-	public void DetachEffiect(BathRoomEffectsType type)
+	public void DetachEffect(BathRoomEffectsType type)
 	{
 		if (singleEffects.ContainsKey(type))
 		{
@@ -81,7 +81,7 @@ public class BathRoomEffectsManager : MonoBehaviour
 		}
 	}
 
-	public void PlayPoolingEfefect(BathRoomEffectsType type, Vector3 position, float delay = 0)
+	public void PlayPoolingEffect(BathRoomEffectsType type, Vector3 position, float delay = 0)
 	{
 		if (poolingEffects.ContainsKey(type))
 		{

@@ -183,7 +183,7 @@ public class BathRoomFrog : MonoBehaviour {
 
 		Vector3 splashPos = transform.position;
 		splashPos.y = -0.02f;
-		BathRoomMain.Instance().effectsManager.PlaySingleEfefect(BathRoomEffectsType.FrogJumpingSplash,splashPos);
+		BathRoomMain.Instance().effectsManager.PlaySingleEffect(BathRoomEffectsType.FrogJumpingSplash,splashPos);
         soundManager.PlayOneShot("frogjumpout", 1f);
     }
 
@@ -206,7 +206,7 @@ public class BathRoomFrog : MonoBehaviour {
 			waterSplashPlayed = true;
 			Vector3 pos = transform.position;
 			pos.y = 0.01f;
-			BathRoomMain.Instance().effectsManager.PlaySingleEfefect(BathRoomEffectsType.FrogJumpingSplash, pos);
+			BathRoomMain.Instance().effectsManager.PlaySingleEffect(BathRoomEffectsType.FrogJumpingSplash, pos);
 			soundManager.PlayOneShot ("frogjumpintowater", 0.7f);
 		}
 	}

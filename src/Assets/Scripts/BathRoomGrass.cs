@@ -17,7 +17,7 @@ public class BathRoomGrass : MonoBehaviour {
 	private void OnTouched(UnityInputDetectorTouch touch){
 		if (!grassAnimation.IsPlaying (shakeAnimName)) {
 			grassAnimation.CrossFade (shakeAnimName);
-			BathRoomMain.Instance ().effectsManager.PlayPoolingEfefect (BathRoomEffectsType.PollenFloatingEffect, transform.position);
+			BathRoomMain.Instance ().effectsManager.PlayPoolingEffect (BathRoomEffectsType.PollenFloatingEffect, transform.position);
 			BathRoomMain.Instance ().soundManager.PlayOneShot ("tapgrass", 1f);
 			Invoke ("TurnBackToIdle", grassAnimation [shakeAnimName].clip.length);
 			// 在完成动画之前，禁用碰撞

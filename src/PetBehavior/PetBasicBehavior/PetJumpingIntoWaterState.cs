@@ -162,7 +162,7 @@ public class PetJumpingIntoWaterState : PetBaseState
 		{
 			Vector3 attachPointPosition = pet.GetAttachPointPosition(PetAttachPointType.Head, false);
 			attachPointPosition.y = 0.1f;
-			BathRoomMain.Instance().effectsManager.PlaySingleEfefect(BathRoomEffectsType.TotoJumpingSlpash, attachPointPosition);
+			BathRoomMain.Instance().effectsManager.PlaySingleEffect(BathRoomEffectsType.TotoJumpingSlpash, attachPointPosition);
 			BathRoomMain.Instance().soundManager.Play("diveintowater");
 		}
 		if (col.gameObject.name.Equals("DivingWaterBottomCollider"))
@@ -202,22 +202,22 @@ public class PetJumpingIntoWaterState : PetBaseState
 	{
 		Vector3 position = pet.transform.position;
 		position.y = 0.15f;
-		BathRoomMain.Instance().effectsManager.PlaySingleEfefect(BathRoomEffectsType.TotoJumpingSlpash, position);
+		BathRoomMain.Instance().effectsManager.PlaySingleEffect(BathRoomEffectsType.TotoJumpingSlpash, position);
 		BathRoomMain.Instance().soundManager.PlayOneShot("petoutofwater", 0.7f);
-		ShowShakeWaterEffiect();
+		ShowShakeWaterEffect();
 		RewardManager.GetRewardManger().GiveReward(BathRoomMain.Instance().rewards.divingBoardReward);
 	}
 
-	private void ShowShakeWaterEffiect()
+	private void ShowShakeWaterEffect()
 	{
 		Transform attachPointTransform = pet.GetAttachPointTransform(PetAttachPointType.Head);
-		BathRoomMain.Instance().effectsManager.PlaySingleEfefect(BathRoomEffectsType.TotoShakeWaterEffect, attachPointTransform.position, 0f, attachPointTransform);
+		BathRoomMain.Instance().effectsManager.PlaySingleEffect(BathRoomEffectsType.TotoShakeWaterEffect, attachPointTransform.position, 0f, attachPointTransform);
 		pet.SoundManager.PlayOneShot("outofwater");
 	}
 
 	public void OnDiveWashAndShakeAnimationComplete()
 	{
-		BathRoomMain.Instance().effectsManager.DetachEffiect(BathRoomEffectsType.TotoShakeWaterEffect);
+		BathRoomMain.Instance().effectsManager.DetachEffect(BathRoomEffectsType.TotoShakeWaterEffect);
 		finishJumping = true;
 		BathRoomMain.Instance().SwitchToMiniGame(BathRoomMain.Instance().bathRoomPlaying);
 	}

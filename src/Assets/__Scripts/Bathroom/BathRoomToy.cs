@@ -160,7 +160,7 @@ public class BathRoomToy : MonoBehaviour
 		gameObject.GetComponent<BathRoomWave>().Enable(true);
 		Vector3 splashPosition = transform.position;
 		splashPosition.y = 0.1f;
-		BathRoomMain.Instance().effectsManager.PlaySingleEfefect(BathRoomEffectsType.ToyFallingSplash, splashPosition, 0.0f, null);
+		BathRoomMain.Instance().effectsManager.PlaySingleEffect(BathRoomEffectsType.ToyFallingSplash, splashPosition, 0.0f, null);
 		ripple.RecordHeight(0.1f);
 		ripple.Play();
 		if(isFirstTimeFallingToWater)

@@ -312,7 +312,7 @@ public class BathRoomMain : MonoBehaviour {
 		
 		Vector3 point = touch.worldPosition;
 		point.y = 0.1f;
-		Instance().effectsManager.PlayPoolingEfefect(BathRoomEffectsType.TapWaterSplash, point, 0f);		
+		Instance().effectsManager.PlayPoolingEffect(BathRoomEffectsType.TapWaterSplash, point, 0f);		
 		soundManager.PlayOneShot("tapwater", 1f);
 	}
 }

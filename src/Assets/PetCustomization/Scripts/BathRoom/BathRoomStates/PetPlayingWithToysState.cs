@@ -49,7 +49,7 @@ public class PetPlayingWithToysState : PetBaseState
         Vector3 position = pet.transform.position;
         position        += pet.transform.forward * 0.1f;
         position.y       = 0.06f;
-        BathRoomMain.Instance().effectsManager.PlaySingleEfefect(BathRoomEffectsType.TotoPushingToysSplash, position, pet.transform.forward);
+        BathRoomMain.Instance().effectsManager.PlaySingleEffect(BathRoomEffectsType.TotoPushingToysSplash, position, pet.transform.forward);
         BathRoomMain.Instance().soundManager.PlayOneShot("pethitwater");
         PushToys();
     }

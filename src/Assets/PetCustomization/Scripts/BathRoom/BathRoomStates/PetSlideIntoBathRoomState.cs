@@ -23,7 +23,7 @@ public class PetSlideIntoBathRoomState : PetBaseState
         pet.animationManager.PlayAnimation("SlideInIdle");
 
         pet.SoundManager.PlayOneShot("slidein");
-        BathRoomMain.Instance().effectsManager.PlaySingleEfefect(BathRoomEffectsType.TotoSlidingSplash, 
+        BathRoomMain.Instance().effectsManager.PlaySingleEffect(BathRoomEffectsType.TotoSlidingSplash, 
                                                                  BathRoomMain.Instance().bathRoomSlidingIn.splashPosition.position, 1.3f);
     }
 
@@ -48,21 +48,21 @@ public class PetSlideIntoBathRoomState : PetBaseState
     {
         Vector3 position = pet.transform.position;
         position.y = 0.15f;
-        BathRoomMain.Instance().effectsManager.PlaySingleEfefect(BathRoomEffectsType.TotoJumpingSlpash, position);
+        BathRoomMain.Instance().effectsManager.PlaySingleEffect(BathRoomEffectsType.TotoJumpingSlpash, position);
         BathRoomMain.Instance().soundManager.PlayOneShot("petoutofwater", 0.7f);
-        ShowShakeWaterEffiect();
+        ShowShakeWaterEffect();
     }
 
-    private void ShowShakeWaterEffiect()
+    private void ShowShakeWaterEffect()
     {
         Transform head = pet.GetAttachPointTransform(PetAttachPointType.Head);
-        BathRoomMain.Instance().effectsManager.PlaySingleEfefect(BathRoomEffectsType.TotoShakeWaterEffect, head.position, 0, head);
+        BathRoomMain.Instance().effectsManager.PlaySingleEffect(BathRoomEffectsType.TotoShakeWaterEffect, head.position, 0, head);
         pet.SoundManager.PlayOneShot("outofwater");
     }
 
     public void OnDiveWashAndShakeAnimationComplete()
     {
-        BathRoomMain.Instance().effectsManager.DetachEffiect(BathRoomEffectsType.TotoShakeWaterEffect);
+        BathRoomMain.Instance().effectsManager.DetachEffect(BathRoomEffectsType.TotoShakeWaterEffect);
         pet.EnableNavMeshAgent();
         BathRoomMain.Instance().SwitchToMiniGame(BathRoomMain.Instance().bathRoomPlaying);
         BathRoomMain.Instance().map.MoveIn();
