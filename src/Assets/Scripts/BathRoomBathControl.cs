@@ -148,7 +148,7 @@ public class BathRoomBathControl : BathRoomMiniGame
 
     public void NavTouched(Vector3 touchPoint)
     {
-        ExcuteMovingTouch(touchPoint);
+        ExecuteMovingTouch(touchPoint);
     }
 	
     private void OnHotWaterFallDown()
@@ -202,7 +202,7 @@ public class BathRoomBathControl : BathRoomMiniGame
     {
         BathRoomMain.Instance().pet.SendMessage("OnAnimationEvent", functionName);
     }
-    private void ExcuteMovingTouch(Vector3 point)
+    private void ExecuteMovingTouch(Vector3 point)
     {
         if (timeIntervelToMoveToto >= 0)
         {

@@ -4,7 +4,7 @@ public class BathRoomCleanBubbles : MonoBehaviour
 {
     private bool enable = true;
 	
-    public void EnableCleanning(bool isEnable)
+    public void EnableCleaning(bool isEnable)
     {
         enable = isEnable;
     }

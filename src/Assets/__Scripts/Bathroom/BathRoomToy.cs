@@ -174,7 +174,7 @@ public class BathRoomToy : MonoBehaviour
 	private void Update()
 	{
 		AddRandomForce();
-		DetecteWave();
+		DetectWave();
         CheckStayingOnGround();
 	}
 
@@ -205,7 +205,7 @@ public class BathRoomToy : MonoBehaviour
 		}
 	}
 
-	private void DetecteWave()
+	private void DetectWave()
 	{
 		if(accTimeToAddWaveForce < 0.0f)
 		{

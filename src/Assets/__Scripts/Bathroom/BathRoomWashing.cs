@@ -247,7 +247,7 @@ public class BathRoomWashing : BathRoomMiniGame
 		{
 			onShampooTouchedHandler();
 		}
-		shampoo.RemoveShamppoExtrudedEvent(OnShampooTouched);
+		shampoo.RemoveShampooExtrudedEvent(OnShampooTouched);
 	}
 
 	private void OnDragStart()

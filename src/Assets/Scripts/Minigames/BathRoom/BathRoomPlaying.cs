@@ -53,7 +53,7 @@ public class BathRoomPlaying : BathRoomMiniGame {
 	}
 
 	public void NavTouched(Vector3 touchPoint) {
-		ExcuteMovingTouch(touchPoint);
+		ExecuteMovingTouch(touchPoint);
 	}
 
 	public bool IsAnyToyDragged() {
@@ -115,7 +115,7 @@ public class BathRoomPlaying : BathRoomMiniGame {
 		return isRayAtCollider;
 	}
 
-	private void ExcuteMovingTouch(Vector3 point) {
+	private void ExecuteMovingTouch(Vector3 point) {
 		if(timeIntervelToMoveToto >= 0f) {
 			timeIntervelToMoveToto = -1f;
 			PetSwimAroundState state = new PetSwimAroundState(point, true, 

@@ -15,7 +15,7 @@ public class BathRoomShampoo : MonoBehaviour {
 		shampooExtruded += shampooTouchedHandle;
 	}
 
-	public void RemoveShamppoExtrudedEvent(ShampooEventHandle shampooTouchedHandle) {
+	public void RemoveShampooExtrudedEvent(ShampooEventHandle shampooTouchedHandle) {
 		shampooExtruded -= shampooTouchedHandle;
 	}
 

@@ -25,7 +25,7 @@ public class PetShowerState : PetBaseState
         BathRoomMain.Instance().bathRoomWashing.onShampooTouchedHandler     += OnShampooTouched;
         BathRoomMain.Instance().bathRoomWashing.onBrushDragStartHandler     += OnBrushDragged;
         BathRoomMain.Instance().bathRoomWashing.onBrushingStartHandler      += OnBrushed;
-        BathRoomMain.Instance().bathRoomWashing.onBrushReleasedHandler      += OnBrushReleaed;
+        BathRoomMain.Instance().bathRoomWashing.onBrushReleasedHandler      += OnBrushReleased;
         BathRoomMain.Instance().bathRoomWashing.onLeaveGame                 += DiveIntoWater;
         pet.EffectManager.PlayRippleEffect();
         BathRoomMain.Instance().dock.FlipButton();
@@ -39,7 +39,7 @@ public class PetShowerState : PetBaseState
         BathRoomMain.Instance().bathRoomWashing.onShampooTouchedHandler     -= OnShampooTouched;
         BathRoomMain.Instance().bathRoomWashing.onBrushDragStartHandler     -= OnBrushDragged;
         BathRoomMain.Instance().bathRoomWashing.onBrushingStartHandler      -= OnBrushed;
-        BathRoomMain.Instance().bathRoomWashing.onBrushReleasedHandler      -= OnBrushReleaed;
+        BathRoomMain.Instance().bathRoomWashing.onBrushReleasedHandler      -= OnBrushReleased;
         BathRoomMain.Instance().bathRoomWashing.onLeaveGame                 -= DiveIntoWater;
         pet.EffectManager.StopRippleEffect();
         if (BathRoomMain.Instance().dock.IsLocked())
@@ -77,7 +77,7 @@ public class PetShowerState : PetBaseState
         }
     }
 
-    private void OnBrushReleaed()
+    private void OnBrushReleased()
     {
         accTimeAfterReleasingBrush     = -8;
     }

@@ -21,18 +21,18 @@ public class PetStayingInWarmWaterState : PetBaseState
         {
             case BathRoomWaterState.Warm:
                 BathRoomMain.Instance().bathControl.petFaceController.BecomesNormal();
-                OnWaterBacomesWarm();
+                OnWaterBecomesWarm();
                 break;
             case BathRoomWaterState.Hot:
                 BathRoomMain.Instance().bathControl.petFaceController.BecomesRed();
-                OnWaterBacomesHot();
+                OnWaterBecomesHot();
                 break;
             default:
                 break;
         }
         BathRoomMain.Instance().bathControl.OnWaterBecomesNormalEvent += OnWaterBecomesNormal;
-        BathRoomMain.Instance().bathControl.OnWaterBecomesWarmEvent   += OnWaterBacomesWarm;
-        BathRoomMain.Instance().bathControl.OnWaterBecomesHotEvent    += OnWaterBacomesHot;
+        BathRoomMain.Instance().bathControl.OnWaterBecomesWarmEvent   += OnWaterBecomesWarm;
+        BathRoomMain.Instance().bathControl.OnWaterBecomesHotEvent    += OnWaterBecomesHot;
         pet.EffectManager.PlayRippleEffect();
     }
 
@@ -43,8 +43,8 @@ public class PetStayingInWarmWaterState : PetBaseState
         RewardManager.GetRewardManger().StopReward(BathRoomMain.Instance().rewards.bathReward.name);
         BathRoomMain.Instance().bathControl.petFaceController.BecomesNormal();
         BathRoomMain.Instance().bathControl.OnWaterBecomesNormalEvent -= OnWaterBecomesNormal;
-        BathRoomMain.Instance().bathControl.OnWaterBecomesWarmEvent   -= OnWaterBacomesWarm;
-        BathRoomMain.Instance().bathControl.OnWaterBecomesHotEvent    -= OnWaterBacomesHot;
+        BathRoomMain.Instance().bathControl.OnWaterBecomesWarmEvent   -= OnWaterBecomesWarm;
+        BathRoomMain.Instance().bathControl.OnWaterBecomesHotEvent    -= OnWaterBecomesHot;
         pet.EffectManager.StopRippleEffect();
     }
 
@@ -71,7 +71,7 @@ public class PetStayingInWarmWaterState : PetBaseState
         pet.animationManager.CrossFadeAnimation("Idle", 0.3f);
     }
 
-    private void OnWaterBacomesWarm()
+    private void OnWaterBecomesWarm()
     {
         accTimeAfterWaterCoolDown      = 0;
         pet.animationManager.CrossFadeAnimation("EnjoyWarmWater", 0.1f);
@@ -79,7 +79,7 @@ public class PetStayingInWarmWaterState : PetBaseState
         pet.SoundManager.Play("enjoy");
     }
 
-    private void OnWaterBacomesHot()
+    private void OnWaterBecomesHot()
     {
         accTimeAfterWaterCoolDown      = 0;
         pet.animationManager.CrossFadeAnimation("HotIn", 0.1f);
