@@ -16,7 +16,7 @@ public class BathRoomBathControl : BathRoomMiniGame
     public event BathRoomWaterLogic.WaterStateHandler OnWaterBecomesWarmEvent;
     public event BathRoomWaterLogic.WaterStateHandler OnWaterBecomesHotEvent;
 	
-    private float timeIntervelToMoveToto;
+    private float timeIntervalToMoveToto;
 	
     public BathRoomWaterState GetCurrentWaterState()
     {
@@ -76,9 +76,9 @@ public class BathRoomBathControl : BathRoomMiniGame
 	
     void Update()
     {
-        if (timeIntervelToMoveToto < 0)
+        if (timeIntervalToMoveToto < 0)
         {
-            timeIntervelToMoveToto += Time.deltaTime;
+            timeIntervalToMoveToto += Time.deltaTime;
         }
     }
 	
@@ -204,9 +204,9 @@ public class BathRoomBathControl : BathRoomMiniGame
     }
     private void ExecuteMovingTouch(Vector3 point)
     {
-        if (timeIntervelToMoveToto >= 0)
+        if (timeIntervalToMoveToto >= 0)
         {
-            timeIntervelToMoveToto = -1;
+            timeIntervalToMoveToto = -1;
 			
             PetFloatingAroundState state = new PetFloatingAroundState(point, true, new Vector3(0.5f, 0, -1), PetEndMovingRotateType.BeforeEndByDistance);
             BathRoomMain.Instance().pet.stateMachine.StartState(state);

@@ -33,8 +33,8 @@ public class BathRoomBucket : MonoBehaviour
     private float triggerPercentage = 0.4f;
     private float finalpercentage = 0.75f;
 	
-    private bool startAutomaticllyAnimating;
-    private float accTimeAutomaticllyAnimating;
+    private bool startAutomaticallyAnimating;
+    private float accTimeAutomaticallyAnimating;
 
     private SoundManager soundManager;
 	
@@ -81,7 +81,7 @@ public class BathRoomBucket : MonoBehaviour
     {
         if (touched && percentage < triggerPercentage)
         {
-            startAutomaticllyAnimating = false;
+            startAutomaticallyAnimating = false;
             touched = false;
             accTimeToBeBack = -fallbackTime * percentage;
             waterfallArea.EnableCollider(false);
@@ -102,8 +102,8 @@ public class BathRoomBucket : MonoBehaviour
         percentage = moveLength / maxLengthOnY;
         if (percentage >= triggerPercentage)
         {
-            accTimeAutomaticllyAnimating = -(finalpercentage - triggerPercentage) * fallbackTime;
-            startAutomaticllyAnimating = true;
+            accTimeAutomaticallyAnimating = -(finalpercentage - triggerPercentage) * fallbackTime;
+            startAutomaticallyAnimating = true;
             soundManager.PlayOneShot("bucketpull", 1.0f);
         }
         PlayAnimation();
@@ -125,15 +125,15 @@ public class BathRoomBucket : MonoBehaviour
     // Update is called once per frame
     void Update()
     {
-        if (accTimeAutomaticllyAnimating < 0)
+        if (accTimeAutomaticallyAnimating < 0)
         {
-            accTimeAutomaticllyAnimating += Time.deltaTime;
+            accTimeAutomaticallyAnimating += Time.deltaTime;
             percentage += Time.deltaTime / fallbackTime;
 			
-            if (percentage >= finalpercentage || accTimeAutomaticllyAnimating >= 0)
+            if (percentage >= finalpercentage || accTimeAutomaticallyAnimating >= 0)
             {
                 percentage = finalpercentage;
-                accTimeAutomaticllyAnimating = 0;
+                accTimeAutomaticallyAnimating = 0;
 				
                 waterAnimation.Play("start");
                 Invoke("PlayWaterFallLoop", waterAnimation["start"].clip.length);
@@ -159,7 +159,7 @@ public class BathRoomBucket : MonoBehaviour
             PlayAnimation();
         }
 		
-        if (touched && !startAutomaticllyAnimating)
+        if (touched && !startAutomaticallyAnimating)
         {
             Vector3 curPos = Vector3.zero;
             if (Application.isEditor)
@@ -204,9 +204,9 @@ public class BathRoomBucket : MonoBehaviour
         soundManager.PlayOneShot("bucketback", 1.0f);
         bucketWaterCollider.enabled = false;
 		
-        if (startAutomaticllyAnimating)
+        if (startAutomaticallyAnimating)
         {
-            startAutomaticllyAnimating = false;
+            startAutomaticallyAnimating = false;
             touched = false;
             accTimeToBeBack = -fallbackTime * percentage;
         }

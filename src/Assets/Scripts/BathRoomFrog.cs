@@ -9,7 +9,7 @@ public class BathRoomFrog : MonoBehaviour {
 	[SerializeField] private Renderer frogRenderer;
 	private float runAwaySpeed = 2.0f;
 	private Vector3 startSize;
-	private Transform claimbToPoint;
+	private Transform climbToPoint;
 	private float accCroakTime;
 	private float accRunAwayTime;
 	private Vector3 curLandPoint;
@@ -76,7 +76,7 @@ public class BathRoomFrog : MonoBehaviour {
 
 	private void StartJumpAway(){
 		BathRoomMain.Instance().pet.SendMessage("OnAnimationEvent", "OnFrogJumpAway");
-		var point = claimbToPoint.Find("JumpAwayPos");
+		var point = climbToPoint.Find("JumpAwayPos");
 		LeanTweenParams p = new LeanTweenParams();
 		p.easeType = LeanTweenType.linear;
 		p.onCompleteTarget = this.gameObject;
@@ -134,7 +134,7 @@ public class BathRoomFrog : MonoBehaviour {
                 onFrogInThreeTouched();
             }
         } else if ( status == BathRoomFrogStatus.IdleOnStone) {
-			BathRoomMain.Instance().StartFrogActivity(claimbToPoint.Find ("TotoPos").position);
+			BathRoomMain.Instance().StartFrogActivity(climbToPoint.Find ("TotoPos").position);
 		}
 		
 	}
@@ -161,24 +161,24 @@ public class BathRoomFrog : MonoBehaviour {
 	private void OnSwimToLandPoint(){
 		// 找一块离宠物最远的石头
 		Vector3 toto = BathRoomMain.Instance().pet.transform.position;
-		claimbToPoint = BathRoomMain.Instance().environmentData.GetFarthestRandomPoint(toto, BathRoomPointsType.FrogClaimbToPoint);
+		climbToPoint = BathRoomMain.Instance().environmentData.GetFarthestRandomPoint(toto, BathRoomPointsType.FrogClaimbToPoint);
 
 		// 起点
-		var startPoint = claimbToPoint.Find("ClaimbStartPos");
+		var startPoint = climbToPoint.Find("ClaimbStartPos");
 		Vector3 targetPos = startPoint.position;
 		SwimTo(targetPos,2.5f,"OnSwimNextToStone");
 	}
 	private void OnSwimNextToStone(){
 		ChangeColorBlendFactor (0);
 		status = BathRoomFrogStatus.ClaimbToStone;
-		var startPoint = claimbToPoint.Find("ClaimbStartPos");
+		var startPoint = climbToPoint.Find("ClaimbStartPos");
 		transform.position = startPoint.position;
 		transform.forward = startPoint.forward;
 		LeanTweenParams p = new LeanTweenParams();
 		p.easeType = LeanTweenType.linear;
 		p.onCompleteTarget = this.gameObject;
 		p.onComplete = "OnMovedToStone";
-		LeanTween.move(this.gameObject, claimbToPoint.position, 0.5f, p.ToHash());
+		LeanTween.move(this.gameObject, climbToPoint.position, 0.5f, p.ToHash());
 		frogAnimator.Play("Jump");
 
 		Vector3 splashPos = transform.position;

@@ -2,16 +2,16 @@ using UnityEngine;
 
 public class BathRoomGrass : MonoBehaviour {
 	public Animation grassAnimation;
-	private BathRoomInputDetector inputDectector;
+	private BathRoomInputDetector inputDetector;
 	[SerializeField] private string idleAnimName;
 	[SerializeField] private string shakeAnimName;
 
 	private void Awake(){
-		inputDectector = gameObject.GetComponent<BathRoomInputDetector>();
-		if (inputDectector == null) {
-			inputDectector = gameObject.AddComponent<BathRoomInputDetector>();
+		inputDetector = gameObject.GetComponent<BathRoomInputDetector>();
+		if (inputDetector == null) {
+			inputDetector = gameObject.AddComponent<BathRoomInputDetector>();
 		}
-		inputDectector.OnTouchEvent += OnTouched;
+		inputDetector.OnTouchEvent += OnTouched;
 	}
 
 	private void OnTouched(UnityInputDetectorTouch touch){

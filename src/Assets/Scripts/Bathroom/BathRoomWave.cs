@@ -9,7 +9,7 @@ public class BathRoomWave : MonoBehaviour
 	private float curAngle = 0.0f;
 	private Vector3 originalPosition;
 
-	private float timeBackToDeafaultWaveScale = 1.0f;
+	private float timeBackToDefaultWaveScale = 1.0f;
 	private float timeChangeToTargetWaveScale = 0.5f;
 	private float defaultDepth;
 	private bool needToChangeWaveScale;
@@ -39,8 +39,8 @@ public class BathRoomWave : MonoBehaviour
 		changeStartWaveScale = waveScale;
 		targetWaveScale = defaultDepth;
 		curAngle = Mathf.PI;
-		timeToTargetWaveScale = timeBackToDeafaultWaveScale;
-		accTimeChangeToTargetWaveScale = -timeBackToDeafaultWaveScale;
+		timeToTargetWaveScale = timeBackToDefaultWaveScale;
+		accTimeChangeToTargetWaveScale = -timeBackToDefaultWaveScale;
 	}
 
 	public void ChangeWaveScale(float newWaveScale)

@@ -8,10 +8,10 @@ public class BathRoomToy : MonoBehaviour
 		set { randomForceWhileFloating = value; }
 	}
 
-	public float TimeToAddFroceWhileFloating
+	public float TimeToAddForceWhileFloating
 	{
-		get { return timeToAddFroceWhileFloating; }
-		set { timeToAddFroceWhileFloating = value; }
+		get { return timeToAddForceWhileFloating; }
+		set { timeToAddForceWhileFloating = value; }
 	}
 
 	[SerializeField]
@@ -24,7 +24,7 @@ public class BathRoomToy : MonoBehaviour
 	private float accTimeToAddWaveForce;
     private Vector3 curWaveForce;
 	private float randomForceWhileFloating = 6.0f;
-	private float timeToAddFroceWhileFloating = 4.0f;
+	private float timeToAddForceWhileFloating = 4.0f;
     private float accTimeStayingOnGround;
 
 	private BathRoomToyStatus curStatus;
@@ -167,7 +167,7 @@ public class BathRoomToy : MonoBehaviour
 		{
 			BathRoomMain.Instance().bathRoomPlaying.AddToyToPool(this);
 			isFirstTimeFallingToWater = false;
-			accTimeAddForce = -timeToAddFroceWhileFloating;
+			accTimeAddForce = -timeToAddForceWhileFloating;
 		}
 	}
 
@@ -197,7 +197,7 @@ public class BathRoomToy : MonoBehaviour
 			accTimeAddForce += Time.deltaTime;
 			if(accTimeAddForce >= 0.0f)
 			{
-				accTimeAddForce = -timeToAddFroceWhileFloating;
+				accTimeAddForce = -timeToAddForceWhileFloating;
 				Vector3[] forceDirArray = { transform.forward, transform.right, -transform.right};
 				int forceDirIndex = Random.Range(0, forceDirArray.Length);
 				rigidbody.AddForce(forceDirArray[forceDirIndex] * (randomForceWhileFloating));

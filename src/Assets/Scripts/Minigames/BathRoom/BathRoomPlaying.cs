@@ -7,7 +7,7 @@ public class BathRoomPlaying : BathRoomMiniGame {
 	public Collider waterAreaCollider;
 	public Collider totoHeadDraggingCollider;
 	public BathRoomToy[] allToys;
-	private float timeIntervelToMoveToto;
+	private float timeIntervalToMoveToto;
 	
 	public override void Enter() {
 		// register event for petbody in order to receive touch step, resume from face animation
@@ -68,7 +68,7 @@ public class BathRoomPlaying : BathRoomMiniGame {
 	public void BubblesOn() {
 		foreach(BathRoomToy toy in BathRoomMain.Instance().bathRoomPlaying.GetAllToysInPool() ) {
 			toy.RandomForceWhileFloating = 18f;
-			toy.TimeToAddFroceWhileFloating = 1.5f;
+			toy.TimeToAddForceWhileFloating = 1.5f;
 			
 			toy.GetComponent<BathRoomWave>().ChangeWaveScale(0.05f);
 			toy.GetComponent<BathRoomWave>().ChangeWaveSpeed(4f);
@@ -77,7 +77,7 @@ public class BathRoomPlaying : BathRoomMiniGame {
 	public void BubblesOff() {
 		foreach(BathRoomToy toy in BathRoomMain.Instance().bathRoomPlaying.GetAllToysInPool() ) {
 			toy.RandomForceWhileFloating = 6f;
-			toy.TimeToAddFroceWhileFloating = 4f;
+			toy.TimeToAddForceWhileFloating = 4f;
 			
 			toy.GetComponent<BathRoomWave>().ChangeWaveScale(0.03f);
 			toy.GetComponent<BathRoomWave>().ChangeWaveSpeed(2f);
@@ -94,8 +94,8 @@ public class BathRoomPlaying : BathRoomMiniGame {
 	}
 
 	private void Update() {
-		if(timeIntervelToMoveToto < 0f) {
-			timeIntervelToMoveToto += Time.deltaTime;
+		if(timeIntervalToMoveToto < 0f) {
+			timeIntervalToMoveToto += Time.deltaTime;
 		}
 
 	}
@@ -116,8 +116,8 @@ public class BathRoomPlaying : BathRoomMiniGame {
 	}
 
 	private void ExecuteMovingTouch(Vector3 point) {
-		if(timeIntervelToMoveToto >= 0f) {
-			timeIntervelToMoveToto = -1f;
+		if(timeIntervalToMoveToto >= 0f) {
+			timeIntervalToMoveToto = -1f;
 			PetSwimAroundState state = new PetSwimAroundState(point, true, 
 			                                                  BathRoomMain.Instance().bathRoomWashing.washingPosition.forward
 			                                                  , PetEndMovingRotateType.BeforeEndByDistance,
