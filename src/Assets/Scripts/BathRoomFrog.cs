@@ -26,7 +26,7 @@ public class BathRoomFrog : MonoBehaviour {
 	}
 
 	public delegate void FrogEventHandler();
-	public event FrogEventHandler onFrogInThreeTouched;
+	public event FrogEventHandler onFrogInTreeTouched;
 	// Use this for initialization
 	void Start () {
 		status = BathRoomFrogStatus.IdleInTree;
@@ -130,8 +130,8 @@ public class BathRoomFrog : MonoBehaviour {
 			status = BathRoomFrogStatus.JumpToWater;
 			SetColliderSize(new Vector3(0.5f,0.5f,0.5f));
 			BathRoomMain.Instance().bathRoomPlayingWithFrog.ShowTreeHoleDraggingCollider();
-            if (onFrogInThreeTouched != null) {
-                onFrogInThreeTouched();
+            if (onFrogInTreeTouched != null) {
+                onFrogInTreeTouched();
             }
         } else if ( status == BathRoomFrogStatus.IdleOnStone) {
 			BathRoomMain.Instance().StartFrogActivity(climbToPoint.Find ("TotoPos").position);

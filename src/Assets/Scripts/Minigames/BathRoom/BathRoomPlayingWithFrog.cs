@@ -67,7 +67,7 @@ public class BathRoomPlayingWithFrog : BathRoomMiniGame {
 	private void Start () {
 		type = BathRoomMiniGameType.PlayingWithFrog;
 
-		frog.onFrogInThreeTouched += OnFrogInThreeTouched;
+		frog.onFrogInTreeTouched += OnFrogInTreeTouched;
 		treeHoleOriginalPos = treeHoleDraggingCollider.position;
 		treeHoleBackColliderOriginalPos = treeHoleBackCollider.position;
 
@@ -88,7 +88,7 @@ public class BathRoomPlayingWithFrog : BathRoomMiniGame {
 		accTimeStaying = - Random.Range(1f, 3f);
 	}
 
-	private void OnFrogInThreeTouched() {
+	private void OnFrogInTreeTouched() {
 		if( BathRoomMain.Instance().pet.stateMachine.GetCurrentStateName() == StateEnum.PlayingWithToys || BathRoomMain.Instance().pet.stateMachine.GetCurrentStateName() == StateEnum.SwimAround) {
 			BathRoomMain.Instance().pet.HeadController.FollowTarget(frog.transform);
 			BathRoomMain.Instance().pet.HeadController.SetLockEyes(false);
