@@ -16,7 +16,7 @@ public class PetFloatingAroundState : PetSwimAroundState
 		RewardManager.GetRewardManger().StartGiveConstantReward(BathRoomMain.Instance().rewards.bathBubblesReward);
 		RewardManager.GetRewardManger().StopReward(BathRoomMain.Instance().rewards.bathReward.name);
 		RewardManager.GetRewardManger().StartGiveConstantReward(BathRoomMain.Instance().rewards.bathReward);
-		accDelayTime = 0f - startDelay;
+		accDelayTime = -startDelay;
 		pet.EffectManager.PlayRippleEffect();
 	}
 

@@ -77,8 +77,7 @@ public class PetJumpingIntoWaterState : PetBaseState
 	{
 		if (accTimeAutomaticallyJumping >= 0f && finishJumping)
 		{
-			float num = UnityEngine.Random.Range(0.3f, 0.8f);
-			accTimeAutomaticallyJumping = 0f - num;
+			accTimeAutomaticallyJumping = -UnityEngine.Random.Range(0.3f, 0.8f);
 			BathRoomMain.Instance().dock.FlipButton();
 			BathRoomMain.Instance().dock.SetLock(false);
 		}

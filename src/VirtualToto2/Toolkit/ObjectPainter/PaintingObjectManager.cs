@@ -16,8 +16,7 @@ public class PaintingObjectManager : MonoBehaviour
 
     public GameObject Spawn()
     {
-        GameObject go = ObjectPoolManager.Spawn(bubblePrefab);
-        return go;
+        return ObjectPoolManager.Spawn(bubblePrefab);
     }
 
     public void AddToList(PaintingObject obj)
