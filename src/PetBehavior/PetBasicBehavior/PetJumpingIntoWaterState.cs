@@ -126,8 +126,8 @@ public class PetJumpingIntoWaterState : PetBaseState
 			pet.SoundManager.PlayOneShot("divingboardbig");
 		}
 		percentage = Mathf.Clamp(percentage, 0.5f, 1f);
-		float num = 1f + percentage * 2.5f;
-		jumpingDirection = (originalUp * num + originalForward).normalized;
+		float upWeight = 1f + percentage * 2.5f;
+		jumpingDirection = (originalUp * upWeight + originalForward).normalized;
 		velocity = jumpingDirection * percentage * strength;
 		BathRoomMain.Instance().totoCollider.AddCollisionRigidbody();
 		pet.transform.parent = null;

@@ -264,8 +264,8 @@ public class BathRoomMain : MonoBehaviour {
 		bathRoomWashing.shampooBottleItem.ToggleCollider(false);
 		
 		bool isDraggingOnWater = false;
-		Vector3 ctrPPos = Camera.main.WorldToScreenPoint(bathRoomWashing.shampooBottleControlPoint.position);
-		if(ctrPPos.y >= Screen.height * 0.1f) {
+		Vector3 controlPointScreenPos = Camera.main.WorldToScreenPoint(bathRoomWashing.shampooBottleControlPoint.position);
+		if(controlPointScreenPos.y >= Screen.height * 0.1f) {
 			isDraggingOnWater = true;
 		}
 		
