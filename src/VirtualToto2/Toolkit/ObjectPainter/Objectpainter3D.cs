@@ -93,7 +93,7 @@ public class Objectpainter3D : MonoBehaviour
 		Ray ray= new Ray (origin, direction);
 		RaycastHit hit;
 		
-		if (Physics.Raycast(ray, out hit,float.PositiveInfinity,(int)usedRaycastMasks))	
+		if (Physics.Raycast(ray, out hit,float.PositiveInfinity,usedRaycastMasks))	
 		{
 			if(hit.transform.gameObject==this.gameObject)
 			{
@@ -114,7 +114,7 @@ public class Objectpainter3D : MonoBehaviour
 		}
 		else if (Input.touchCount > 0)
 		{	
-			point = (Vector3)Input.GetTouch(0).position;	
+			point = Input.GetTouch(0).position;	
 		}
 		
 		return overridePainter? usedCamera.WorldToScreenPoint(overridePainter.position):point;
