@@ -16,7 +16,7 @@ public class BathRoomBathControl : BathRoomMiniGame
     public event BathRoomWaterLogic.WaterStateHandler OnWaterBecomesWarmEvent;
     public event BathRoomWaterLogic.WaterStateHandler OnWaterBecomesHotEvent;
 	
-    private float timeIntervelToMoveToto;
+    private float timeIntervalToMoveToto;
 	
     public BathRoomWaterState GetCurrentWaterState()
     {
@@ -76,9 +76,9 @@ public class BathRoomBathControl : BathRoomMiniGame
 	
     void Update()
     {
-        if (timeIntervelToMoveToto < 0)
+        if (timeIntervalToMoveToto < 0)
         {
-            timeIntervelToMoveToto += Time.deltaTime;
+            timeIntervalToMoveToto += Time.deltaTime;
         }
     }
 	
@@ -148,7 +148,7 @@ public class BathRoomBathControl : BathRoomMiniGame
 
     public void NavTouched(Vector3 touchPoint)
     {
-        ExcuteMovingTouch(touchPoint);
+        ExecuteMovingTouch(touchPoint);
     }
 	
     private void OnHotWaterFallDown()
@@ -202,11 +202,11 @@ public class BathRoomBathControl : BathRoomMiniGame
     {
         BathRoomMain.Instance().pet.SendMessage("OnAnimationEvent", functionName);
     }
-    private void ExcuteMovingTouch(Vector3 point)
+    private void ExecuteMovingTouch(Vector3 point)
     {
-        if (timeIntervelToMoveToto >= 0)
+        if (timeIntervalToMoveToto >= 0)
         {
-            timeIntervelToMoveToto = -1;
+            timeIntervalToMoveToto = -1;
 			
             PetFloatingAroundState state = new PetFloatingAroundState(point, true, new Vector3(0.5f, 0, -1), PetEndMovingRotateType.BeforeEndByDistance);
             BathRoomMain.Instance().pet.stateMachine.StartState(state);

@@ -2,22 +2,22 @@ using UnityEngine;
 
 public class BathRoomGrass : MonoBehaviour {
 	public Animation grassAnimation;
-	private BathRoomInputDetector inputDectector;
+	private BathRoomInputDetector inputDetector;
 	[SerializeField] private string idleAnimName;
 	[SerializeField] private string shakeAnimName;
 
 	private void Awake(){
-		inputDectector = gameObject.GetComponent<BathRoomInputDetector>();
-		if (inputDectector == null) {
-			inputDectector = gameObject.AddComponent<BathRoomInputDetector>();
+		inputDetector = gameObject.GetComponent<BathRoomInputDetector>();
+		if (inputDetector == null) {
+			inputDetector = gameObject.AddComponent<BathRoomInputDetector>();
 		}
-		inputDectector.OnTouchEvent += OnTouched;
+		inputDetector.OnTouchEvent += OnTouched;
 	}
 
 	private void OnTouched(UnityInputDetectorTouch touch){
 		if (!grassAnimation.IsPlaying (shakeAnimName)) {
 			grassAnimation.CrossFade (shakeAnimName);
-			BathRoomMain.Instance ().effectsManager.PlayPoolingEfefect (BathRoomEffectsType.PollenFloatingEffect, transform.position);
+			BathRoomMain.Instance ().effectsManager.PlayPoolingEffect (BathRoomEffectsType.PollenFloatingEffect, transform.position);
 			BathRoomMain.Instance ().soundManager.PlayOneShot ("tapgrass", 1f);
 			Invoke ("TurnBackToIdle", grassAnimation [shakeAnimName].clip.length);
 			// 在完成动画之前，禁用碰撞

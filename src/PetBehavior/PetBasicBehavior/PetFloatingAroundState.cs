@@ -16,7 +16,7 @@ public class PetFloatingAroundState : PetSwimAroundState
 		RewardManager.GetRewardManager().StartGiveConstantReward(BathRoomMain.Instance().rewards.bathBubblesReward);
 		RewardManager.GetRewardManager().StopReward(BathRoomMain.Instance().rewards.bathReward.name);
 		RewardManager.GetRewardManager().StartGiveConstantReward(BathRoomMain.Instance().rewards.bathReward);
-		accDelayTime = 0f - startDelay;
+		accDelayTime = -startDelay;
 		pet.EffectManager.PlayRippleEffect();
 	}
 

@@ -77,8 +77,7 @@ public class PetJumpingIntoWaterState : PetBaseState
 	{
 		if (accTimeAutomaticallyJumping >= 0f && finishJumping)
 		{
-			float num = UnityEngine.Random.Range(0.3f, 0.8f);
-			accTimeAutomaticallyJumping = 0f - num;
+			accTimeAutomaticallyJumping = -UnityEngine.Random.Range(0.3f, 0.8f);
 			BathRoomMain.Instance().dock.FlipButton();
 			BathRoomMain.Instance().dock.SetLock(false);
 		}
@@ -127,8 +126,8 @@ public class PetJumpingIntoWaterState : PetBaseState
 			pet.SoundManager.PlayOneShot("divingboardbig");
 		}
 		percentage = Mathf.Clamp(percentage, 0.5f, 1f);
-		float num = 1f + percentage * 2.5f;
-		jumpingDirection = (originalUp * num + originalForward).normalized;
+		float upWeight = 1f + percentage * 2.5f;
+		jumpingDirection = (originalUp * upWeight + originalForward).normalized;
 		velocity = jumpingDirection * percentage * strength;
 		BathRoomMain.Instance().totoCollider.AddCollisionRigidbody();
 		pet.transform.parent = null;
@@ -162,7 +161,7 @@ public class PetJumpingIntoWaterState : PetBaseState
 		{
 			Vector3 attachPointPosition = pet.GetAttachPointPosition(PetAttachPointType.Head, false);
 			attachPointPosition.y = 0.1f;
-			BathRoomMain.Instance().effectsManager.PlaySingleEfefect(BathRoomEffectsType.TotoJumpingSlpash, attachPointPosition);
+			BathRoomMain.Instance().effectsManager.PlaySingleEffect(BathRoomEffectsType.TotoJumpingSlpash, attachPointPosition);
 			BathRoomMain.Instance().soundManager.Play("diveintowater");
 		}
 		if (col.gameObject.name.Equals("DivingWaterBottomCollider"))
@@ -202,22 +201,22 @@ public class PetJumpingIntoWaterState : PetBaseState
 	{
 		Vector3 position = pet.transform.position;
 		position.y = 0.15f;
-		BathRoomMain.Instance().effectsManager.PlaySingleEfefect(BathRoomEffectsType.TotoJumpingSlpash, position);
+		BathRoomMain.Instance().effectsManager.PlaySingleEffect(BathRoomEffectsType.TotoJumpingSlpash, position);
 		BathRoomMain.Instance().soundManager.PlayOneShot("petoutofwater", 0.7f);
-		ShowShakeWaterEffiect();
+		ShowShakeWaterEffect();
 		RewardManager.GetRewardManager().GiveReward(BathRoomMain.Instance().rewards.divingBoardReward);
 	}
 
-	private void ShowShakeWaterEffiect()
+	private void ShowShakeWaterEffect()
 	{
 		Transform attachPointTransform = pet.GetAttachPointTransform(PetAttachPointType.Head);
-		BathRoomMain.Instance().effectsManager.PlaySingleEfefect(BathRoomEffectsType.TotoShakeWaterEffect, attachPointTransform.position, 0f, attachPointTransform);
+		BathRoomMain.Instance().effectsManager.PlaySingleEffect(BathRoomEffectsType.TotoShakeWaterEffect, attachPointTransform.position, 0f, attachPointTransform);
 		pet.SoundManager.PlayOneShot("outofwater");
 	}
 
 	public void OnDiveWashAndShakeAnimationComplete()
 	{
-		BathRoomMain.Instance().effectsManager.DetachEffiect(BathRoomEffectsType.TotoShakeWaterEffect);
+		BathRoomMain.Instance().effectsManager.DetachEffect(BathRoomEffectsType.TotoShakeWaterEffect);
 		finishJumping = true;
 		BathRoomMain.Instance().SwitchToMiniGame(BathRoomMain.Instance().bathRoomPlaying);
 	}

@@ -8,10 +8,10 @@ public class BathRoomToy : MonoBehaviour
 		set { randomForceWhileFloating = value; }
 	}
 
-	public float TimeToAddFroceWhileFloating
+	public float TimeToAddForceWhileFloating
 	{
-		get { return timeToAddFroceWhileFloating; }
-		set { timeToAddFroceWhileFloating = value; }
+		get { return timeToAddForceWhileFloating; }
+		set { timeToAddForceWhileFloating = value; }
 	}
 
 	[SerializeField]
@@ -24,7 +24,7 @@ public class BathRoomToy : MonoBehaviour
 	private float accTimeToAddWaveForce;
     private Vector3 curWaveForce;
 	private float randomForceWhileFloating = 6.0f;
-	private float timeToAddFroceWhileFloating = 4.0f;
+	private float timeToAddForceWhileFloating = 4.0f;
     private float accTimeStayingOnGround;
 
 	private BathRoomToyStatus curStatus;
@@ -160,21 +160,21 @@ public class BathRoomToy : MonoBehaviour
 		gameObject.GetComponent<BathRoomWave>().Enable(true);
 		Vector3 splashPosition = transform.position;
 		splashPosition.y = 0.1f;
-		BathRoomMain.Instance().effectsManager.PlaySingleEfefect(BathRoomEffectsType.ToyFallingSplash, splashPosition, 0.0f, null);
+		BathRoomMain.Instance().effectsManager.PlaySingleEffect(BathRoomEffectsType.ToyFallingSplash, splashPosition, 0.0f, null);
 		ripple.RecordHeight(0.1f);
 		ripple.Play();
 		if(isFirstTimeFallingToWater)
 		{
 			BathRoomMain.Instance().bathRoomPlaying.AddToyToPool(this);
 			isFirstTimeFallingToWater = false;
-			accTimeAddForce = -timeToAddFroceWhileFloating;
+			accTimeAddForce = -timeToAddForceWhileFloating;
 		}
 	}
 
 	private void Update()
 	{
 		AddRandomForce();
-		DetecteWave();
+		DetectWave();
         CheckStayingOnGround();
 	}
 
@@ -197,7 +197,7 @@ public class BathRoomToy : MonoBehaviour
 			accTimeAddForce += Time.deltaTime;
 			if(accTimeAddForce >= 0.0f)
 			{
-				accTimeAddForce = -timeToAddFroceWhileFloating;
+				accTimeAddForce = -timeToAddForceWhileFloating;
 				Vector3[] forceDirArray = { transform.forward, transform.right, -transform.right};
 				int forceDirIndex = Random.Range(0, forceDirArray.Length);
 				rigidbody.AddForce(forceDirArray[forceDirIndex] * (randomForceWhileFloating));
@@ -205,7 +205,7 @@ public class BathRoomToy : MonoBehaviour
 		}
 	}
 
-	private void DetecteWave()
+	private void DetectWave()
 	{
 		if(accTimeToAddWaveForce < 0.0f)
 		{

@@ -264,8 +264,8 @@ public class BathRoomMain : MonoBehaviour {
 		bathRoomWashing.shampooBottleItem.ToggleCollider(false);
 		
 		bool isDraggingOnWater = false;
-		Vector3 ctrPPos = Camera.main.WorldToScreenPoint(bathRoomWashing.shampooBottleControlPoint.position);
-		if(ctrPPos.y >= Screen.height * 0.1f) {
+		Vector3 controlPointScreenPos = Camera.main.WorldToScreenPoint(bathRoomWashing.shampooBottleControlPoint.position);
+		if(controlPointScreenPos.y >= Screen.height * 0.1f) {
 			isDraggingOnWater = true;
 		}
 		
@@ -312,7 +312,7 @@ public class BathRoomMain : MonoBehaviour {
 		
 		Vector3 point = touch.worldPosition;
 		point.y = 0.1f;
-		Instance().effectsManager.PlayPoolingEfefect(BathRoomEffectsType.TapWaterSplash, point, 0f);		
+		Instance().effectsManager.PlayPoolingEffect(BathRoomEffectsType.TapWaterSplash, point, 0f);		
 		soundManager.PlayOneShot("tapwater", 1f);
 	}
 }
