@@ -22,7 +22,7 @@ public class PlayRoomDragRotate : MonoBehaviour {
 	[SerializeField] private float angleToRotate = 180.0f;
 
 	// GameObject which is used to calcuate the rotate angle of object
-	private GameObject gameObjectToCaculateRotate;
+	private GameObject gameObjectToCalculateRotate;
 	// Abililty to handle drag.
 	private bool startRotating = false;
 	// Drag start position in ball's local space
@@ -44,8 +44,8 @@ public class PlayRoomDragRotate : MonoBehaviour {
 		}
 
 		// Get gameobject to caculate rotate
-		gameObjectToCaculateRotate = new GameObject("GameObjectToCaculateRotate");
-		gameObjectToCaculateRotate.transform.parent = rotateTarget.parent;
+		gameObjectToCalculateRotate = new GameObject("GameObjectToCaculateRotate");
+		gameObjectToCalculateRotate.transform.parent = rotateTarget.parent;
 
 		// Setup input detector
 		input = gameObject.GetComponent<UnityInputDetectorBehaviour>();
@@ -72,7 +72,7 @@ public class PlayRoomDragRotate : MonoBehaviour {
 	// Method called when drag starts
 	void OnDragStart(UnityInputDetectorTouch touch) {
 		// Get position of start touch in forward axis space
-		dragStartPosInLocal = gameObjectToCaculateRotate.transform.InverseTransformPoint(touch.worldPosition);
+		dragStartPosInLocal = gameObjectToCalculateRotate.transform.InverseTransformPoint(touch.worldPosition);
 	}
 		
 	// Method called when drag
@@ -81,7 +81,7 @@ public class PlayRoomDragRotate : MonoBehaviour {
 			return;
 		}
 		// Get position of touch in forward axis space
-		Vector3 dragEndPosInLocal = gameObjectToCaculateRotate.transform.InverseTransformPoint(touch.worldPosition);
+		Vector3 dragEndPosInLocal = gameObjectToCalculateRotate.transform.InverseTransformPoint(touch.worldPosition);
 
 		// Since the ball has collider on it, the genral direction of ball will affect rotation direction of ball,
 		// so we should reset its local rotation.
@@ -124,7 +124,7 @@ public class PlayRoomDragRotate : MonoBehaviour {
 		}
 
 		// Reset end pos as start pos
-		dragStartPosInLocal = gameObjectToCaculateRotate.transform.InverseTransformPoint(touch.worldPosition);
+		dragStartPosInLocal = gameObjectToCalculateRotate.transform.InverseTransformPoint(touch.worldPosition);
 		// Save the new rotation as local rotation of target
 		targetLocalRotation = rotateTarget.localRotation;
 	}
@@ -132,9 +132,9 @@ public class PlayRoomDragRotate : MonoBehaviour {
 	// Start rotating
 	public void StartDrag() {
 		// Reset transform of gameobject to calculate
-		gameObjectToCaculateRotate.transform.parent = rotateTarget.parent;
-		gameObjectToCaculateRotate.transform.rotation = rotateTarget.rotation;
-		gameObjectToCaculateRotate.transform.position = rotateTarget.position;
+		gameObjectToCalculateRotate.transform.parent = rotateTarget.parent;
+		gameObjectToCalculateRotate.transform.rotation = rotateTarget.rotation;
+		gameObjectToCalculateRotate.transform.position = rotateTarget.position;
 
 		// Reset paras
 		startRotating = true;

@@ -38,7 +38,7 @@ public class PlayingBallActivity : RoomActivity{
   private bool allowRefuse = true;
   private PlayRoomBall chasingTarget;
   private PlayRoomBall newlyThrownBall;
-	private GameObject gameobjectToCaculateMovingTarget;
+	private GameObject gameObjectToCalculateMovingTarget;
   private Vector3 chasingTargetPosition;
   private int timesPushingBall = 0;
   int invalidPos = -10000;
@@ -60,7 +60,7 @@ public class PlayingBallActivity : RoomActivity{
   #endregion
   // Use this for initialization
   void Awake() {
-    gameobjectToCaculateMovingTarget = new GameObject("GameobjectToCaculateMovingTarget");
+    gameObjectToCalculateMovingTarget = new GameObject("GameobjectToCaculateMovingTarget");
     partitioningPlane = new Plane(partitioningPlaneReference.forward, partitioningPlaneReference.position);
     SetIsRunning(false);
   }
@@ -148,7 +148,7 @@ public class PlayingBallActivity : RoomActivity{
       accTimeToCheckChasingTarget += Time.deltaTime;
       if (accTimeToCheckChasingTarget >= 0 && Vector3.Distance(chasingTargetPosition, chasingTarget.transform.position) >= intervelToChaeckChasignTarget) {
         accTimeToCheckChasingTarget -= accTimeToCheckChasingTarget;
-        Vector3 alignedTarget = CaculateTotoMovingTarget(chasingTarget.transform.position);
+        Vector3 alignedTarget = CalculateTotoMovingTarget(chasingTarget.transform.position);
         StartChasingState(alignedTarget);
       }
     }
@@ -221,12 +221,12 @@ public class PlayingBallActivity : RoomActivity{
       PlayRoomBall enteredBall = dr.GetComponent<PlayRoomBall>();
       Vector3 throwDirection = enteredBall.GetDragDirectionOnScreen();
 
-      float angleToHoop = Vector3.Angle(throwDirection, CaculateTargetDirection(dr.transform.position, hoopTarget.position));
-      float angleToSquirrel = Vector3.Angle(throwDirection, CaculateTargetDirection(dr.transform.position, squirrelTarget.position));
+      float angleToHoop = Vector3.Angle(throwDirection, CalculateTargetDirection(dr.transform.position, hoopTarget.position));
+      float angleToSquirrel = Vector3.Angle(throwDirection, CalculateTargetDirection(dr.transform.position, squirrelTarget.position));
 
       float angleToGravityDirection = Vector3.Angle(throwDirection, Vector3.right) / 180f;
-      float angleToHoopInWorldSpace = CaculateAngleOnXZInWorldSpace(dr.transform.position, hoopTarget.position, enteredBall);
-      float angleToSquirrelInWorldSpace = CaculateAngleOnXZInWorldSpace(dr.transform.position, squirrelTarget.position, enteredBall);
+      float angleToHoopInWorldSpace = CalculateAngleOnXZInWorldSpace(dr.transform.position, hoopTarget.position, enteredBall);
+      float angleToSquirrelInWorldSpace = CalculateAngleOnXZInWorldSpace(dr.transform.position, squirrelTarget.position, enteredBall);
       bool toBasket = false;
 
       if ((angleToHoop <= 30f && angleToHoopInWorldSpace < 20f) || angleToHoopInWorldSpace < 15f) {
@@ -273,7 +273,7 @@ public class PlayingBallActivity : RoomActivity{
   private void SendBallThrownToBasketEvent(){
     activityController.GetPet().SendMessage("OnAnimationEvent", "OnBallThrownToBasket");
   }
-  float CaculateAngleOnXZInWorldSpace(Vector3 dragEndPos,Vector3 targetPos,PlayRoomBall ball) {
+  float CalculateAngleOnXZInWorldSpace(Vector3 dragEndPos,Vector3 targetPos,PlayRoomBall ball) {
     Vector3 targetDir = (targetPos - dragEndPos);
     targetDir.y = 0f;
     Vector3 dragEndVelocity = ball.GetDragVelocityInWorld();
@@ -281,7 +281,7 @@ public class PlayingBallActivity : RoomActivity{
     float angle = Vector3.Angle(targetDir, dragEndVelocity);
     return angle;
   }
-  Vector3 CaculateTargetDirection(Vector3 dragEndPos,Vector3 targetPos) {
+  Vector3 CalculateTargetDirection(Vector3 dragEndPos,Vector3 targetPos) {
     Vector3 dragEndScreenPos = Camera.main.WorldToScreenPoint(dragEndPos);
     dragEndScreenPos.z = 0f;
     Vector3 targetScreenPos = Camera.main.WorldToScreenPoint(targetPos);
@@ -347,7 +347,7 @@ public class PlayingBallActivity : RoomActivity{
   PlayRoomBall FindChasingTarget(out Vector3 pos) {
     if (newlyThrownBall != null) {
       if (newlyThrownBall.rigidbody.velocity.magnitude <= ballSpeedToChase) {
-        Vector3 target = CaculateTotoMovingTarget(newlyThrownBall.transform.position);
+        Vector3 target = CalculateTotoMovingTarget(newlyThrownBall.transform.position);
         if (target.y > invalidPos) {
           pos = target;
           return newlyThrownBall;
@@ -360,7 +360,7 @@ public class PlayingBallActivity : RoomActivity{
 	bool IsPointFarAway(Vector3 point){
 		return partitioningPlane.GetSide(point);
 	}
-	private Vector3 CaculateTotoMovingTarget(Vector3 pushTargetPos){
+	private Vector3 CalculateTotoMovingTarget(Vector3 pushTargetPos){
 		Vector3 vectorFromCameraToTarget;
 		List<Vector3> moveTargetDirectionList;
     Vector3 result;
@@ -368,12 +368,12 @@ public class PlayingBallActivity : RoomActivity{
     cameraWorldPos.y = pushTargetPos.y;
     vectorFromCameraToTarget = (pushTargetPos - cameraWorldPos).normalized;
 
-    gameobjectToCaculateMovingTarget.transform.LookAt(gameobjectToCaculateMovingTarget.transform.position + (vectorFromCameraToTarget * 10f), Vector3.up);
+    gameObjectToCalculateMovingTarget.transform.LookAt(gameObjectToCalculateMovingTarget.transform.position + (vectorFromCameraToTarget * 10f), Vector3.up);
 		moveTargetDirectionList = new List<Vector3>();
-		moveTargetDirectionList.Add(gameobjectToCaculateMovingTarget.transform.forward);
-		moveTargetDirectionList.Add(-gameobjectToCaculateMovingTarget.transform.right);
-		moveTargetDirectionList.Add(gameobjectToCaculateMovingTarget.transform.right);
-		moveTargetDirectionList.Add(-gameobjectToCaculateMovingTarget.transform.forward);
+		moveTargetDirectionList.Add(gameObjectToCalculateMovingTarget.transform.forward);
+		moveTargetDirectionList.Add(-gameObjectToCalculateMovingTarget.transform.right);
+		moveTargetDirectionList.Add(gameObjectToCalculateMovingTarget.transform.right);
+		moveTargetDirectionList.Add(-gameObjectToCalculateMovingTarget.transform.forward);
 		foreach(Vector3 currentTargetDirection in moveTargetDirectionList){
 			if(TestTarget(pushTargetPos,currentTargetDirection,out result)){
 				return result;
