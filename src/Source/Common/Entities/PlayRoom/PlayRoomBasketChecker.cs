@@ -2,7 +2,7 @@ using UnityEngine;
 
 public class PlayRoomBasketChecker : MonoBehaviour {
 	public delegate void BasketCheckerEvent();
-	public event BasketCheckerEvent OnBallPassBakset;
+	public event BasketCheckerEvent OnBallPassBasket;
 	
 	bool upperTriggered = false;
 	
@@ -44,8 +44,8 @@ public class PlayRoomBasketChecker : MonoBehaviour {
 	}
 	
 	void BallPassBasket () {
-		if (this.OnBallPassBakset != null) {
-			this.OnBallPassBakset();
+		if (this.OnBallPassBasket != null) {
+			this.OnBallPassBasket();
 		}
 		
 		this.DisableChecker();

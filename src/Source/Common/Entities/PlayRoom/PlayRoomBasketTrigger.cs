@@ -2,8 +2,8 @@ using UnityEngine;
 
 public class PlayRoomBasketTrigger : MonoBehaviour {
 	
-	public delegate void BaksetTriggerEvent(PlayRoomBasketTrigger trigger);
-	public event BaksetTriggerEvent OnBasketTrigger;
+	public delegate void BasketTriggerEvent(PlayRoomBasketTrigger trigger);
+	public event BasketTriggerEvent OnBasketTrigger;
 	
 	public void EnableTrigger () {
 		this.collider.enabled = true;

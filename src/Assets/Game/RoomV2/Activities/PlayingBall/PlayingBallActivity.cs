@@ -17,7 +17,7 @@ public class PlayingBallActivity : RoomActivity{
   private float chasingMoveSpeed = 2f;
   [SerializeField]
   private float randomMoveSpeed = 0.6f;
-  private float intervelToChaeckChasignTarget =1f;
+  private float distanceToCheckChasingTarget =1f;
   [SerializeField]
   private Transform randomAnimationNode;
   [SerializeField]
@@ -78,13 +78,13 @@ public class PlayingBallActivity : RoomActivity{
     petStateMachine = activityController.GetPet().stateMachine;
     rewardManager = PlayRoomBallRewardManager.GetManager();
     groundLayer = LayerMask.NameToLayer("Ground");
-    basketChecker.OnBallPassBakset += OnBallPassBasket;
+    basketChecker.OnBallPassBasket += OnBallPassBasket;
   }
 
   public override void OnStart() {
     base.OnStart();
     StartGiveConstantReward();
-    StartIdleActicity();
+    StartIdleActivity();
     foreach (PlayRoomBall ball in balls) {
       ball.Appear();
     }
@@ -146,7 +146,7 @@ public class PlayingBallActivity : RoomActivity{
     }
     if (isChasingBall && chasingTarget != null) {
       accTimeToCheckChasingTarget += Time.deltaTime;
-      if (accTimeToCheckChasingTarget >= 0 && Vector3.Distance(chasingTargetPosition, chasingTarget.transform.position) >= intervelToChaeckChasignTarget) {
+      if (accTimeToCheckChasingTarget >= 0 && Vector3.Distance(chasingTargetPosition, chasingTarget.transform.position) >= distanceToCheckChasingTarget) {
         accTimeToCheckChasingTarget -= accTimeToCheckChasingTarget;
         Vector3 alignedTarget = CalculateTotoMovingTarget(chasingTarget.transform.position);
         StartChasingState(alignedTarget);
@@ -183,7 +183,7 @@ public class PlayingBallActivity : RoomActivity{
     petStateMachine.StartState(lookAtBallState);
   }
   void OnLookAtBallComplete() {
-    StartIdleActicity();
+    StartIdleActivity();
   }
   bool IsTotoTired() {
     PetMoodManager moodManager = activityController.GetPet().MoodManager;
@@ -336,12 +336,12 @@ public class PlayingBallActivity : RoomActivity{
   }
   void OnPushBallComplete() {
     timesPushingBall++;
-    StartIdleActicity();
+    StartIdleActivity();
   }
   void CheckAfterChasing() {
     if (!CheckChasingBall()) {
       isChasingBall = false;
-      StartIdleActicity();
+      StartIdleActivity();
     }
   }
   PlayRoomBall FindChasingTarget(out Vector3 pos) {
@@ -381,8 +381,8 @@ public class PlayingBallActivity : RoomActivity{
 		}
 		return new Vector3(0,invalidPos-1,0);
 	}
-	bool TestTarget(Vector3 oringinalPos,Vector3 direction,out Vector3 result){
-		Vector3 testTarget = oringinalPos + (direction * standingDistanceToPushBall);
+	bool TestTarget(Vector3 originalPos,Vector3 direction,out Vector3 result){
+		Vector3 testTarget = originalPos + (direction * standingDistanceToPushBall);
 		NavMeshHit hit;
 		if(NavMesh.SamplePosition(testTarget, out hit, 5, -1)){
 			testTarget.y = hit.position.y;
@@ -394,7 +394,7 @@ public class PlayingBallActivity : RoomActivity{
 		result = Vector3.zero;
 		return false;
   }
-  void StartIdleActicity() {
+  void StartIdleActivity() {
     StartWalkingState();
     curSubActivity = PlayBallSubAcitivityEnum.IdleActivity;
   }
@@ -408,9 +408,9 @@ public class PlayingBallActivity : RoomActivity{
     }
     return false;
   }
-  bool OnGroundTouched(out Vector3 touchGoundPoint) {
+  bool OnGroundTouched(out Vector3 touchGroundPoint) {
     bool result = false;
-    touchGoundPoint = Vector3.zero;
+    touchGroundPoint = Vector3.zero;
     Camera mainCamera = cameraManager.GetCamera();
     Vector2 touchPos = Input.GetTouch(0).position;
     Ray CameraRay = mainCamera.ScreenPointToRay(touchPos);
@@ -418,16 +418,16 @@ public class PlayingBallActivity : RoomActivity{
     bool hasGroundHit = Physics.Raycast(CameraRay, out hitinfo, 999f, -1);
     if (hasGroundHit && hitinfo.collider.gameObject.layer == groundLayer) {
       result = true;
-      touchGoundPoint = hitinfo.point;
+      touchGroundPoint = hitinfo.point;
       DisableTotoHeadFollowing();
     }
     return result;
   }
 
-  void PlayTapParticle(Vector3 touchGoundPoint) {
+  void PlayTapParticle(Vector3 touchGroundPoint) {
     if (tapEffect != null) {
-      touchGoundPoint = Vector3Helper.ModifyY(touchGoundPoint, tapEffect.transform.position.y);
-      tapEffect.PlayEffect(touchGoundPoint);
+      touchGroundPoint = Vector3Helper.ModifyY(touchGroundPoint, tapEffect.transform.position.y);
+      tapEffect.PlayEffect(touchGroundPoint);
       RoomActivityController.GetController().GetSoundManager().PlayOneShot("tapground",0.2f);
     }
   }
