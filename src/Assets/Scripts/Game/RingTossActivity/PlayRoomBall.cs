@@ -95,8 +95,8 @@ public class PlayRoomBall : MonoBehaviour {
 	}
 
     #region Public method
-	// Set e useGravity
-	public void SetuseGravity(bool useGravity) {
+	// Set useGravity
+	public void SetUseGravity(bool useGravity) {
 		rigidbody.useGravity = useGravity;
 	}
 
@@ -219,11 +219,11 @@ public class PlayRoomBall : MonoBehaviour {
         Vector3 onScreen = Camera.main.WorldToScreenPoint(transform.position);
         onScreen.z = 0;
         // LastPositionInWorld on screen
-        Vector3 lastPositionInWorldOnSrceen = Camera.main.WorldToScreenPoint(lastPositionInWorld);
-        lastPositionInWorldOnSrceen.z = 0;
+        Vector3 lastPositionInWorldOnScreen = Camera.main.WorldToScreenPoint(lastPositionInWorld);
+        lastPositionInWorldOnScreen.z = 0;
 
         // Velocity on screen
-        Vector3 velocityOnScreen = (onScreen - lastPositionInWorldOnSrceen) / Time.deltaTime;
+        Vector3 velocityOnScreen = (onScreen - lastPositionInWorldOnScreen) / Time.deltaTime;
         dragStatisticsOnScreen.Record(velocityOnScreen, Time.deltaTime);
 
         // Distance in world

@@ -35,7 +35,7 @@ public class PlayRoomSquirrel : MonoBehaviour {
 	List<PlayRoomBall> ballInHands;
 	PlayRoomNut nutInHand;
 	
-	float intervelToLookAround = 5.0f;
+	float intervalToLookAround = 5.0f;
 	float accTimeToStartLookingAround = 0.0f;
 	string targetTransitionAnimWhenIdle;
 	
@@ -45,7 +45,7 @@ public class PlayRoomSquirrel : MonoBehaviour {
 	
 	public void TakeBall (PlayRoomBall ball) {
 		if (!this.ballInHands.Contains(ball)) {
-			ball.SetuseGravity(false);
+			ball.SetUseGravity(false);
 			this.ballInHands.Add(ball);
 		}
 	}
@@ -76,7 +76,7 @@ public class PlayRoomSquirrel : MonoBehaviour {
 	
 	void OnSwingStarted(PlayRoomSwingController swingController) {
 		this.swingStarted = true;
-		this.accTimeToStartLookingAround -= this.intervelToLookAround;
+		this.accTimeToStartLookingAround -= this.intervalToLookAround;
 		this.PlayAnimationWhenIdle("ReactWithToto01", 0.1f, false);
 	}
 	
@@ -121,7 +121,7 @@ public class PlayRoomSquirrel : MonoBehaviour {
 	public void StartIdleState ()
 	{
 		this.state = PlayRoomSquirrelState.Idle;
-		this.accTimeToStartLookingAround = -this.intervelToLookAround;
+		this.accTimeToStartLookingAround = -this.intervalToLookAround;
 		
 		this.ForcePlaySquirrelAnimation("Idle", 0.1f);
 	}
@@ -209,7 +209,7 @@ public class PlayRoomSquirrel : MonoBehaviour {
 	}
 	
 	void Idle () {
-		if (this.DetecteFlyingBall()) {
+		if (this.DetectFlyingBall()) {
 			this.StartDodgeState();
 		} else if (this.ballInHands.Count > 0) {
 			this.StartThrowBallState();
@@ -217,8 +217,8 @@ public class PlayRoomSquirrel : MonoBehaviour {
 			this.accTimeToStartLookingAround += Time.deltaTime;
 			
 			if (this.accTimeToStartLookingAround >= 0) {
-				this.accTimeToStartLookingAround -= intervelToLookAround;
-				intervelToLookAround = Random.Range(7.0f, 10.0f);
+				this.accTimeToStartLookingAround -= intervalToLookAround;
+				intervalToLookAround = Random.Range(7.0f, 10.0f);
 				if (swingStarted) {
 					this.ForcePlaySquirrelAnimation("ReactWithToto01", 0.1f);
 				} else {
@@ -228,7 +228,7 @@ public class PlayRoomSquirrel : MonoBehaviour {
 		}
 	}
 	
-	bool DetecteFlyingBall ()
+	bool DetectFlyingBall ()
 	{
 		PlayRoomBall[] allBalls = this.playingBallActivity.GetAllBalls();
 		

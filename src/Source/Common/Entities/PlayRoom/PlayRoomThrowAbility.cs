@@ -47,7 +47,7 @@ public class PlayRoomThrowAbility : MonoBehaviour {
 	public void StartThrow(Vector3 startDir, Vector3 target, Vector3 gravity) {
 		this.start = true;
 		this.curGravity = gravity;
-		this.velocity = this.CalculateVeclocityByStartDirection(startDir, target, gravity);
+		this.velocity = this.CalculateVelocityByStartDirection(startDir, target, gravity);
 		this.minY = target.y;
 		
 		this.lastPosition = this.transform.position;
@@ -76,7 +76,7 @@ public class PlayRoomThrowAbility : MonoBehaviour {
 		return Vector3.up * velocityY + (targetOnTheSamePlane - this.transform.position).normalized * speedOnXZ;
 	}
 	
-	Vector3 CalculateVeclocityByStartDirection (Vector3 startDir, Vector3 target, Vector3 gravity)
+	Vector3 CalculateVelocityByStartDirection (Vector3 startDir, Vector3 target, Vector3 gravity)
 	{
 		Vector3 targetOnTheSamePlane = target;
 		targetOnTheSamePlane.y = this.transform.position.y;
