@@ -30,7 +30,7 @@ public class RewardManager : MonoBehaviour {
 	
 	protected virtual void Awake()
 	{
-		PreapreManager ();
+		PrepareManager ();
 		
 		moodManager = GetComponent<PetMoodManager>();
 		
@@ -46,7 +46,7 @@ public class RewardManager : MonoBehaviour {
 		}
 	}
 	
-	protected virtual void PreapreManager()
+	protected virtual void PrepareManager()
 	{
 		if (rewardManager != null) {
 			Destroy (this);

@@ -8,7 +8,7 @@ public class PlayRoomManager : MonoBehaviour {
     static private PlayRoomManager manager = null;
 
     void Awake () {
-        PreapreManager();
+        PrepareManager();
 
         if (PetLoader.IsLoading()) {
             // Waiting for load complete
@@ -38,7 +38,7 @@ public class PlayRoomManager : MonoBehaviour {
     #endregion pet loading
 
     // Prepare manager
-    virtual protected void PreapreManager() {
+    virtual protected void PrepareManager() {
         if (manager != null) {
             Destroy(this);
         } else {

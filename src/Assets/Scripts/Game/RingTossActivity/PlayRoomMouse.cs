@@ -18,7 +18,7 @@ public class PlayRoomMouse : MonoBehaviour {
     public event MouseEventHandler onMovedToWindingUpPointComplete; 
     public event MouseEventHandler onWindingUpComplete; 
     public event MouseEventHandler onMovedToRunningStartPointComplete; 
-    public event MouseEventHandler onRuningComplete; 
+    public event MouseEventHandler onRunningComplete; 
     public event MouseEventHandler onCanceledBeforeRunning; 
 
     // Speed of mouse running
@@ -270,8 +270,8 @@ public class PlayRoomMouse : MonoBehaviour {
         curState = PlayRoomMouseStateEnum.StillOnGround;
 
         // It time is over, call back
-        if (onRuningComplete != null) {
-            onRuningComplete();
+        if (onRunningComplete != null) {
+            onRunningComplete();
         }
     }
 

@@ -24,7 +24,7 @@ public class PlayRoomMouseActivity : RoomActivity {
         mouse.GetDockItem().OnItemReleased += OnMouseItemReleased;
         mouse.onWindingUpComplete += OnWindingUpComplete;
         mouse.onMovedToRunningStartPointComplete += OnMouseStartRunning;
-        mouse.onRuningComplete += OnMouseRunningComplete;
+        mouse.onRunningComplete += OnMouseRunningComplete;
         mouse.onCanceledBeforeRunning += OnMouseCanceledBeforeRunning;
 	}
 

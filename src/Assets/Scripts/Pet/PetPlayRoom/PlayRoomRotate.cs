@@ -5,7 +5,7 @@ public class PlayRoomRotate
     private Transform rotateTarget;
     private Vector3 targetDirection;
     private float rotateSpeed; // radian per second
-    private Vector3 rotateStartFroward;
+    private Vector3 rotateStartForward;
     private float timeToRotate;
     private float accTimeToRotate;
 
@@ -15,7 +15,7 @@ public class PlayRoomRotate
         targetDirection = targetDir.normalized;
         rotateSpeed = speed;
 
-        rotateStartFroward = target.forward;
+        rotateStartForward = target.forward;
         timeToRotate = Mathf.Acos(Mathf.Clamp(Vector3.Dot(rotateTarget.forward, targetDirection), -1f, 1f)) / rotateSpeed;
         // just below zero when already facing it, so the first update completes the rotation
         accTimeToRotate = -Mathf.Max(timeToRotate, Mathf.Epsilon);
@@ -40,7 +40,7 @@ public class PlayRoomRotate
             }
 
             rotateTarget.forward = Vector3.Slerp(
-                rotateStartFroward,
+                rotateStartForward,
                 targetDirection,
                 (accTimeToRotate + timeToRotate) / timeToRotate
             );
