@@ -17,7 +17,7 @@ public class PlayRoomMemoryCupsSwapper : MonoBehaviour {
   private MemoryCupsSwapperState state;
   private PlayRoomMemoryCupManager cupManager;
   private int swapsNumber;
-  private int currenSwapsNumber;
+  private int currentSwapsNumber;
 
   private void Start() {
     cupManager = PlayRoomMemoryCupManager.GetManager();
@@ -39,7 +39,7 @@ public class PlayRoomMemoryCupsSwapper : MonoBehaviour {
     routePair.OnRoutePairExecuted += OnRoutePairExecuted;
     routePair.ExecuteRoutePair();
     swapsNumber = cupManager.GetSwapsNumber();
-    currenSwapsNumber++;
+    currentSwapsNumber++;
   }
 
   public void StopSwappingCups() {
@@ -61,12 +61,12 @@ public class PlayRoomMemoryCupsSwapper : MonoBehaviour {
   }
 
   private void ProceedSwapping() {
-    if (currenSwapsNumber < swapsNumber) {
+    if (currentSwapsNumber < swapsNumber) {
       SwapCupsRandomly();
     }
     else {
       SetState(MemoryCupsSwapperState.Idle);
-      currenSwapsNumber = 0;
+      currentSwapsNumber = 0;
       if (OnCupsSwapped != null) {
         OnCupsSwapped(this);
       }
@@ -75,7 +75,7 @@ public class PlayRoomMemoryCupsSwapper : MonoBehaviour {
 
   private void ProceedStopping() {
     SetState(MemoryCupsSwapperState.Idle);
-    currenSwapsNumber = 0;
+    currentSwapsNumber = 0;
     if (OnCupsSwapStop != null) {
       OnCupsSwapStop(this);
     }

@@ -17,11 +17,11 @@ public class PlayRoomMemoryRoute : MonoBehaviour {
   private PlayRoomMemoryCupManager cupManager;
 
   private void Start() {
-    InitPathvalues();
+    InitPathValues();
     cupManager = PlayRoomMemoryCupManager.GetManager();
   }
 
-  private void InitPathvalues() {
+  private void InitPathValues() {
     pathValuesForward = routePath.vec3;
     pathValuesBackward = routePath.vec3;
     System.Array.Reverse(pathValuesBackward);
