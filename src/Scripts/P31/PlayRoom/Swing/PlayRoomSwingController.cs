@@ -111,7 +111,7 @@ public class PlayRoomSwingController : MonoBehaviour {
 	}
 
 	private void OnHighSpeedAchieved(){
-		rewardManager.OnHightSpeed();
+		rewardManager.OnHighSpeed();
 		if (OnSwingHighSpeed != null){
 			OnSwingHighSpeed(this);
 		}

@@ -28,7 +28,7 @@ public class PlayRoomSwingRewardManager {
 		RewardManager.GetRewardManger().GiveReward(pushReward);
 	}
 
-	public void OnHightSpeed(){
+	public void OnHighSpeed(){
 		RewardManager.GetRewardManger().GiveReward(maxHeightReward);
 	}
 

@@ -98,7 +98,7 @@ public class PlayRoomSwing : RoomActivity {
 			else if( Input.touchCount > 0 )
 				touchPos =  (Vector3)Input.GetTouch(0).position;
 
-			Vector3 lostPosition = Camera.main.ScreenToViewportPoint(touchPos);
+			Vector3 lastPosition = Camera.main.ScreenToViewportPoint(touchPos);
 
 			yield return null;
 
@@ -109,7 +109,7 @@ public class PlayRoomSwing : RoomActivity {
 
 			Vector3 currentPosition = Camera.main.ScreenToViewportPoint(touchPos);
 
-			float deltaPosition = Vector3.Distance(currentPosition, lostPosition);
+			float deltaPosition = Vector3.Distance(currentPosition, lastPosition);
 
 			if (deltaPosition > Time.deltaTime && AssertState(SwingState.Swinning)) {
 				swingController.IncreaseSwingSpeedGradually(deltaPosition/5.0f);
