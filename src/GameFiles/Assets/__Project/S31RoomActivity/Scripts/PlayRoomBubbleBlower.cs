@@ -107,7 +107,7 @@ public class PlayRoomBubbleBlower : RoomActivity
 	public void ShowToolImmediately()
 	{
 		bubbleBlowerTool.Show();
-		bubbleBlowerTool.EnabableInput();
+		bubbleBlowerTool.EnableInput();
 		MoveToolToPositionIn();
 
 		switch(bubbleBlowerState)
@@ -124,14 +124,14 @@ public class PlayRoomBubbleBlower : RoomActivity
 	void HideToolImmediately()
 	{
 		bubbleBlowerTool.Hide();
-		bubbleBlowerTool.DisabableInput();
+		bubbleBlowerTool.DisableInput();
 		MoveToolToPositionIn();
 	}
 
 	void HideTool()
 	{
 		LeanTween.cancel(bubbleBlowerTool.gameObject);
-		bubbleBlowerTool.DisabableInput();
+		bubbleBlowerTool.DisableInput();
 
 		LeanTweenParams leanTweenParams = new LeanTweenParams();
 		leanTweenParams.easeType = LeanTweenType.easeInBack;

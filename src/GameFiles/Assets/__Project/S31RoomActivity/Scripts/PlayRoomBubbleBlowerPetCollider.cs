@@ -5,7 +5,7 @@ public class PlayRoomBubbleBlowerPetCollider : MonoBehaviour
 	[SerializeField]
 	PetAttachPointType colliderAttachPointType = PetAttachPointType.Body;
 
-	public PetAttachPointType GetCclliderAttachPointType()
+	public PetAttachPointType GetColliderAttachPointType()
 	{
 		return colliderAttachPointType;
 	}

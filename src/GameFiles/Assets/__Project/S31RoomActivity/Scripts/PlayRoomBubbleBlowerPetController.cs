@@ -44,7 +44,7 @@ public class PlayRoomBubbleBlowerPetController : MonoBehaviour
 		foreach(var petColliderPrefab in petColliderPrefabs)
 		{
 			PlayRoomBubbleBlowerPetCollider collider = (PlayRoomBubbleBlowerPetCollider)Instantiate(petColliderPrefab);
-			pet.Attach(collider.transform, collider.GetCclliderAttachPointType());
+			pet.Attach(collider.transform, collider.GetColliderAttachPointType());
 			petColliders.Add(collider);
 		}
 	}
@@ -204,11 +204,11 @@ public class PlayRoomBubbleBlowerPetController : MonoBehaviour
 		SetState(PetCotrollerState.TotoJumping);
 		PetPlayRoomBubbleJumpState petPlayRoomBubbleJumpState = new PetPlayRoomBubbleJumpState(bubble);
 		petPlayRoomBubbleJumpState.OnCompleted += HandleOnCompletedJumpingState;
-		petPlayRoomBubbleJumpState.OnOnJumpAtBubbleFailed += HandleOnOnJumpAtBubbleFailed;
+		petPlayRoomBubbleJumpState.OnJumpAtBubbleFailed += HandleOnJumpAtBubbleFailed;
 		petStateMachine.StartState(petPlayRoomBubbleJumpState);
 	}
 
-	void HandleOnOnJumpAtBubbleFailed(PlayRoomBubble bubble)
+	void HandleOnJumpAtBubbleFailed(PlayRoomBubble bubble)
 	{
 		bubbleContainer.FlyOutBubble(bubble);
 	}

@@ -35,18 +35,18 @@ public class PlayRoomBubbleBlowerTool : MonoBehaviour
 
 	void OnDestroy()
 	{
-		DisabableInput();
+		DisableInput();
 	}
 
-	public void EnabableInput()
+	public void EnableInput()
 	{
-		DisabableInput();
+		DisableInput();
 		blowerToolInput.OnTouch += HandleOnTouch;
 		blowerToolCollider.enabled = true;
 		UnityInputDetectorBehaviour.OnTouchReleaseAnywhere += HandleOnTouchReleaseAnywhere;
 	}
 
-	public void DisabableInput()
+	public void DisableInput()
 	{
 		blowerToolInput.OnTouch -= HandleOnTouch;
 		blowerToolCollider.enabled = false;

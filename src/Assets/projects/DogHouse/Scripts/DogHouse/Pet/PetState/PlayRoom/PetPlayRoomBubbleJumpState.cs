@@ -30,7 +30,7 @@ public class PetPlayRoomBubbleJumpState : PetBaseState
     private RandomList<JumpAnimationName> randomJumpAnimationNames;
 
     public delegate void PetPlayRoomBubbleJumpStateHandler(PlayRoomBubble bubble);
-    public event PetPlayRoomBubbleJumpStateHandler OnOnJumpAtBubbleFailed;
+    public event PetPlayRoomBubbleJumpStateHandler OnJumpAtBubbleFailed;
 
     public PetPlayRoomBubbleJumpState(PlayRoomBubble bubbleToBurst)
     {
@@ -83,7 +83,7 @@ public class PetPlayRoomBubbleJumpState : PetBaseState
         bool isAwayFromBubble = AssertAwayFromBubble();
         if (isAwayFromBubble)
         {
-            StartGointToBubble();
+            StartGoingToBubble();
         }
         else
         {
@@ -151,7 +151,7 @@ public class PetPlayRoomBubbleJumpState : PetBaseState
         this.headController.SetLockEyes(true);
     }
 
-    private void StartGointToBubble()
+    private void StartGoingToBubble()
     {
         SetStatePhase(JumpStatePhase.GoingToBubble);
         this.pet.animationManager.CrossFadeAnimation(PetAnimationNames.run, 0.1f);
@@ -179,9 +179,9 @@ public class PetPlayRoomBubbleJumpState : PetBaseState
         {
             // If the bubble is not null, then let's wait for it to burst and let 
             // the controller know that he didn't get the reward he was expecting.
-            if (OnOnJumpAtBubbleFailed != null)
+            if (OnJumpAtBubbleFailed != null)
             {
-                OnOnJumpAtBubbleFailed(bubbleToBurst);
+                OnJumpAtBubbleFailed(bubbleToBurst);
             }
             bubbleToBurst.OnBubbleBurst -= HandleOnBubbleBurst;
         }

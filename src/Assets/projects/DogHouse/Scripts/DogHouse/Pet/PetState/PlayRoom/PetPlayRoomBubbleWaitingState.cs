@@ -71,10 +71,10 @@ public class PetPlayRoomBubbleWaitingState : PetBaseState
         switch (statePhase)
         {
             case WaitingStatePhase.WaitingToGoToStartPosition:
-                bool isTimeToGo = AsserTimeBeforeGoingPassed();
+                bool isTimeToGo = AssertTimeBeforeGoingPassed();
                 if (isTimeToGo)
                 {
-                    StartGointToStartPosition();
+                    StartGoingToStartPosition();
                 }
                 break;
             case WaitingStatePhase.GoingToStartPosition:
@@ -93,7 +93,7 @@ public class PetPlayRoomBubbleWaitingState : PetBaseState
         }
     }
 
-    private bool AsserTimeBeforeGoingPassed()
+    private bool AssertTimeBeforeGoingPassed()
     {
         bool result = false;
         float timeBeforeGoing = 2;
@@ -130,7 +130,7 @@ public class PetPlayRoomBubbleWaitingState : PetBaseState
         return reached;
     }
 
-    private void StartGointToStartPosition()
+    private void StartGoingToStartPosition()
     {
         SetStatePhase(WaitingStatePhase.GoingToStartPosition);
         pet.animationManager.CrossFadeAnimation(PetAnimationNames.walk, 0.1f);

@@ -75,10 +75,10 @@ public class PetPlayRoomBubbleWatchingState : PetBaseState
         switch (statePhase)
         {
             case WatchingStatePhase.WatchingBeforeGoingToBubbleDestination:
-                bool isTimeToGo = AsserTimeBeforeGoingPassed();
+                bool isTimeToGo = AssertTimeBeforeGoingPassed();
                 if (isTimeToGo)
                 {
-                    StartGointToBubbleDestination();
+                    StartGoingToBubbleDestination();
                 }
                 break;
             case WatchingStatePhase.GoingToBubbleDestination:
@@ -97,7 +97,7 @@ public class PetPlayRoomBubbleWatchingState : PetBaseState
         }
     }
 
-    private bool AsserTimeBeforeGoingPassed()
+    private bool AssertTimeBeforeGoingPassed()
     {
         bool result = false;
         float timeBeforeGoing = 1;
@@ -134,7 +134,7 @@ public class PetPlayRoomBubbleWatchingState : PetBaseState
         return reached;
     }
 
-    private void StartGointToBubbleDestination()
+    private void StartGoingToBubbleDestination()
     {
         SetStatePhase(WatchingStatePhase.GoingToBubbleDestination);
         Vector3 bubbleFlyDestination = this.bubbleToWatch.GetBubbleFlyDestination();
