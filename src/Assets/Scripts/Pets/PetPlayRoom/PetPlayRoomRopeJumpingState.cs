@@ -29,8 +29,8 @@ public class PetPlayRoomRopeJumpingState : PetBaseState
 
     private bool AssertPhase(JumpingPhase jumpingPhase)
     {
-        var shouldSetPhase = (this.jumpingPhase == jumpingPhase);
-        return shouldSetPhase;
+        var isInPhase = (this.jumpingPhase == jumpingPhase);
+        return isInPhase;
     }
 
     public void RopeEnter(PlayRoomRope rope)

@@ -6,7 +6,7 @@ public class PetPlayRoomIdleState : PetBaseState
 {
     // Time that it waits to play the random animation, after the state begins.
     private const float timeToAnimation = 5f;
-    private const float intervelToLookAtFinger = .5f;
+    private const float intervalToLookAtFinger = .5f;
 
     // instance vars
     private MoodRandomAnimations[] randomAnimations;
@@ -106,7 +106,7 @@ public class PetPlayRoomIdleState : PetBaseState
 
     private void PlayRandomAnimation()
     {
-        string animationProspect = GetAvailableRandomAniamtions();
+        string animationProspect = GetAvailableRandomAnimation();
         if (animationProspect != null)
         {
             this.isAnimationPlaying = true;
@@ -123,7 +123,7 @@ public class PetPlayRoomIdleState : PetBaseState
         }
     }
 
-    private string GetAvailableRandomAniamtions()
+    private string GetAvailableRandomAnimation()
     {
         string animation = null;
         foreach (MoodRandomAnimations randomAnimation in this.randomAnimations)

@@ -81,9 +81,9 @@ public class PetPlayRoomChasingMouse : PetMoveState
             }
         }
 
-        float distanceToBoll = Vector3.Distance(finalChasingTarget.position, pet.transform.position);
+        float distanceToMouse = Vector3.Distance(finalChasingTarget.position, pet.transform.position);
         // adjust animation base on distance
-        if (!isMouseRunning && !isPounceAnimationPlayed && distanceToBoll <= playingPounceDistance)
+        if (!isMouseRunning && !isPounceAnimationPlayed && distanceToMouse <= playingPounceDistance)
         {
             isPounceAnimationPlayed = true;
             pet.animationManager.CrossFadeAnimation("PounceMouse", 0.1f);
@@ -91,7 +91,7 @@ public class PetPlayRoomChasingMouse : PetMoveState
             StopLookingAtTarget();
         }
 
-        if (!isMouseRunning && distanceToBoll <= stoppingDistance)
+        if (!isMouseRunning && distanceToMouse <= stoppingDistance)
         {
             isRunning = false;
         }
