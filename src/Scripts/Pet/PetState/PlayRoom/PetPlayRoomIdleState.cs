@@ -115,7 +115,7 @@ public class PetPlayRoomIdleState : PetBaseState
                 OnStartToPlayRandomAnimation();
             }
 
-            animationName = animationProspect.ToString();
+            animationName = animationProspect;
             this.pet.animationManager.CrossFadeAnimation(animationName, 0.3f, 0.1f, -1);
             this.pet.SoundManager.Play(animationName.ToLower(), 1f, false);
 
