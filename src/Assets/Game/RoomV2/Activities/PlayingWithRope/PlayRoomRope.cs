@@ -53,7 +53,6 @@ public class PlayRoomRope : RoomActivity {
   }
 
   public override void TryCancel() {
-    RopeState state = this.state;
     switch (state) {
       case RopeState.TotoGoingTo:
       case RopeState.TotoReady:
@@ -156,7 +155,7 @@ public class PlayRoomRope : RoomActivity {
 
   private void OnTotoReady() {
     bool ropeIsPrepared = this.ropeController.IsRopePrepared();
-    RopeState nextState = ((!ropeIsPrepared) ? RopeState.TotoReady : RopeState.TotoAndRopeReady);
+    RopeState nextState = ropeIsPrepared ? RopeState.TotoAndRopeReady : RopeState.TotoReady;
     this.SetState(nextState);
     AlignPet();
 
