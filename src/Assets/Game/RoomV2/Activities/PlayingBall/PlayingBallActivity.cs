@@ -147,7 +147,7 @@ public class PlayingBallActivity : RoomActivity{
     if (isChasingBall && chasingTarget != null) {
       accTimeToCheckChasingTarget += Time.deltaTime;
       if (accTimeToCheckChasingTarget >= 0 && Vector3.Distance(chasingTargetPosition, chasingTarget.transform.position) >= distanceToCheckChasingTarget) {
-        accTimeToCheckChasingTarget -= accTimeToCheckChasingTarget;
+        accTimeToCheckChasingTarget = 0f;
         Vector3 alignedTarget = CalculateTotoMovingTarget(chasingTarget.transform.position);
         StartChasingState(alignedTarget);
       }
@@ -300,7 +300,7 @@ public class PlayingBallActivity : RoomActivity{
     chasingTarget = FindChasingTarget(out alignedPos);
     if (chasingTarget != null) {
       isChasingBall = true;
-      accTimeToCheckChasingTarget -= accTimeToCheckChasingTarget;
+      accTimeToCheckChasingTarget = 0f;
       activityController.GetPet().HeadController.FollowTarget(chasingTarget.transform);
       activityController.GetPet().HeadController.SetMaxHeadAngle(50);
       activityController.GetPet().HeadController.SetLockEyes(false);
