@@ -15,14 +15,14 @@ public class PetSwingJumpOffState : PetBaseState
     {
         pet.animationManager.CrossFadeAnimation("SwingJumpOff", 0.1f);
         pet.SoundManager.PlayOneShot("jumpoffswing", 1f);
-        LeanTweenParams lparam0 = new LeanTweenParams();
-        lparam0.onComplete = "OnAnimationEvent";
-        lparam0.onCompleteParams = "JumpOffSwing";
-        lparam0.onCompleteTarget = pet.gameObject;
+        LeanTweenParams lparam = new LeanTweenParams();
+        lparam.onComplete = "OnAnimationEvent";
+        lparam.onCompleteParams = "JumpOffSwing";
+        lparam.onCompleteTarget = pet.gameObject;
 
         Transform positionJumpOn = swing.GetPositionJumpOn();
         pet.transform.parent = positionJumpOn;
-        LeanTween.moveLocal(pet.gameObject, Vector3.zero, 1.1f, lparam0.ToHash());
+        LeanTween.moveLocal(pet.gameObject, Vector3.zero, 1.1f, lparam.ToHash());
     }
 
     private void OnComplete()

@@ -15,16 +15,16 @@ public class PetSwingJumpOnState : PetBaseState
         pet.EffectManager.HideShadow();
         pet.animationManager.CrossFadeAnimation("SwingJumpOn", 0.1f);
         pet.SoundManager.PlayOneShot("jumponswing", 1f);
-        LeanTweenParams lparam0 = new LeanTweenParams();
-        lparam0.easeType = LeanTweenType.easeOutQuad;
-        lparam0.onCompleteTarget = pet.gameObject;
-        lparam0.onComplete = "OnAnimationEvent";
-        lparam0.onCompleteParams = "SitInSwing";
+        LeanTweenParams lparam = new LeanTweenParams();
+        lparam.easeType = LeanTweenType.easeOutQuad;
+        lparam.onCompleteTarget = pet.gameObject;
+        lparam.onComplete = "OnAnimationEvent";
+        lparam.onCompleteParams = "SitInSwing";
 
         Transform positionJumpOn = swing.GetPositionJumpOn();
         pet.transform.parent = positionJumpOn;
         LeanTween.rotateLocal(pet.gameObject, Vector3.zero, 0.3f, new LeanTweenParams().ToHash());
-        LeanTween.moveLocal(pet.gameObject, Vector3.zero, 0.5f, lparam0.ToHash());
+        LeanTween.moveLocal(pet.gameObject, Vector3.zero, 0.5f, lparam.ToHash());
     }
 
     public void SitInSwing()
