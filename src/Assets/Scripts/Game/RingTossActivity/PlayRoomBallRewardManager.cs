@@ -10,7 +10,7 @@ public class PlayRoomBallRewardManager {
     private MoodDataObj squirrelHitReward;
 
     private PlayRoomBallRewardManager() {
-        ballPushReward = CreateBallPushRewardReward();
+        ballPushReward = CreateBallPushReward();
         ballGoalReward = new MoodDataObj(Moods.Happiness, 0.5f);
         squirrelHitReward = new MoodDataObj(Moods.Happiness, 0.5f);
     }
@@ -18,7 +18,7 @@ public class PlayRoomBallRewardManager {
     private static PlayRoomBallRewardManager manager = null;
 
     // Create ball push reward
-    private List<MoodDataObj> CreateBallPushRewardReward() {
+    private List<MoodDataObj> CreateBallPushReward() {
         List<MoodDataObj> rewardList = new List<MoodDataObj>();
         rewardList.Add(new MoodDataObj(Moods.Hunger, -0.5f));
         rewardList.Add(new MoodDataObj(Moods.Hygiene, -0.4f));

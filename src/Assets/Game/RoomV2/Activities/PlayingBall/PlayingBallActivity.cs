@@ -413,9 +413,9 @@ public class PlayingBallActivity : RoomActivity{
     touchGroundPoint = Vector3.zero;
     Camera mainCamera = cameraManager.GetCamera();
     Vector2 touchPos = Input.GetTouch(0).position;
-    Ray CameraRay = mainCamera.ScreenPointToRay(touchPos);
+    Ray cameraRay = mainCamera.ScreenPointToRay(touchPos);
     RaycastHit hitinfo;
-    bool hasGroundHit = Physics.Raycast(CameraRay, out hitinfo, 999f, -1);
+    bool hasGroundHit = Physics.Raycast(cameraRay, out hitinfo, 999f, -1);
     if (hasGroundHit && hitinfo.collider.gameObject.layer == groundLayer) {
       result = true;
       touchGroundPoint = hitinfo.point;
