@@ -28,7 +28,7 @@ public class PlayRoomSwingRewardManager {
 		RewardManager.GetRewardManager().GiveReward(pushReward);
 	}
 
-	public void OnHightSpeed(){
+	public void OnHighSpeed(){
 		RewardManager.GetRewardManager().GiveReward(maxHeightReward);
 	}
 

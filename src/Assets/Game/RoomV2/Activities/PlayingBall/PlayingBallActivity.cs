@@ -17,7 +17,7 @@ public class PlayingBallActivity : RoomActivity{
   private float chasingMoveSpeed = 2f;
   [SerializeField]
   private float randomMoveSpeed = 0.6f;
-  private float intervelToChaeckChasignTarget =1f;
+  private float distanceToCheckChasingTarget =1f;
   [SerializeField]
   private Transform randomAnimationNode;
   [SerializeField]
@@ -38,7 +38,7 @@ public class PlayingBallActivity : RoomActivity{
   private bool allowRefuse = true;
   private PlayRoomBall chasingTarget;
   private PlayRoomBall newlyThrownBall;
-	private GameObject gameobjectToCaculateMovingTarget;
+	private GameObject gameObjectToCalculateMovingTarget;
   private Vector3 chasingTargetPosition;
   private int timesPushingBall = 0;
   int invalidPos = -10000;
@@ -60,7 +60,7 @@ public class PlayingBallActivity : RoomActivity{
   #endregion
   // Use this for initialization
   void Awake() {
-    gameobjectToCaculateMovingTarget = new GameObject("GameobjectToCaculateMovingTarget");
+    gameObjectToCalculateMovingTarget = new GameObject("GameobjectToCaculateMovingTarget");
     partitioningPlane = new Plane(partitioningPlaneReference.forward, partitioningPlaneReference.position);
     SetIsRunning(false);
   }
@@ -78,13 +78,13 @@ public class PlayingBallActivity : RoomActivity{
     petStateMachine = activityController.GetPet().stateMachine;
     rewardManager = PlayRoomBallRewardManager.GetManager();
     groundLayer = LayerMask.NameToLayer("Ground");
-    basketChecker.OnBallPassBakset += OnBallPassBasket;
+    basketChecker.OnBallPassBasket += OnBallPassBasket;
   }
 
   public override void OnStart() {
     base.OnStart();
     StartGiveConstantReward();
-    StartIdleActicity();
+    StartIdleActivity();
     foreach (PlayRoomBall ball in balls) {
       ball.Appear();
     }
@@ -146,9 +146,9 @@ public class PlayingBallActivity : RoomActivity{
     }
     if (isChasingBall && chasingTarget != null) {
       accTimeToCheckChasingTarget += Time.deltaTime;
-      if (accTimeToCheckChasingTarget >= 0 && Vector3.Distance(chasingTargetPosition, chasingTarget.transform.position) >= intervelToChaeckChasignTarget) {
-        accTimeToCheckChasingTarget -= accTimeToCheckChasingTarget;
-        Vector3 alignedTarget = CaculateTotoMovingTarget(chasingTarget.transform.position);
+      if (accTimeToCheckChasingTarget >= 0 && Vector3.Distance(chasingTargetPosition, chasingTarget.transform.position) >= distanceToCheckChasingTarget) {
+        accTimeToCheckChasingTarget = 0f;
+        Vector3 alignedTarget = CalculateTotoMovingTarget(chasingTarget.transform.position);
         StartChasingState(alignedTarget);
       }
     }
@@ -183,7 +183,7 @@ public class PlayingBallActivity : RoomActivity{
     petStateMachine.StartState(lookAtBallState);
   }
   void OnLookAtBallComplete() {
-    StartIdleActicity();
+    StartIdleActivity();
   }
   bool IsTotoTired() {
     PetMoodManager moodManager = activityController.GetPet().MoodManager;
@@ -221,12 +221,12 @@ public class PlayingBallActivity : RoomActivity{
       PlayRoomBall enteredBall = dr.GetComponent<PlayRoomBall>();
       Vector3 throwDirection = enteredBall.GetDragDirectionOnScreen();
 
-      float angleToHoop = Vector3.Angle(throwDirection, CaculateTargetDirection(dr.transform.position, hoopTarget.position));
-      float angleToSquirrel = Vector3.Angle(throwDirection, CaculateTargetDirection(dr.transform.position, squirrelTarget.position));
+      float angleToHoop = Vector3.Angle(throwDirection, CalculateTargetDirection(dr.transform.position, hoopTarget.position));
+      float angleToSquirrel = Vector3.Angle(throwDirection, CalculateTargetDirection(dr.transform.position, squirrelTarget.position));
 
       float angleToGravityDirection = Vector3.Angle(throwDirection, Vector3.right) / 180f;
-      float angleToHoopInWorldSpace = CaculateAngleOnXZInWorldSpace(dr.transform.position, hoopTarget.position, enteredBall);
-      float angleToSquirrelInWorldSpace = CaculateAngleOnXZInWorldSpace(dr.transform.position, squirrelTarget.position, enteredBall);
+      float angleToHoopInWorldSpace = CalculateAngleOnXZInWorldSpace(dr.transform.position, hoopTarget.position, enteredBall);
+      float angleToSquirrelInWorldSpace = CalculateAngleOnXZInWorldSpace(dr.transform.position, squirrelTarget.position, enteredBall);
       bool toBasket = false;
 
       if ((angleToHoop <= 30f && angleToHoopInWorldSpace < 20f) || angleToHoopInWorldSpace < 15f) {
@@ -273,7 +273,7 @@ public class PlayingBallActivity : RoomActivity{
   private void SendBallThrownToBasketEvent(){
     activityController.GetPet().SendMessage("OnAnimationEvent", "OnBallThrownToBasket");
   }
-  float CaculateAngleOnXZInWorldSpace(Vector3 dragEndPos,Vector3 targetPos,PlayRoomBall ball) {
+  float CalculateAngleOnXZInWorldSpace(Vector3 dragEndPos,Vector3 targetPos,PlayRoomBall ball) {
     Vector3 targetDir = (targetPos - dragEndPos);
     targetDir.y = 0f;
     Vector3 dragEndVelocity = ball.GetDragVelocityInWorld();
@@ -281,7 +281,7 @@ public class PlayingBallActivity : RoomActivity{
     float angle = Vector3.Angle(targetDir, dragEndVelocity);
     return angle;
   }
-  Vector3 CaculateTargetDirection(Vector3 dragEndPos,Vector3 targetPos) {
+  Vector3 CalculateTargetDirection(Vector3 dragEndPos,Vector3 targetPos) {
     Vector3 dragEndScreenPos = Camera.main.WorldToScreenPoint(dragEndPos);
     dragEndScreenPos.z = 0f;
     Vector3 targetScreenPos = Camera.main.WorldToScreenPoint(targetPos);
@@ -300,7 +300,7 @@ public class PlayingBallActivity : RoomActivity{
     chasingTarget = FindChasingTarget(out alignedPos);
     if (chasingTarget != null) {
       isChasingBall = true;
-      accTimeToCheckChasingTarget -= accTimeToCheckChasingTarget;
+      accTimeToCheckChasingTarget = 0f;
       activityController.GetPet().HeadController.FollowTarget(chasingTarget.transform);
       activityController.GetPet().HeadController.SetMaxHeadAngle(50);
       activityController.GetPet().HeadController.SetLockEyes(false);
@@ -336,18 +336,18 @@ public class PlayingBallActivity : RoomActivity{
   }
   void OnPushBallComplete() {
     timesPushingBall++;
-    StartIdleActicity();
+    StartIdleActivity();
   }
   void CheckAfterChasing() {
     if (!CheckChasingBall()) {
       isChasingBall = false;
-      StartIdleActicity();
+      StartIdleActivity();
     }
   }
   PlayRoomBall FindChasingTarget(out Vector3 pos) {
     if (newlyThrownBall != null) {
       if (newlyThrownBall.rigidbody.velocity.magnitude <= ballSpeedToChase) {
-        Vector3 target = CaculateTotoMovingTarget(newlyThrownBall.transform.position);
+        Vector3 target = CalculateTotoMovingTarget(newlyThrownBall.transform.position);
         if (target.y > invalidPos) {
           pos = target;
           return newlyThrownBall;
@@ -360,7 +360,7 @@ public class PlayingBallActivity : RoomActivity{
 	bool IsPointFarAway(Vector3 point){
 		return partitioningPlane.GetSide(point);
 	}
-	private Vector3 CaculateTotoMovingTarget(Vector3 pushTargetPos){
+	private Vector3 CalculateTotoMovingTarget(Vector3 pushTargetPos){
 		Vector3 vectorFromCameraToTarget;
 		List<Vector3> moveTargetDirectionList;
     Vector3 result;
@@ -368,12 +368,12 @@ public class PlayingBallActivity : RoomActivity{
     cameraWorldPos.y = pushTargetPos.y;
     vectorFromCameraToTarget = (pushTargetPos - cameraWorldPos).normalized;
 
-    gameobjectToCaculateMovingTarget.transform.LookAt(gameobjectToCaculateMovingTarget.transform.position + (vectorFromCameraToTarget * 10f), Vector3.up);
+    gameObjectToCalculateMovingTarget.transform.LookAt(gameObjectToCalculateMovingTarget.transform.position + (vectorFromCameraToTarget * 10f), Vector3.up);
 		moveTargetDirectionList = new List<Vector3>();
-		moveTargetDirectionList.Add(gameobjectToCaculateMovingTarget.transform.forward);
-		moveTargetDirectionList.Add(-gameobjectToCaculateMovingTarget.transform.right);
-		moveTargetDirectionList.Add(gameobjectToCaculateMovingTarget.transform.right);
-		moveTargetDirectionList.Add(-gameobjectToCaculateMovingTarget.transform.forward);
+		moveTargetDirectionList.Add(gameObjectToCalculateMovingTarget.transform.forward);
+		moveTargetDirectionList.Add(-gameObjectToCalculateMovingTarget.transform.right);
+		moveTargetDirectionList.Add(gameObjectToCalculateMovingTarget.transform.right);
+		moveTargetDirectionList.Add(-gameObjectToCalculateMovingTarget.transform.forward);
 		foreach(Vector3 currentTargetDirection in moveTargetDirectionList){
 			if(TestTarget(pushTargetPos,currentTargetDirection,out result)){
 				return result;
@@ -381,8 +381,8 @@ public class PlayingBallActivity : RoomActivity{
 		}
 		return new Vector3(0,invalidPos-1,0);
 	}
-	bool TestTarget(Vector3 oringinalPos,Vector3 direction,out Vector3 result){
-		Vector3 testTarget = oringinalPos + (direction * standingDistanceToPushBall);
+	bool TestTarget(Vector3 originalPos,Vector3 direction,out Vector3 result){
+		Vector3 testTarget = originalPos + (direction * standingDistanceToPushBall);
 		NavMeshHit hit;
 		if(NavMesh.SamplePosition(testTarget, out hit, 5, -1)){
 			testTarget.y = hit.position.y;
@@ -394,7 +394,7 @@ public class PlayingBallActivity : RoomActivity{
 		result = Vector3.zero;
 		return false;
   }
-  void StartIdleActicity() {
+  void StartIdleActivity() {
     StartWalkingState();
     curSubActivity = PlayBallSubAcitivityEnum.IdleActivity;
   }
@@ -408,26 +408,26 @@ public class PlayingBallActivity : RoomActivity{
     }
     return false;
   }
-  bool OnGroundTouched(out Vector3 touchGoundPoint) {
+  bool OnGroundTouched(out Vector3 touchGroundPoint) {
     bool result = false;
-    touchGoundPoint = Vector3.zero;
+    touchGroundPoint = Vector3.zero;
     Camera mainCamera = cameraManager.GetCamera();
     Vector2 touchPos = Input.GetTouch(0).position;
-    Ray CameraRay = mainCamera.ScreenPointToRay(touchPos);
+    Ray cameraRay = mainCamera.ScreenPointToRay(touchPos);
     RaycastHit hitinfo;
-    bool hasGroundHit = Physics.Raycast(CameraRay, out hitinfo, 999f, -1);
+    bool hasGroundHit = Physics.Raycast(cameraRay, out hitinfo, 999f, -1);
     if (hasGroundHit && hitinfo.collider.gameObject.layer == groundLayer) {
       result = true;
-      touchGoundPoint = hitinfo.point;
+      touchGroundPoint = hitinfo.point;
       DisableTotoHeadFollowing();
     }
     return result;
   }
 
-  void PlayTapParticle(Vector3 touchGoundPoint) {
+  void PlayTapParticle(Vector3 touchGroundPoint) {
     if (tapEffect != null) {
-      touchGoundPoint = Vector3Helper.ModifyY(touchGoundPoint, tapEffect.transform.position.y);
-      tapEffect.PlayEffect(touchGoundPoint);
+      touchGroundPoint = Vector3Helper.ModifyY(touchGroundPoint, tapEffect.transform.position.y);
+      tapEffect.PlayEffect(touchGroundPoint);
       RoomActivityController.GetController().GetSoundManager().PlayOneShot("tapground",0.2f);
     }
   }
