@@ -10,11 +10,11 @@ public class FoodRoomIceCream : MonoBehaviour
 	public event IceCreamEventHandler OnIceCreamMade;
 	public event IceCreamEventHandler OnIceCreamMoveOut;
 	public event IceCreamEventHandler OnIceCreamEaten;
-	public event IceCreamEventHandler OnIceCreamCanceld;
+	public event IceCreamEventHandler OnIceCreamCanceled;
 	public event IceCreamEventHandler OnIceCreamStartDrag;
 	public event IceCreamEventHandler OnTriggerEatEvent;
 	public event IceCreamEventHandler OnIceCreamMovedToEatPosition;
-	private const float automaticallyFinishingLegth = 0.2f;
+	private const float automaticallyFinishingLength = 0.2f;
 	[SerializeField]
 	private Pet	pet;
 	[SerializeField]
@@ -60,7 +60,7 @@ public class FoodRoomIceCream : MonoBehaviour
 	private bool		isMade = false;
 	private bool		isGrowing = false;
 	private bool		isStopping = false;
-	private bool		enableMechine = false;
+	private bool		enableMachine = false;
 	private int 		curColorId = 0;
 	private bool		isButtonHighlighting;
 	private SoundManager	soundManager;
@@ -104,12 +104,12 @@ public class FoodRoomIceCream : MonoBehaviour
 		{
 			if(isGrowing)
 			{
-				if(uvPercentage <= (1 - automaticallyFinishingLegth))
+				if(uvPercentage <= (1 - automaticallyFinishingLength))
 				{
 					Grow();
 				}
 			}
-			if(uvPercentage > (1 - automaticallyFinishingLegth) && uvPercentage < 0.99f)
+			if(uvPercentage > (1 - automaticallyFinishingLength) && uvPercentage < 0.99f)
 			{
 				Grow();
 			}
@@ -158,7 +158,7 @@ public class FoodRoomIceCream : MonoBehaviour
 		iceCreamString.Reset();
 		
 		isMade = false;
-		enableMechine = true;
+		enableMachine = true;
 		isCanceled = false;
 		isToMoveOut = false;
 	}
@@ -238,10 +238,10 @@ public class FoodRoomIceCream : MonoBehaviour
 		uvPercentage = Mathf.Clamp(uvPercentage, 0, 1);
 		PlayAnimation();
 		iceCreamString.SetCurFinishedPercentage(uvPercentage);
-		if(enableMechine && uvPercentage > completePercentage) 
+		if(enableMachine && uvPercentage > completePercentage) 
 		{
 			iceCreamString.StartOut();
-			enableMechine = false;
+			enableMachine = false;
 		}
 		if(uvPercentage >= 0.99f)
 		{
@@ -546,9 +546,9 @@ public class FoodRoomIceCream : MonoBehaviour
 		ToggleCollider(false);
 		transform.position = originalPos;
 		
-		if(OnIceCreamCanceld != null)
+		if(OnIceCreamCanceled != null)
 		{
-			OnIceCreamCanceld();
+			OnIceCreamCanceled();
 		}
 	}
 

@@ -19,7 +19,7 @@ public class FoodRoomIceCreamButton : MonoBehaviour {
 		UnityInputDetectorBehaviour.OnTouchReleaseAnywhere += OnButtonRelease;
 		iceCream.OnIceCreamReady += Enable;
 		iceCream.OnIceCreamMade += Disable;
-		iceCream.OnIceCreamCanceld += Disable;
+		iceCream.OnIceCreamCanceled += Disable;
 		Disable();
 	}
 
