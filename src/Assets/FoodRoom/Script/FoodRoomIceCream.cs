@@ -287,8 +287,7 @@ public class FoodRoomIceCream : MonoBehaviour
 	{
 		FoodRoomSprinkle[]	sprinkles = GetComponentsInChildren<FoodRoomSprinkle>();
 		CapsuleCollider cc = collider as CapsuleCollider;
-		float capsulePercentage = cc.height;
-		float positionMin = (capsulePercentage) * percentage - cc.center.y - cc.radius;
+		float positionMin = cc.height * percentage - cc.center.y - cc.radius;
 		foreach(FoodRoomSprinkle sprinkle in sprinkles)
 		{
 			if(sprinkle.transform.localPosition.y > positionMin)
@@ -300,8 +299,6 @@ public class FoodRoomIceCream : MonoBehaviour
 
 	private void MoveToPet(float reduceAmount)
 	{
-		CapsuleCollider cc = collider as CapsuleCollider;
-		float capsulePercentage = cc.height;
 		Transform attachPointTransform = pet.GetAttachPointTransform(PetAttachPointType.Mouth);
 		Vector3 diffVec = (transform.position - attachPointTransform.position) * reduceAmount;
 
