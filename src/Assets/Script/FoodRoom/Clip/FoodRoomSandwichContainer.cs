@@ -118,7 +118,7 @@ public class FoodRoomSandwichContainer : MonoBehaviour
 		}
 	}
 
-	void DisableIngredentsCollider(FoodRoomIngredient[] ingredients)
+	void DisableIngredientsCollider(FoodRoomIngredient[] ingredients)
 	{
 		foreach (FoodRoomIngredient ingredient in ingredients)
 		{
@@ -195,7 +195,7 @@ public class FoodRoomSandwichContainer : MonoBehaviour
 		}
 	}
 
-	void ToggleCollder(bool isEnabled)
+	void ToggleCollider(bool isEnabled)
 	{
 		Collider collider = touchPoint.GetComponent<Collider>();
 		collider.enabled = isEnabled;
@@ -262,13 +262,13 @@ public class FoodRoomSandwichContainer : MonoBehaviour
 		LeanTween.move(gameObject, petMouthPos.position, 0.3f);
 		LeanTween.scale(gameObject, Vector3.zero, 0.3f, scaleParam.ToHash());
 
-        PetCrunches morph = pet.GetComponentInChildren<PetCrunches>();
-        morph.SetColor(crunchesColor);
+        PetCrunches crunches = pet.GetComponentInChildren<PetCrunches>();
+        crunches.SetColor(crunchesColor);
 	}
 
 	public void Hide()
 	{
-		ToggleCollder(false);
+		ToggleCollider(false);
 		ToggleDragCollider(false);
 		transform.localScale = Vector3.one;
 
@@ -322,7 +322,7 @@ public class FoodRoomSandwichContainer : MonoBehaviour
 
 	void OnAdjustPositionEnd()
 	{
-		ToggleCollder(true);
+		ToggleCollider(true);
 	}
 
 	public void PutBread(Transform bread)
