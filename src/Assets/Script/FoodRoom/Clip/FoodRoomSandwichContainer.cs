@@ -171,7 +171,7 @@ public class FoodRoomSandwichContainer : MonoBehaviour
 		bottomBread.transform.localScale = Vector3.zero;
 		LeanTweenParams param = new LeanTweenParams();
 		param.easeType = LeanTweenType.easeOutBack;
-		param.onComplete = "OnSandwichPlaced"; ;
+		param.onComplete = "OnSandwichPlaced";
 		param.onCompleteTarget = gameObject;
 		LeanTween.scale(bottomBread.gameObject, oriScale, 0.25f, param.ToHash());
 		RoomActivityController.GetController().GetSoundManager().PlayOneShot("sandwishappear");
