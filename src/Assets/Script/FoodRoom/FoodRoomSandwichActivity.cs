@@ -40,7 +40,7 @@ public class FoodRoomSandwichActivity : RoomActivity
 	private Dock dock;
 	private SceneCameraManager cameraManager;
 	private PetExcitWaitSandwichState waitState;
-	private float orginFollowAngle;
+	private float originFollowAngle;
 	private bool isCanceling;
 	private Transform petFollowTarget;
 
@@ -137,7 +137,7 @@ public class FoodRoomSandwichActivity : RoomActivity
 			
 		GoBack();
 		cameraManager.Reset();
-		pet.HeadController.SetMaxHeadAngle(orginFollowAngle);
+		pet.HeadController.SetMaxHeadAngle(originFollowAngle);
 		plate.SetDirty(0);
 		plate.DisableCollider();
 		breadInBasket.DisableCollider();
@@ -211,7 +211,7 @@ public class FoodRoomSandwichActivity : RoomActivity
 		petSitState.OnPetInPlace += OnPetSitFinish;
 		pet.stateMachine.StartState(petSitState);
 
-		orginFollowAngle = pet.HeadController.GetMaxHeadAngle();
+		originFollowAngle = pet.HeadController.GetMaxHeadAngle();
 		pet.HeadController.SetMaxHeadAngle(45.0f);
 	}
 
