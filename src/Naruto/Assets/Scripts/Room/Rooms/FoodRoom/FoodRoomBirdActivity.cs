@@ -110,12 +110,12 @@ public class FoodRoomBirdActivity : RoomActivity {
 
 	void StartPetAction()
 	{
-		PetNavRunToState requestForKiss = new PetNavRunToState();
-		requestForKiss.SetWalkingDestination(petStandPosition.position);
-		requestForKiss.SetRotation(true);
-		requestForKiss.SetForwardDirection((petStandPosition.position - pet.transform.position).normalized);
-		requestForKiss.OnCompleted += StartChaseBird;
-		pet.stateMachine.StartState(requestForKiss);
+		PetNavRunToState runToState = new PetNavRunToState();
+		runToState.SetWalkingDestination(petStandPosition.position);
+		runToState.SetRotation(true);
+		runToState.SetForwardDirection((petStandPosition.position - pet.transform.position).normalized);
+		runToState.OnCompleted += StartChaseBird;
+		pet.stateMachine.StartState(runToState);
 	}
 
 	void StartChaseBird()
