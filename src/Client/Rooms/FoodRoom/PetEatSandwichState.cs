@@ -2,12 +2,12 @@ using UnityEngine;
 
 public class PetEatSandwichState : PetBaseState
 {
-	public delegate void PetEatSandichEventHandler();
+	public delegate void PetEatSandwichEventHandler();
 
 	private PetCrunches foodCrunches;
 
-	public event PetEatSandichEventHandler OnEatSwallowEnd;
-	public event PetEatSandichEventHandler OnEatHappyEnd;
+	public event PetEatSandwichEventHandler OnEatSwallowEnd;
+	public event PetEatSandwichEventHandler OnEatHappyEnd;
 
 	public PetEatSandwichState()
 	{

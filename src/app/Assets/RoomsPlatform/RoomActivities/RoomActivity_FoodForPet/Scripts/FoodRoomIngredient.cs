@@ -24,19 +24,19 @@ public class FoodRoomIngredient : MonoBehaviour
     /// 
     /// </summary>
     /// <param name="ingredient">Ingredient.</param>
-    public delegate void IngredientEventHander(FoodRoomIngredient ingredient);
+    public delegate void IngredientEventHandler(FoodRoomIngredient ingredient);
 
-    public event IngredientEventHander OnIngredientTouched;
+    public event IngredientEventHandler OnIngredientTouched;
 
-    public event IngredientEventHander OnIngredientReleased;
+    public event IngredientEventHandler OnIngredientReleased;
 
-    public event IngredientEventHander OnIngredientReturn;
+    public event IngredientEventHandler OnIngredientReturn;
 
-    public event IngredientEventHander OnIngredientEaten;
+    public event IngredientEventHandler OnIngredientEaten;
 
-    public event IngredientEventHander OnIngredientCreated;
+    public event IngredientEventHandler OnIngredientCreated;
 
-    public event IngredientEventHander OnIngredientPut;
+    public event IngredientEventHandler OnIngredientPut;
 
     /// <summary>
     /// The bread collider.
@@ -132,7 +132,7 @@ public class FoodRoomIngredient : MonoBehaviour
     /// 
     /// </summary>
     /// <param name="eventHandler">Event handler.</param>
-    private void OnIngredientEvent(IngredientEventHander eventHandler)
+    private void OnIngredientEvent(IngredientEventHandler eventHandler)
     {
         if(eventHandler != null)
         {

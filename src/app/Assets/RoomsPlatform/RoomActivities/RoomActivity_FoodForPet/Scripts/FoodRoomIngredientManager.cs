@@ -10,7 +10,7 @@ using UnityEngine;
 public class FoodRoomIngredientManager : MonoBehaviour
 {
     /// <summary>
-    /// Ingredient manager event hander.
+    /// Ingredient manager event handler.
     /// 
     /// 
     /// Activity events
@@ -23,15 +23,15 @@ public class FoodRoomIngredientManager : MonoBehaviour
     /// 
     /// </summary>
     /// <param name="ingredient">Ingredient.</param>
-    public delegate void IngredientManagerEventHander(FoodRoomIngredient ingredient);
+    public delegate void IngredientManagerEventHandler(FoodRoomIngredient ingredient);
 
-    public event IngredientManagerEventHander OnIngredientEaten;
+    public event IngredientManagerEventHandler OnIngredientEaten;
 
-    public event IngredientManagerEventHander OnIngredientDrag;
+    public event IngredientManagerEventHandler OnIngredientDrag;
 
-    public event IngredientManagerEventHander OnIngredientReleased;
+    public event IngredientManagerEventHandler OnIngredientReleased;
 
-    public event IngredientManagerEventHander OnIngredientPut;
+    public event IngredientManagerEventHandler OnIngredientPut;
 
     /// <summary>
     /// The clips.
