@@ -2,7 +2,7 @@ using UnityEngine;
 
 public class PetWaitForFoodState : PetBaseState
 {
-	private const float standUpdistance = 0.50f;
+	private const float standUpDistance = 0.50f;
 	private bool isStanding;
 	private bool hitFood;
 	private bool isJumping;
@@ -124,7 +124,7 @@ public class PetWaitForFoodState : PetBaseState
 	private bool CheckNearTarget(Vector3 target)
 	{
 		bool result = false;
-		if (Vector3.Distance (pet.gameObject.transform.position, target) < standUpdistance)
+		if (Vector3.Distance (pet.gameObject.transform.position, target) < standUpDistance)
 		{
 			result = true;
 		}
