@@ -90,8 +90,8 @@ public class FoodRoomDefaultActivity : RoomDefaultActivity {
 
 	FoodItem GetNextFood()
 	{
-		int lastFoodItemIndex = ground.onGroundFood.Count;
-		FoodItem food = ground.onGroundFood[lastFoodItemIndex - 1];
+		int onGroundFoodCount = ground.onGroundFood.Count;
+		FoodItem food = ground.onGroundFood[onGroundFoodCount - 1];
 		return food;
 	}
 
