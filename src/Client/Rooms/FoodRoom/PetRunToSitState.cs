@@ -19,7 +19,7 @@ public class PetRunToSitState : PetBaseState
 	private void OnStart()
 	{
 		pet.MoodManager.StopAllMoods ();
-		TurnToIceCream ();
+		RunToSitPosition ();
 		DisableNavMeshAgent ();
 	}
 
@@ -45,7 +45,7 @@ public class PetRunToSitState : PetBaseState
 
 	}
 	
-	private void TurnToIceCream()
+	private void RunToSitPosition()
 	{
 		pet.animationManager.CrossFadeAnimation ("RunToSit", 0.1f);
 		float animationLength = pet.animationManager.GetCurrentAnimationLength (PetAnimationNames.baseLayer);
@@ -61,7 +61,7 @@ public class PetRunToSitState : PetBaseState
 	
 	public void OnRunToSit001End()
 	{
-		LookAtIceCream ();
+		SitInPlace ();
 		if (OnPetInPlace != null)
 		{
 			OnPetInPlace();
@@ -72,7 +72,7 @@ public class PetRunToSitState : PetBaseState
 
 	}
 
-	private void LookAtIceCream()
+	private void SitInPlace()
 	{
 		pet.transform.position = sitPosition.position;
 		pet.transform.rotation = sitPosition.rotation;
