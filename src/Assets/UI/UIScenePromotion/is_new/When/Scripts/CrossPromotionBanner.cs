@@ -33,22 +33,22 @@ public class CrossPromotionBanner : MonoBehaviour {
 	
 	public void SetTitle()
 	{
-		string pt = string.Empty;
+		string title = string.Empty;
 		CrossPromotionScript2 script = UnityObjectHelper.FindObjectByType<CrossPromotionScript2>();
 		
 		if (script.GetPromotionTitle() == string.Empty)
 		{
-			pt = "More ZenleTix Games";
+			title = "More ZenleTix Games";
 		}
 		else
 		{
-			pt = script.GetPromotionTitle();
+			title = script.GetPromotionTitle();
 		}
 		
 		
 		foreach (var text in titles)
 		{
-			text.text = pt;
+			text.text = title;
 			text.Commit();
 			
 		}
