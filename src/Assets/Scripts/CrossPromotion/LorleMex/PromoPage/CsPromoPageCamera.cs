@@ -65,8 +65,8 @@ public class CsPromoPageCamera : MonoBehaviour
 
 	private void MoveCameraImmediate(bool moveCameraIn)
 	{
-		Vector3 positionIn = GetPointPosition(moveCameraIn);
-		pageCamera.transform.localPosition = positionIn;
+		Vector3 position = GetPointPosition(moveCameraIn);
+		pageCamera.transform.localPosition = position;
 	}
 
 	private Vector3 GetPointPosition(bool pointIn)
