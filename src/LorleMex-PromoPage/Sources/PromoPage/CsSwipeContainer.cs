@@ -6,7 +6,7 @@ namespace LorleMex
 	// which also lines the content up with its own edge and tells whether the finger is swiping.
 	public class CsSwipeContainer : PromotionSwipeContainer
 	{
-		public void AlingContent()
+		public void AlignContent()
 		{
 			Transform content = transform.Find("contentcontainer");
 			Bounds bounds = collider.bounds;

@@ -78,7 +78,7 @@ public class CsPromoPage : MonoBehaviour, ICsScreenCoverable
 		pageHeadline.ShowHeadline();
 		pageBorderBar.ShowBarContent();
 		pageContent.ShowSmallTitles();
-		swipeContainer.AlingContent();
+		swipeContainer.AlignContent();
 	}
 
 	public void OpenPromoPage()
