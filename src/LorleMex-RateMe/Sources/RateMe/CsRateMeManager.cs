@@ -10,7 +10,7 @@ namespace LorleMex.RateMe {
             return popUpPlayTimeRequired;
         }
 
-        public static bool IsVerionAlreadyRated() {
+        public static bool IsVersionAlreadyRated() {
             CsDataRateMe rateMeData = CsDataManager.GetDataManager().GetRateMeData();
             return rateMeData != null && rateMeData.ratedversion == CsPlatformChecker.GetData().bundleVersion;
         }
@@ -26,7 +26,7 @@ namespace LorleMex.RateMe {
 
         public static bool IsTimeForPopUp() {
             bool isTime = false;
-            if (!IsVerionAlreadyRated()) {
+            if (!IsVersionAlreadyRated()) {
                 isTime = CsRateMePopUpTimer.GetPopUpTimer().GetCurrentPlayTime() >= GetPopUpPlayTimeRequired();
             }
             return isTime;

@@ -22,7 +22,7 @@ namespace LorleMex.RateMe.PopUp {
         }
 
         private void Start() {
-            if(!CsRateMeManager.IsVerionAlreadyRated()) {
+            if(!CsRateMeManager.IsVersionAlreadyRated()) {
                 StartTimer();
             }
             PrepareForTesting();
@@ -34,7 +34,7 @@ namespace LorleMex.RateMe.PopUp {
             if (testModeManager.IsTestModeAllowed()) {
                 if (testModeManager.IsTestModeEnabled()) {
                     timeLog = CreateTimeLog();
-                    if (CsRateMeManager.IsVerionAlreadyRated()) {
+                    if (CsRateMeManager.IsVersionAlreadyRated()) {
                         timeLog.Log("This version is already rated.");
                     }
                 }
@@ -54,7 +54,7 @@ namespace LorleMex.RateMe.PopUp {
         private void LogTimeInformation() {
             if (timeLog != null) {
                 string timeText = "This version is already rated.";
-                if(!CsRateMeManager.IsVerionAlreadyRated()) {
+                if(!CsRateMeManager.IsVersionAlreadyRated()) {
                     int playTimeRequired = (int) CsRateMeManager.GetPopUpPlayTimeRequired();
                     int playTimeCurrent = (int) GetCurrentPlayTime();
                     int playTimeLeft = playTimeRequired - Mathf.Clamp(playTimeCurrent, 0, playTimeRequired);
