@@ -58,10 +58,10 @@ namespace LorleMex.RateMe.PopUp {
                     int playTimeRequired = (int) CsRateMeManager.GetPopUpPlayTimeRequired();
                     int playTimeCurrent = (int) GetCurrentPlayTime();
                     int playTimeLeft = playTimeRequired - Mathf.Clamp(playTimeCurrent, 0, playTimeRequired);
-                    int playTimeLeftSeconds = playTimeLeft / 60;
+                    int playTimeLeftMinutes = playTimeLeft / 60;
                     int playTimeLeftLeftOverSeconds = playTimeLeft % 60;
 
-                    timeText = "Time to next RateMe popup: " + playTimeLeftSeconds + ":";
+                    timeText = "Time to next RateMe popup: " + playTimeLeftMinutes + ":";
                     if (playTimeLeftLeftOverSeconds < 10) {
                         timeText += "0";
                     }
