@@ -24,8 +24,8 @@ namespace LorleMex.RateMe.PopUp {
         }
 
         private void AnimatePop(bool isPopUp) {
-            float endScale = isPopUp ? 1f : 0f;
-            StartPopAnimationTask(EaseScaleTo(shadowMaterial.GetFloat("_Alpha"), endScale, 0.35f, !isPopUp));
+            float endAlpha = isPopUp ? 1f : 0f;
+            StartPopAnimationTask(EaseAlphaTo(shadowMaterial.GetFloat("_Alpha"), endAlpha, 0.35f, !isPopUp));
         }
 
         private void StartPopAnimationTask(IEnumerator popAnimation) {
@@ -36,7 +36,7 @@ namespace LorleMex.RateMe.PopUp {
             popAnimationTask = new CsTask(popAnimation, true);
         }
 
-        private IEnumerator EaseScaleTo(float startAlpha, float endAlpha, float time, bool easeIn) {
+        private IEnumerator EaseAlphaTo(float startAlpha, float endAlpha, float time, bool easeIn) {
             float progress = 0;
             while (progress < 1) {
                 progress += Time.deltaTime/time;

@@ -35,7 +35,7 @@ namespace LorleMex.ParentsPage.InfoPopUp
 		{
 			float endPopAlpha = isPopUp ? 1.0f : 0.0f;
 
-			StartPopAnimationTask(EaseScaleTo(shadowMaterial.GetFloat("_Alpha"), endPopAlpha, 0.35f, !isPopUp));
+			StartPopAnimationTask(EaseAlphaTo(shadowMaterial.GetFloat("_Alpha"), endPopAlpha, 0.35f, !isPopUp));
 		}
 		
 		private void StartPopAnimationTask(IEnumerator popAnimation)
@@ -47,7 +47,7 @@ namespace LorleMex.ParentsPage.InfoPopUp
 			popAnimationTask = new CsTask(popAnimation, true);
 		}
 
-		private IEnumerator EaseScaleTo(float startAlpha, float endAlpha, float time, bool easeIn)
+		private IEnumerator EaseAlphaTo(float startAlpha, float endAlpha, float time, bool easeIn)
 		{
 			float progress = 0.0f;
 			while (progress < 1.0f)
