@@ -20,14 +20,14 @@ public class PromotionSwipeContainerItem : MonoBehaviour
 	private Vector3 touchStartPosition;
 	
 	private PromotionCamera promotionCameraObj;
-	private Camera promosionCamera;
+	private Camera promotionCamera;
 
 	
 	private void Start()
 	{
 		Transform search = this.gameObject.transform.parent;
 		promotionCameraObj = UnityEngine.Object.FindObjectOfType(typeof(PromotionCamera)) as PromotionCamera;
-		promosionCamera = promotionCameraObj.GetComponent<Camera>();
+		promotionCamera = promotionCameraObj.GetComponent<Camera>();
 		while(search != null)
 		{
 			container = search.GetComponent<PromotionSwipeContainer>();
@@ -63,7 +63,7 @@ public class PromotionSwipeContainerItem : MonoBehaviour
 	{
         if (touch.fingerId > 0)
             return;
-        touchStartPosition = promosionCamera.ScreenToWorldPoint(touch.position);
+        touchStartPosition = promotionCamera.ScreenToWorldPoint(touch.position);
 		mouseHeld = true;
 	}
 	
@@ -126,9 +126,9 @@ public class PromotionSwipeContainerItem : MonoBehaviour
 	private void OnTouchAndRelease(UnityInputDetectorTouch touch)
 	{
         Camera touchCamera = Camera.main;
-        if (promosionCamera != null)
+        if (promotionCamera != null)
         {
-            touchCamera = promosionCamera;
+            touchCamera = promotionCamera;
         }
         
         Vector3 touchEndPosition = touchCamera.ScreenToWorldPoint(touch.position);
