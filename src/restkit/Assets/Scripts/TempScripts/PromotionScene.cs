@@ -115,7 +115,7 @@ public class PromotionScene : MonoBehaviour
 		{
 			if(listGameName.Count > 1)
 			{
-				CreatItems();
+				CreateItems();
 			}
 		}
 		if(hasCreated)
@@ -177,7 +177,7 @@ public class PromotionScene : MonoBehaviour
 		}
 		
 	}
-	void CreatItems()
+	void CreateItems()
 	{
 		HasLoaded = false;
 		Vector3 pos = newObjectPosition;
