@@ -97,7 +97,6 @@ public class PromotionSwipeContainer: DispatchingMonoBehaviour
 				}
 				
 				
-				Vector3 funk = lastWorldMouse + delta;
 				if(isVertical)
 				{
 					container.transform.position +=  new Vector3(0, delta.y, 0) ;
