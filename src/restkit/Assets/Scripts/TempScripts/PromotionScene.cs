@@ -97,8 +97,7 @@ public class PromotionScene : MonoBehaviour
 		{
 			if(testGame)
 			{
-				string txt = xmlFile;
-				ParseXMLData(txt);
+				ParseXMLData(xmlFile);
 				canLoadXml = false;
 			}
 			else
@@ -379,13 +378,12 @@ public class PromotionScene : MonoBehaviour
 		}
 	}
 	//write file to Data
-	void WriteToData(byte[] www)
+	void WriteToData(byte[] bytes)
 	{
 		string path = Application.persistentDataPath + "/";
 		string fileName = loadingImageName + ".bytes";
 		try
 		{
-			byte[] bytes = www;
 			using(System.IO.FileStream stream = System.IO.File.Create(path + fileName))
 			{
 				stream.Write(bytes, 0, bytes.Length);
