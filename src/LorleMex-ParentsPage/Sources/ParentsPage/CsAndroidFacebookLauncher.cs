@@ -33,10 +33,10 @@ namespace LorleMex.ParentsPage {
         }
 
         private static int GetIntentActivitiesSize(AndroidJavaObject packageManager, AndroidJavaObject intentObject) {
-            AndroidJavaObject javaObject = packageManager.Call<AndroidJavaObject>("queryIntentActivities", intentObject, 0);
-            int v = javaObject.Call<int>("size");
-            javaObject.Dispose();
-            return v;
+            AndroidJavaObject activities = packageManager.Call<AndroidJavaObject>("queryIntentActivities", intentObject, 0);
+            int size = activities.Call<int>("size");
+            activities.Dispose();
+            return size;
         }
 
         private static AndroidJavaObject CreateUriFromUriString(string uriString) {
