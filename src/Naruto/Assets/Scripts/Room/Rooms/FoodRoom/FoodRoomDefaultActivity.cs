@@ -85,7 +85,7 @@ public class FoodRoomDefaultActivity : RoomDefaultActivity {
 
 	bool ShouldEatFood()
 	{
-		return ground.onGroundFood.Count > 0 && AssertMeetsFoodRequirments();
+		return ground.onGroundFood.Count > 0 && AssertMeetsFoodRequirements();
 	}
 
 	FoodItem GetNextFood()
@@ -146,7 +146,7 @@ public class FoodRoomDefaultActivity : RoomDefaultActivity {
         RewardManager.GetRewardManager().GiveReward(eatFoodOnGroundData.GetRewards());
     }
 
-    bool AssertMeetsFoodRequirments() {
+    bool AssertMeetsFoodRequirements() {
         bool result = true;
 
         System.Collections.Generic.List<MoodStateType> refusedStates = eatFoodOnGroundData.GetRefusedMoodStates();
