@@ -111,14 +111,14 @@ public class PetStateManager
 	private string ParseMoodDataLookupToString(Dictionary<Moods, MoodDataObj> moodDataLookup)
 	{
 		string moodDataLookupString = string.Empty;
-		char moodDataSeperator = '|';
-		char moodDataObjSeperator = ',';
+		char moodDataSeparator = '|';
+		char moodDataObjSeparator = ',';
 		StringBuilder sb = new StringBuilder ();
 		foreach (KeyValuePair<Moods,MoodDataObj> keyValue in moodDataLookup) {
 			MoodDataObj moodData = keyValue.Value;
-			string moodString = moodData.name.ToString () + moodDataSeperator + moodData.value.ToString(CultureInfo.InvariantCulture);
+			string moodString = moodData.name.ToString () + moodDataSeparator + moodData.value.ToString(CultureInfo.InvariantCulture);
 			sb.Append (moodString);
-			sb.Append (moodDataObjSeperator);
+			sb.Append (moodDataObjSeparator);
 		}
 		moodDataLookupString = sb.ToString();
 		return moodDataLookupString;
@@ -127,9 +127,9 @@ public class PetStateManager
 	private Dictionary<Moods, MoodDataObj> ParseMoodDataLookupFromString(string moodDataLookupString)
 	{
 		Dictionary<Moods, MoodDataObj> moodDataLookup = new Dictionary<Moods, MoodDataObj>();
-		char[] moodDataObjSeperator = new char[]{','};
+		char[] moodDataObjSeparator = new char[]{','};
 		string moodDataString;		
-		string[] moodDataList =	moodDataLookupString.Split(moodDataObjSeperator, StringSplitOptions.RemoveEmptyEntries);
+		string[] moodDataList =	moodDataLookupString.Split(moodDataObjSeparator, StringSplitOptions.RemoveEmptyEntries);
 
 		for(int i = 0; i < moodDataList.Length; i++)
 		{
@@ -146,8 +146,8 @@ public class PetStateManager
 	private MoodDataObj ParseMoodDataFromString(string moodDataString)
 	{
 		MoodDataObj moodData = null;
-		char[] moodAndValueSeperator = new char[]{'|'};
-		string[] moodAndValueString = moodDataString.Split(moodAndValueSeperator, StringSplitOptions.RemoveEmptyEntries);
+		char[] moodAndValueSeparator = new char[]{'|'};
+		string[] moodAndValueString = moodDataString.Split(moodAndValueSeparator, StringSplitOptions.RemoveEmptyEntries);
 		if(moodAndValueString.Length == 2)
 		{
 			Moods mood = (Moods) Enum.Parse(typeof(Moods), moodAndValueString[0]);

@@ -77,7 +77,7 @@ public class SceneCameraManager : MonoBehaviour {
 	{		
 		MoveCameraToPosition(newCamera.transform.position, transferTime, "OnZoomIn");
 		RotateCameraToAngles(newCamera.transform.rotation.eulerAngles, transferTime);
-		ChangeCameraFieldofView(newCamera.fieldOfView, transferTime);
+		ChangeCameraFieldOfView(newCamera.fieldOfView, transferTime);
 	}
 	
 	public void Reset()
@@ -91,7 +91,7 @@ public class SceneCameraManager : MonoBehaviour {
 	{
 		MoveCameraToPosition(originPosition, transferTime, "OnZoomOut");
 		RotateCameraToAngles(originRotation, transferTime);
-		ChangeCameraFieldofView(originFOV, transferTime);
+		ChangeCameraFieldOfView(originFOV, transferTime);
 	}		
 	
 	void MoveCameraToPosition(Vector3 position, float time, string onComplete)
@@ -110,7 +110,7 @@ public class SceneCameraManager : MonoBehaviour {
 		LeanTween.rotate (camera.gameObject, eulerAngles, time, tp.ToHash());
 	}
 	
-	void ChangeCameraFieldofView(float fieldOfView, float time)
+	void ChangeCameraFieldOfView(float fieldOfView, float time)
 	{
 		LeanTweenParams tp = new LeanTweenParams();
 		tp.easeType = LeanTweenType.easeInOutSine;
