@@ -23,7 +23,7 @@ public class MainRoomToyStar : MonoBehaviour
 	private Vector3 originPosition;
 	private Quaternion originRotation;
 	private Transform originParent;
-	private Vector3 originLocalposition;
+	private Vector3 originLocalPosition;
 	private Quaternion originLocalRotation;
 	
 	private void Start ()
@@ -37,7 +37,7 @@ public class MainRoomToyStar : MonoBehaviour
 		originRotation = inputDetector.transform.rotation;
 		originParent = transform.parent;
 		
-		originLocalposition = transform.localPosition;
+		originLocalPosition = transform.localPosition;
 		originLocalRotation = transform.localRotation;
 	}
 	
@@ -183,7 +183,7 @@ public class MainRoomToyStar : MonoBehaviour
 	public void OnHitFloor ()
 	{
 		transform.parent = originParent;
-		transform.localPosition = originLocalposition;
+		transform.localPosition = originLocalPosition;
 		transform.localRotation = originLocalRotation;
 		animation.Play("starIdle");
 		
