@@ -37,7 +37,7 @@ public class UIMapInputController : MonoBehaviour
 	#endregion
 
 
-	#region Lifecyle events
+	#region Lifecycle events
 
 	public void Initialize ()
 	{
